@@ -1,0 +1,7 @@
+namespace Melnoro.Utilities
+{
+	/// <summary>
+	/// Takes no arguments and returns nothing.
+	/// </summary>
+	public delegate void MemoryLowDelegate();
+}
