@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Controllers;
-using Database;
 using WrapMode=UnityEngine.WrapMode;
 
 [ExecuteInEditMode]

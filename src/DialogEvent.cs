@@ -246,7 +246,7 @@ public class DialogEvent : GameEvent
 
 			// Missing translations give "<lineID> Is Missing", so a subtitle is always shown for
 			// lines without text.
-			String displayText = Melnoro.Localization.PosTranslator.GetValue(lineID, lineID + " Is Missing").Trim();
+			String displayText = PosTranslator.GetValue(lineID, lineID + " Is Missing").Trim();
 			if (overrideName == string.Empty) {
 				if (speaker && speaker.GetComponent<CharacterProperties>() != null) {
 					subtitleSpeaker = speaker.GetComponent<CharacterProperties>().subtitleName;

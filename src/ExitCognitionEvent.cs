@@ -1,9 +1,6 @@
 using System;
 using Melnoro;
-using Melnoro.DebugOutput;
 using Melnoro.LogicManager;
-using Melnoro.Objects;
-using Melnoro.Objects.Sound;
 using Melnoro.Ui.Rue;
 using UnityEngine;
 

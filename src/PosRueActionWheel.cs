@@ -6,10 +6,8 @@ using UnityEngine;
 using Melnoro;
 using Melnoro.Gameplay;
 using Melnoro.LogicManager;
-using Melnoro.Objects;
 using Melnoro.Ui;
 using Melnoro.Ui.Rue;
-using Melnoro.DebugOutput;
 
 
 /// <summary>

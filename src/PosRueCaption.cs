@@ -1,16 +1,11 @@
 using UnityEngine;
 
 using Melnoro;
-using Melnoro.Context;
 using Melnoro.Gameplay;
-using Melnoro.Interface;
 using Melnoro.LogicManager;
-using Melnoro.Objects;
-using Melnoro.Objects.PhysicalObjects;
 using Melnoro.Ui;
 using Melnoro.Ui.Rue;
 
-using Melnoro.DebugOutput;
 
 /// <summary>
 /// Caption layer for the Rue interface, a lazy singleton with a fixed left margin.

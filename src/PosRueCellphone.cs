@@ -1403,11 +1403,11 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 				float textY = dropdownRect.y + 30 * yScaleFactor;
 				
 				SubCategoryGroup subCategoryGroup = searchCategory.subCategoryGroups[subCategoryIndex];
-				Rect headerRect = DisplayLeftAlignedLabel(textX, textY, subCategoryGroup.header, Color.white, 20);
+				Rect subCategoryHeaderRect = DisplayLeftAlignedLabel(textX, textY, subCategoryGroup.header, Color.white, 20);
 				// The divider sits halfway down the gap between the header and the first option.
-				textY += (headerRect.height + padding) / 2;
+				textY += (subCategoryHeaderRect.height + padding) / 2;
 				DisplayVerticallyCenteredTexture(dividerTexture, dropdownRect.x, textY);
-				textY += headerRect.height + padding;
+				textY += subCategoryHeaderRect.height + padding;
 				
 				for (int selectedOptionIndex = 0; selectedOptionIndex < subCategoryGroup.subCategories.Count; selectedOptionIndex++)
 				{

@@ -105,7 +105,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 	public virtual void OnGUI ()
 	{
 		GUI.depth = 2;
-		IRueInterfaceManager intMgr = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+		IRueInterfaceManager intMgr = LogicManager.InterfaceManager as IRueInterfaceManager;
 		
 		bool mouseIsOverCognitionBar = intMgr.CognitionBar.IsMouseOver ();
 		if (isExpanded && !mouseIsOverCognitionBar)
@@ -131,7 +131,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		// Any non-Normal cognition mode without a synergy action closes the inventory at once.
 		// With one, an open non-empty pane forces Synergy mode; otherwise a Synergy mode falls
 		// back to NoPowerSelected and its textures are released.
-		if (intMgr.CognitionBar.CurrentCognitionMode != CognitionMode.Normal)
+		if (intMgr.CognitionBar.CurrentCognitionMode != CognitionMode.None)
 		{
 			if (!intMgr.CognitionBar.HasSynergyAction ())
 			{
@@ -324,9 +324,9 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		// The Look, Hand and Combine icons appear only while the pane shows items in Normal
 		// cognition mode. Clicking the active mode's icon toggles back to Normal, and each mode's
 		// tutorial caption shows once per save, since its flag is set before display.
-		if (visiblePaneWidth > 0f && objects != null && objects.Count > 0 && intMgr.CognitionBar.CurrentCognitionMode == CognitionMode.Normal)
+		if (visiblePaneWidth > 0f && objects != null && objects.Count > 0 && intMgr.CognitionBar.CurrentCognitionMode == CognitionMode.None)
 		{
-			PosRueSaveElementsObject rueSaveElements = (LogicManager.LogicManager.InterfaceManager.CustomSaveElements as PosRueSaveElements).SaveElements;
+			PosRueSaveElementsObject rueSaveElements = (LogicManager.InterfaceManager.CustomSaveElements as PosRueSaveElements).SaveElements;
 			
 			float lookCursorWidth = lookCursor.Normal.width * GUIPaneScale;
 			float lookCursorHeight = lookCursor.Normal.height * GUIPaneScale;
@@ -620,7 +620,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 								}
 								else
 								{
-									LogicManager.LogicManager.InterfaceManager.CallSubroutine ("Inventory_CantUseItem", new ReturnAction());
+									LogicManager.InterfaceManager.CallSubroutine ("Inventory_CantUseItem", new ReturnAction());
 								}
 								lastSelectedItem = null;
 							}
@@ -711,7 +711,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		objectStyles = new List<GUIStyle>();
 		foreach (string item in ownedInventoryItems) 
 		{
-			ICursor cursor = LogicManager.LogicManager.InterfaceManager.CursorManager.FindCursor ("Inventory" + item);
+			ICursor cursor = LogicManager.InterfaceManager.CursorManager.FindCursor ("Inventory" + item);
 			if(cursor == null)
 			{
 				Debug.LogWarning(string.Format("Was not able to locate an icon for " + item + "."));
@@ -734,9 +734,9 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 			objectStyles.Add(objectStyle);
 		}
 
-		lookCursor = LogicManager.LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorLook");
-		handCursor = LogicManager.LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorHand");
-		combineCursor = LogicManager.LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorCombine");
+		lookCursor = LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorLook");
+		handCursor = LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorHand");
+		combineCursor = LogicManager.InterfaceManager.CursorManager.FindCursor ("InventoryCursorCombine");
 	}	
 	#region IInventoryWindow implementation
 	/// <summary>
@@ -747,7 +747,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 	{
 		if (PosTranslator.HasKey (currentTutorialLineID))
 		{
-			LogicManager.LogicManager.InterfaceManager.Caption.Display (currentTutorialLineID, "Tutorial: " + PosTranslator.GetValue (currentTutorialLineID), Color.yellow, false);
+			LogicManager.InterfaceManager.Caption.Display (currentTutorialLineID, "Tutorial: " + PosTranslator.GetValue (currentTutorialLineID), Color.yellow, false);
 		}		 
 	}
 	
@@ -755,7 +755,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 	{
 		if (currentTutorialLineID != null)
 		{
-			LogicManager.LogicManager.InterfaceManager.Caption.Hide (currentTutorialLineID);
+			LogicManager.InterfaceManager.Caption.Hide (currentTutorialLineID);
 			currentTutorialLineID = null;
 		}
 	}
@@ -770,7 +770,7 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		if (!isExpanded)
 		{
 			isExpanded = true;
-			PosRueSaveElementsObject rueSaveElements = (LogicManager.LogicManager.InterfaceManager.CustomSaveElements as PosRueSaveElements).SaveElements;
+			PosRueSaveElementsObject rueSaveElements = (LogicManager.InterfaceManager.CustomSaveElements as PosRueSaveElements).SaveElements;
 			if (PosPrefsManager.GetGameplayTutorials () && !rueSaveElements.mainInventoryTutorialShown)
 			{
 				rueSaveElements.mainInventoryTutorialShown = true;

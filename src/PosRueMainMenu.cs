@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Melnoro;
 using Melnoro.Ui;
-using Melnoro.Ui.Sequencer;
 using Melnoro.Ui.Rue;
 using Melnoro.Utilities;
 using Melnoro.LogicManager;
@@ -179,7 +178,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
             // another open GUI.
             if (!PosGuiLayers.IsBusy &&
                 !PosGuiLayers.SpecialSelectionMode &&
-                (LogicManager.InterfaceManager as IRueInterfaceManager).CognitionBar.CurrentCognitionMode == CognitionBar.CognitionMode.NotAssigned &&
+                (LogicManager.InterfaceManager as IRueInterfaceManager).CognitionBar.CurrentCognitionMode == CognitionMode.None &&
                 !cursorManager.IsGUIOpen())
             {
                 if (PosGuiLayers.CheckMainMenuTrigger())

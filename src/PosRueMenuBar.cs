@@ -84,7 +84,7 @@ public class PosRueMenuBar : MonoBehaviour, IMenuBar
 		bool hovered = false;
 		// The main menu also needs no special selection mode and no active cognition mode. Phone
 		// and hotspots check only the cursor GUI.
-		if (!Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.IsGUIOpen() && mainMenuRect.Contains(mousePosition) && !PosGuiLayers.SpecialSelectionMode && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == CognitionMode.none)
+		if (!Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.IsGUIOpen() && mainMenuRect.Contains(mousePosition) && !PosGuiLayers.SpecialSelectionMode && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == Melnoro.Ui.Rue.CognitionMode.None)
 		{
 			GUI.DrawTexture(mainMenuRect, mainMenuOpaque);
 			hovered = true;

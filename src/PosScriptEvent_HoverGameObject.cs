@@ -1,12 +1,11 @@
 using System;
 using Melnoro;
-using Melnoro.Map;
 using UnityEngine;
 
 [NodeBindAsComponentAttribute]
 [NodePathAttribute("Events")]
 [FriendlyNameAttribute("Mouse Hovering", "Fires the appropriate event when the user is hovering over a GameObject.")]
-public class PosScriptEvent_HoverGameObject : Melnoro.PosClickableObject, PosScriptEvent
+public class PosScriptEvent_HoverGameObject : PosClickableObject, PosScriptEvent
 {
     #region Parse/Check Events
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Melnoro;
 using Melnoro.Ui;
-using Melnoro.Ui.Input;
 using Melnoro.Config;
 using Melnoro.Gameplay;
 using Melnoro.LogicManager;

@@ -3,9 +3,6 @@ using System;
 using UnityEngine;
 
 using Melnoro;
-using Melnoro.Context;
-using Melnoro.Dialog;
-using Melnoro.DebugOutput;
 
 
 /// <summary>

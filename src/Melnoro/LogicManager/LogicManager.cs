@@ -1,6 +1,5 @@
 using Melnoro.Ui;
 using Melnoro.Config;
-using Melnoro.GameplaySystem;
 
 using UnityEngine;
 

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets the volume of the AudioSource beside it every frame: the source's own level times the
+/// player's music or sound volume times FadeMultiplier, or silence while muted.
+/// </summary>
+[RequireComponent(typeof(AudioSource))]
+public class VolumeSetter : MonoBehaviour
+{
+	public bool isMusic;
+
+	public float FadeMultiplier = 1.0f;
+	public bool Mute;
+
+	private AudioSource source;
+	private float baseVolume;
+
+	void Update()
+	{
+		// The source's level is taken once, the first time it is found.
+		if (source == null)
+		{
+			source = GetComponent<AudioSource>();
+			if (source == null)
+			{
+				return;
+			}
+			baseVolume = source.volume;
+		}
+
+		if (Mute)
+		{
+			source.volume = 0.0f;
+		}
+		else
+		{
+			float playerVolume = isMusic ? PosPrefsManager.GetFullMusicVolume() : PosPrefsManager.GetFullSFXVolume();
+			source.volume = baseVolume * playerVolume * FadeMultiplier;
+		}
+	}
+}

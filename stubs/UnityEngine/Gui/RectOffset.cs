@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine: RectOffset, the padding of a GUIStyle.
+namespace UnityEngine
+{
+	public class RectOffset
+	{
+		public int left;
+		public int right;
+		public int top;
+		public int bottom;
+
+		public RectOffset()
+		{
+		}
+
+		public RectOffset(int left, int right, int top, int bottom)
+		{
+			this.left = left;
+			this.right = right;
+			this.top = top;
+			this.bottom = bottom;
+		}
+
+		internal RectOffset Copy()
+		{
+			return new RectOffset(left, right, top, bottom);
+		}
+	}
+}
