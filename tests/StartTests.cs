@@ -20,5 +20,17 @@ namespace Tests
 			Assert.Contains("Settings", screen);
 			Assert.Contains("Quit", screen);
 		}
+
+		[Fact]
+		public void NewGameLoadsTheFirstLevelAndAStartAgainShowsTheStartMenu()
+		{
+			Scenes.Start();
+			EngineHost.Run(0.5f);
+			EngineHost.Click(420, 460);
+			EngineHost.Run(3.5f);
+			Assert.Equal(Scenes.FirstLevel, Application.loadedLevelName);
+
+			StartSceneShowsStartMenu();
+		}
 	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: EngineHost, the console host's handle on the engine (scenes, prefabs, frames, input).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Threading;
 
 namespace UnityEngine
@@ -27,6 +29,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			World.Clear();
+			ReloadScripts();
 			Scheduler.Clear();
 			scenes.Clear();
 			prefabs.Clear();
@@ -40,6 +43,41 @@ namespace UnityEngine
 			PlayerPrefs.ForgetLoaded();
 			Input.HostReset();
 			GUI.HostReset();
+		}
+
+		// A new start reloads the scripts as the engine does: their static fields start over.
+		static void ReloadScripts()
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly == typeof(EngineHost).Assembly || !Array.Exists(assembly.GetReferencedAssemblies(), a => a.Name == "UnityEngine"))
+				{
+					continue;
+				}
+				foreach (Type type in assembly.GetTypes())
+				{
+					if (type.ContainsGenericParameters)
+					{
+						continue;
+					}
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!field.IsLiteral && !field.IsInitOnly)
+						{
+							field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+						}
+					}
+					if (type.TypeInitializer != null)
+					{
+						// The runtime runs a type initializer once; a call from IL runs it again.
+						DynamicMethod initializer = new DynamicMethod("Reload", null, System.Type.EmptyTypes, type.Module, true);
+						ILGenerator il = initializer.GetILGenerator();
+						il.Emit(OpCodes.Call, type.TypeInitializer);
+						il.Emit(OpCodes.Ret);
+						initializer.Invoke(null, null);
+					}
+				}
+			}
 		}
 
 		public static void RegisterScene(string name, Action build)
