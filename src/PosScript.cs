@@ -698,6 +698,7 @@ public class PosScript : MonoBehaviour
         // and even if we unload a scene, if we don't clear the list it keeps the assimilated PosScript code alive
         // and when it's enterred again the script will be run again.
         ClearSubroutines();
+        LoadedFromSave = false;
 
         //Reset the triggered nodes
         triggeredNodes.Clear();

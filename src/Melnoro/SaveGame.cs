@@ -291,6 +291,8 @@ namespace Melnoro {
 				foreach (FileInfo fi in dir.GetFiles("*." + fileExtension)) {
 					list.Add(new SaveGameInfo(fi));
 				}
+				// Oldest first, by the "NNN_" number, whatever order the file system lists them in.
+				list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 				
 				return list;
 			}

@@ -44,6 +44,7 @@ namespace Melnoro.Ui.Rue
 			if (manager == null)
 			{
 				manager = PosGuiLayers.CreateGUILayer<InterfaceManager>("Rue Interface");
+				PosPrefsManager.LoadAtStartup();
 			}
 			manager.Init();
 			return manager;
