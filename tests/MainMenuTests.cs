@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Melnoro;
 using Player;
 using UnityEngine;
@@ -10,7 +9,7 @@ using Xunit;
 namespace Tests
 {
 	// The start menu, the in-game menu, settings and save games, driven by clicks at the menu's GUI points (1920x1080).
-	public class MainMenuTests : IDisposable
+	public class MainMenuTests
 	{
 		private readonly string dataPath;
 
@@ -21,23 +20,8 @@ namespace Tests
 			Restart();
 		}
 
-		public void Dispose()
-		{
-			ForgetInterfaceManager();
-		}
-
-		// A new process would start without the interface manager that the last Scenes.Start destroyed; the game
-		// keeps it in two static fields.
-		private static void ForgetInterfaceManager()
-		{
-			typeof(Melnoro.LogicManager.LogicManager).GetField("ui", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			object setup = Melnoro.Config.GameSetup.Instance;
-			setup.GetType().GetField("interfaceManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(setup, null);
-		}
-
 		private static void Restart()
 		{
-			ForgetInterfaceManager();
 			Scenes.Start();
 			EngineHost.Run(0.5f);
 		}
