@@ -15,6 +15,24 @@ namespace Player
 		{
 			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid));
 			EngineHost.RegisterScene(FirstLevel, () => BuildScene(FirstLevel, FirstLevelUuid));
+			RegisterEventPrefabs();
+		}
+
+		// The "Events/<Type>" prefabs that Sequence.Add*Event instantiates: each a GameObject carrying that event, built
+		// inactive so that the prefab itself never wakes.
+		private static void RegisterEventPrefabs()
+		{
+			foreach (System.Type type in typeof(GameEvent).Assembly.GetTypes())
+			{
+				if (type.IsSubclassOf(typeof(GameEvent)))
+				{
+					GameObject prefab = new GameObject(type.Name);
+					prefab.SetActive(false);
+					prefab.AddComponent(type);
+					EngineHost.RegisterPrefab("Events/" + type.Name, prefab);
+					prefab.SetActive(true);
+				}
+			}
 		}
 
 		/// <summary>Sets the engine stand-in up anew and loads the start scene.</summary>

@@ -119,9 +119,9 @@ public class EmotionEvent : GameEvent
 		
 		obj.animation.Blend(emotionClipString, emotionWeight, crossFadeTime);
 		}
-		}
 		else {
             Debug.LogError("No emotionclip on character");			
+		}
 		}
 		
 		base.Play ();

@@ -1,21 +1,12 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Carried by every sequence object. The sequence's track and event list is kept here as
-/// SequenceData XML, because the list itself is not serialized; Reload rebinds the child event
-/// objects from it and refreshes each event.
+/// Carried by every sequence object. Reload refreshes each event of the sequence, and keeps the
+/// sequence's copy of an event's length in step with the length Reload may measure from a clip.
 /// </summary>
 [ExecuteInEditMode]
 public class GetData : MonoBehaviour
 {
-	public string sequenceXml;
-
-	void Awake()
-	{
-		Reload();
-	}
-
 	public void Reload()
 	{
 		Sequence sequence = GetComponent<Sequence>();
@@ -24,49 +15,13 @@ public class GetData : MonoBehaviour
 			return;
 		}
 
-		// Without stored data the events already in the list are kept and only refreshed.
-		if (!string.IsNullOrEmpty(sequenceXml))
-		{
-			SequenceData sequenceData = (SequenceData)SequenceData.DeserializeObject(sequenceXml);
-			SequenceData.seqData data = sequenceData.data;
-
-			sequence.events.Clear();
-			sequence.tracks.Clear();
-			if (data.trackNames != null)
-			{
-				foreach (string trackName in data.trackNames)
-				{
-					sequence.AddTrack(trackName);
-				}
-			}
-			while (sequence.tracks.Count < data.numOfTracks)
-			{
-				sequence.AddTrack(string.Format("Track {0}", sequence.tracks.Count + 1));
-			}
-			sequence.Duration = string.IsNullOrEmpty(data.sequenceLength) ? TimeSpan.Zero : TimeSpan.Parse(data.sequenceLength);
-
-			if (data.eventName != null)
-			{
-				for (int i = 0; i < data.eventName.Count; i++)
-				{
-					sequence.ReloadEvent(data.eventTrack[i], data.eventName[i], TimeSpan.Parse(data.eventTime[i]), TimeSpan.Parse(data.eventDuration[i]));
-				}
-			}
-		}
-
 		foreach (Sequence.TimedEvent te in sequence.events)
 		{
 			GameEvent gameEvent = te.id.GetComponent<GameEvent>();
-			if (gameEvent == null)
+			if (gameEvent != null)
 			{
-				continue;
-			}
-			gameEvent.Reload();
-			// Reload may measure a new length from a clip; the sequence's copy is kept in step.
-			te.timeDuration = gameEvent.duration;
-			if (te.time + te.timeDuration > sequence.Duration)
-			{
-				sequence.Duration = te.time + te.timeDuration;
+				gameEvent.Reload();
+				te.timeDuration = gameEvent.duration;
 			}
 		}
 	}

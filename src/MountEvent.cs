@@ -35,9 +35,9 @@ public class MountEvent : GameEvent
 		if( mountPoint && mountPoint.name != mountPointName) 
 		{
 			mountPointName = mountPoint.name;
-			// The parent is taken as the parent of the mount point's root, and Play searches from
-			// there for the mount point by name.
-			parentObj = mountPoint.transform.root.parent;
+			// The parent is taken as the mount point's root, and Play searches from there for the
+			// mount point by name.
+			parentObj = mountPoint.transform.root;
 		}
 	}
 	public override void Play()

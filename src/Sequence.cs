@@ -703,8 +703,10 @@ public class Sequence : MonoBehaviour, ISequence
 			}
 			isPaused = false;
 		}
-		else
+		else if (!isPlaying)
 		{
+			// A sequence that is already playing keeps its clock, so an event resuming it does
+			// not restart it.
 			startTime = DateTime.Now;
 		}
 		
@@ -763,11 +765,10 @@ public class Sequence : MonoBehaviour, ISequence
 		// therefore always leaves the sequence ready to replay from the start.
 		Scrub(new System.TimeSpan(0));
 		
-		// Stop lowers the busy counter without checking busyCounterIncreased, and the flag is
-		// never cleared. Play and Stop are only balanced for a sequence whose flag matches the
-		// calls made.
-		if (!keepBusy && !isBackgroundSequence)
+		// Stop lowers the busy counter only when Play raised it, and clears the flag for a replay.
+		if (busyCounterIncreased)
 		{
+			busyCounterIncreased = false;
 			Debug.Log ("Decreasing busy counter");
 			PosGuiLayers.DecrementBusySequenceCounter();
 		}

@@ -48,9 +48,9 @@ public class SwitchCameraEvent : GameEvent {
 				cam2 = GameObject.Find(cam2Name).GetComponent<Camera>();
 			}
 		
-			// If cam2Name names nothing in the scene, cam2 falls back to the current main camera
-			// and no switch happens.
-			if(GameObject.Find(cam2Name)==null)
+			// Without cam2 or a camera named cam2Name in the scene, cam2 falls back to the current
+			// main camera and no switch happens.
+			if(!cam2)
 			{
 				cam2 = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 			}
@@ -58,7 +58,7 @@ public class SwitchCameraEvent : GameEvent {
 			
 			
 			cam1LightsName = cam1Name+"_LightGroup";
-			cam2LightsName = cam2Name+"_LightGroup";
+			cam2LightsName = cam2.name+"_LightGroup";
 			
 			if(cam1.name != cam2.name)
 			{

@@ -36,10 +36,10 @@ namespace Melnoro.Script
 				}
 			}
 			
-			// A missing "ISequence" target gets a proxy created for the name instead of null, so
+			// A missing sequence target gets a proxy created for the name instead of null, so
 			// sequence calls still have a receiver.
 			if(typeof(T) != typeof(GameObject)) {
-				if(typeof(T).Name == "ISequence") {
+				if(typeof(Melnoro.Sequence.ISequence).IsAssignableFrom(typeof(T))) {
 					return SequenceProxy.CreateSequenceProxy(name).GetComponent<SequenceProxy>() as T;
 				} else {
 					Debug.LogWarning(string.Format("Melnoro Script: Could not find scene object named '{0}' containing a {1}", name, typeof(T)));
