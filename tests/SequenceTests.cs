@@ -9,7 +9,7 @@ namespace Tests
 	public class SequenceTests
 	{
 		// The first level, as New Game loads it, with a cut-scene added at run time.
-		private static Sequence Level(string name, float seconds)
+		private static Sequence Level(string name, double seconds)
 		{
 			EngineHost.PersistentDataPath = System.IO.Path.GetTempPath();
 			Scenes.Start();
@@ -161,11 +161,154 @@ namespace Tests
 
 			context.FindSceneBehaviorObject<SequenceProxy>("Intro").Play((s, a) => ended++);
 			context.FindSceneBehaviorObject<SequenceProxy>("Missing").Play((s, a) => ended++);
-			EngineHost.Run(0.5f);
+			EngineHost.Run(1f);
 
 			Assert.NotNull(GameObject.Find("Intro Proxy"));
 			Assert.Equal(2, ended);
 			Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
+		}
+			private static GameObject Character(string name, Vector3 position, params string[] clips)
+		{
+			GameObject go = Place(name, position);
+			Animation animation = go.AddComponent<Animation>();
+			foreach (string clip in clips)
+			{
+				AnimationClip animationClip = new AnimationClip();
+				animationClip.name = clip;
+				animation.AddClip(animationClip, clip);
+			}
+			return go;
+		}
+
+		[Fact]
+		public void CharacterEventsTurnEyesFaceAndMountAnObject()
+		{
+			Sequence cut = Level("Faces", 1);
+			GameObject erica = Character("Erica", Vector3.zero, "Facial_EyesLeft", "Facial_Happy");
+			GameObject head = Place("HeadMount", new Vector3(0, 2, 0));
+			head.transform.parent = erica.transform;
+			GameObject hat = Place("Hat", new Vector3(5, 0, 0));
+			cut.AddEyesEvent(0, "EyesEvent", "Eyes", S(0), S(0.6), erica, (int)EyesEvent.eyesEnum.Left);
+			cut.AddEmotionEvent(1, "EmotionEvent", "Smile", S(0), S(0.6), erica, "Happy");
+			MountEvent mount = cut.AddEvent(0, "MountEvent", "Mount", S(0.1), S(0.1)).id.GetComponent<MountEvent>();
+			mount.mountObj = hat;
+			mount.mountPoint = head.transform;
+			mount.Reload();
+
+			cut.Play();
+			EngineHost.Run(0.4f);
+
+			Assert.Equal(30, erica.animation["Facial_EyesLeft"].layer);
+			Assert.True(erica.animation["Facial_Happy"].weight > 0);
+			Assert.Same(head.transform, hat.transform.parent);
+			Assert.Equal(new Vector3(0, 2, 0), hat.transform.position);
+		}
+
+		[Fact]
+		public void AutoWalkPausesItsSequenceUntilTheWalkerArrives()
+		{
+			Sequence cut = Level("Walk", 0.5);
+			GameObject john = Character("John", Vector3.zero, "MotionGroup1");
+			john.tag = "NPC";
+			john.AddComponent<CharacterProperties>();
+			john.AddComponent<XaitMoveComponent>();
+			john.AddComponent<NPCNavMeshController>();
+			GameObject door = Place("DoorMarker", new Vector3(0, 0, 2));
+			cut.AddAutoWalkEvent(0, "AutoWalkEvent", "ToDoor", S(0), S(0.2), john, door);
+			bool ended = false;
+
+			cut.Play((s, a) => ended = true);
+			EngineHost.Run(0.5f);
+			Assert.True(cut.IsPaused);
+			EngineHost.Run(3f);
+
+			Assert.True(Vector3.Distance(john.transform.position, door.transform.position) < 0.11f);
+			Assert.True(ended);
+		}
+
+		[Fact]
+		public void AudioEventsStartAndFadeASound()
+		{
+			Sequence cut = Level("Sound", 1);
+			GameObject radio = Place("Radio", Vector3.zero);
+			radio.AddComponent<AudioSource>().clip = (AudioClip)Resources.Load("Audio/SFX/Common/ericapoweramb", typeof(AudioClip));
+			radio.audio.loop = true;
+			VolumeSetter volume = radio.AddComponent<VolumeSetter>();
+			cut.AddAudioStartStopEvent(0, "AudioStartStopEvent", "RadioOn", S(0), S(0.1), radio, 1);
+			cut.AddAudioFadeEvent(1, "AudioFadeEvent", "RadioFade", S(0.1), S(0.5), radio, 0);
+
+			cut.Play();
+			EngineHost.Run(0.3f);
+			Assert.True(radio.audio.isPlaying);
+			EngineHost.Run(1f);
+
+			Assert.InRange(volume.FadeMultiplier, 0.1f, 0.8f);
+		}
+
+		[Fact]
+		public void CameraAndVisualEventsSwitchDisableAndDestroy()
+		{
+			Sequence cut = Level("Cameras", 1);
+			Camera overview = new GameObject("Overview").AddComponent<Camera>();
+			overview.enabled = false;
+			Camera main = Camera.main;
+			cut.AddCamEvent(0, "SwitchCameraEvent", "ToOverview", S(0), S(0.2), overview);
+			DisableCameraEvent disable = cut.AddEvent(1, "DisableCameraEvent", "Off", S(0.3), S(0.1)).id.GetComponent<DisableCameraEvent>();
+			disable.disableCameraName = "Overview";
+			Place("Vase", Vector3.zero);
+			cut.AddEvent(0, "DestroyObjectEvent", "Break", S(0.3), S(0.1)).id.GetComponent<DestroyObjectEvent>().objName = "Vase";
+			cut.AddEvent(1, "DestroyObjectEvent", "NoSuchObject", S(0.3), S(0.1)).id.GetComponent<DestroyObjectEvent>().objName = "Missing";
+
+			cut.Play();
+			EngineHost.Run(0.2f);
+			Assert.True(overview.enabled);
+			Assert.False(main.enabled);
+			EngineHost.Run(0.6f);
+
+			Assert.False(overview.enabled);
+			Assert.Null(GameObject.Find("Vase"));
+		}
+
+		[Fact]
+		public void FlowEventsPlayAnotherSequenceReturnControlAndLoadALevel()
+		{
+			Sequence cut = Level("Flow", 1);
+			Sequence next = Sequence.AddSequence("Next", 1, S(1));
+			next.AddEvent(0, "SequenceBGEvent", "Background", S(0), S(1));
+			cut.AddPlayOtherSequenceEvent(0, "PlayOtherSequenceEvent", "PlayNext", S(0), S(0.1), next.gameObject);
+			cut.AddEvent(1, "PlayerControlEvent", "Control", S(0.1), S(0.1));
+			cut.AddLoadLevelEvent(0, "LoadLevelEvent", "ToMenu", S(0.5), S(0.1), Scenes.StartScene);
+
+			cut.Play();
+			EngineHost.Run(0.3f);
+			Assert.True(next.IsPlaying);
+			Assert.False(PosGuiLayers.IsBusy);
+			EngineHost.Run(0.5f);
+
+			Assert.Equal(Scenes.StartScene, Application.loadedLevelName);
+			// The level was loaded under the playing sequences, so their busy count is left raised.
+			Assert.Equal(2, PosGuiLayers.CurrentBusySequences);
+			PosGuiLayers.ResetBusySequenceCounter();
+			PosGuiLayers.IsBusy = false;
+		}
+
+		[Fact]
+		public void ConversationsAndSequenceLayoutRoundTripThroughXml()
+		{
+			Melnoro.Gameplay.Conversations conversations = new Melnoro.Gameplay.Conversations();
+			conversations.Add("Intro").AddLine().Text = "Hello";
+			string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i7-conversations.xml");
+			conversations.Save(path);
+			Melnoro.Gameplay.Conversations loaded = new Melnoro.Gameplay.Conversations();
+			loaded.Load(path);
+			Assert.Equal("Hello", loaded.Find("Intro").Lines[0].Text);
+
+			SequenceData layout = new SequenceData();
+			layout.data.numOfTracks = 2;
+			layout.data.eventName = new System.Collections.Generic.List<string> { "Say" };
+			SequenceData back = (SequenceData)SequenceData.DeserializeObject(layout.SerializeObject());
+			Assert.Equal(2, back.data.numOfTracks);
+			Assert.Equal("Say", back.data.eventName[0]);
 		}
 	}
 }
