@@ -10,11 +10,11 @@ namespace Melnoro.LogicManager
 	    private static IInterfaceManager ui;
 	
 		/// <summary>
-		/// Created on first access and cached. A null or destroyed result is retried next time.
+		/// Created on first access and cached. A null result is retried next time.
 		/// </summary>
 		public static IInterfaceManager InterfaceManager {
 			get {
-			    if (ui as Object == null)
+			    if (ui == null)
 			        ui = GameSetup.Instance.CreateInterfaceManager ();
 				return ui;
 			}
