@@ -20,6 +20,9 @@ namespace Melnoro.Script.Generated
 			Declare("Unlocked_Regression", false, true);
 			Declare("Unlocked_Synergy", false, true);
 			Declare("Unlocked_Pre_Cognition", false, true);
+			Declare("Candle", new Melnoro.Gameplay.InventoryItem("Candle"), true);
+			Declare("Matches", new Melnoro.Gameplay.InventoryItem("Matches"), true);
+			Declare("LitCandle", new Melnoro.Gameplay.InventoryItem("LitCandle"), true);
 		}
 	}
 }

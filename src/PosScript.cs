@@ -699,6 +699,8 @@ public class PosScript : MonoBehaviour
         // and when it's enterred again the script will be run again.
         ClearSubroutines();
 
+        LoadedFromSave = false;
+
         //Reset the triggered nodes
         triggeredNodes.Clear();
 

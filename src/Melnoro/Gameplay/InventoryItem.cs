@@ -7,7 +7,7 @@ namespace Melnoro.Gameplay
 	public class InventoryItem : ICloneable
 	{
 		/// <summary>
-		/// Shared counter. Each item that becomes owned takes the current value and advances it, so
+		/// Shared counter, the last index handed out. Each item that becomes owned advances it and takes it, so
 		/// Index records acquisition order. Index -1 marks an item with no slot.
 		/// </summary>
 		public static int GlobalIndex = -1;
@@ -17,7 +17,7 @@ namespace Melnoro.Gameplay
 		public InventoryItem (string name, InventoryItemStatus status, int index) {
 			Name = name; Status = status; Index = index;
 			if (Index == -1 && Status == InventoryItemStatus.Own)
-				Index = GlobalIndex++;
+				Index = ++GlobalIndex;
 		}
 		/// <summary>
 		/// Status must match an enum member name, or Enum.Parse throws. An empty index means -1,
@@ -32,7 +32,7 @@ namespace Melnoro.Gameplay
 			else
 				Index = int.Parse (index);
 			if (Index == -1 && Status == InventoryItemStatus.Own)
-				Index = GlobalIndex++;
+				Index = ++GlobalIndex;
 		}
 
 		public string Name { get; set; }
@@ -47,7 +47,7 @@ namespace Melnoro.Gameplay
 			if (Status == InventoryItemStatus.Own && status != InventoryItemStatus.Own)
 				Index = -1;
 			if (Status != InventoryItemStatus.Own && status == InventoryItemStatus.Own)
-				Index = GlobalIndex++;
+				Index = ++GlobalIndex;
 			Status = status;
 		}
 		

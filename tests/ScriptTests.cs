@@ -1,0 +1,167 @@
+using System.Xml;
+using Melnoro.Gameplay;
+using Melnoro.Script;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Melnoro.Script.Generated
+{
+	// A compiled diagram of a test scene, as the generator writes one: Init counts the visits in a persistent variable.
+	public class Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c : Context
+	{
+		public int Visits;
+		public int Temporary;
+
+		public override void Init(GameObject go)
+		{
+			Visits++;
+			Temporary++;
+		}
+
+		public override void Load(IContextLoader loader)
+		{
+			Visits = (int)loader.Load(typeof(int), "Visits", true, 0);
+			Temporary = (int)loader.Load(typeof(int), "Temporary", false, 0);
+		}
+
+		public override void Save(IContextSaver saver)
+		{
+			saver.Save(typeof(int), "Visits", true, Visits);
+			saver.Save(typeof(int), "Temporary", false, Temporary);
+		}
+
+		public override void Reset()
+		{
+			Visits = 0;
+			Temporary = 0;
+		}
+
+		public override T Get<T>(string name)
+		{
+			return (T)(object)(name == "Visits" ? Visits : Temporary);
+		}
+
+		public override void Set<T>(string name, T val)
+		{
+		}
+
+		public override void SetGlobalVariables(Context context)
+		{
+		}
+	}
+}
+
+namespace Tests
+{
+	public class ScriptTests
+	{
+		private const string TestScene = "ScriptTestScene";
+
+		private static Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c EnterTestScene()
+		{
+			EngineHost.RegisterScene(TestScene, () =>
+			{
+				GameObject o = new GameObject("PosScript");
+				o.SetActive(false);
+				o.AddComponent<PosScript>().VisualScriptUuid = "0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c";
+				o.SetActive(true);
+			});
+			EngineHost.LoadLevel(TestScene);
+			EngineHost.Run(0.1f);
+			return (Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c)typeof(PosScript)
+				.GetField("localDiagramContext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(PosScript.CurrentSceneScript);
+		}
+
+		[Fact]
+		public void SceneStateIsStoredOnUnloadAndNewGameResetsAll()
+		{
+			ScriptNodeTests.StartLevel();
+
+			PosScript.GlobalContext.Set("EventArg1", "kept");
+			PosScript.Trigger("node-1");
+			PosScript.AddHintPage("hint-1", 2, 0);
+			Assert.Equal(1, EnterTestScene().Visits);
+			EngineHost.LoadLevel(Scenes.FirstLevel);
+			EngineHost.Run(0.1f);
+			Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c diagram = EnterTestScene();
+			Assert.Equal(2, diagram.Visits);
+			Assert.Equal(1, diagram.Temporary);
+			Assert.Equal("kept", PosScript.GlobalContext.Get<string>("EventArg1"));
+			Assert.True(PosScript.IsTriggered("node-1"));
+
+			// New Game from the in-game menu wipes globals, triggers, hints and the stored scene state.
+			EngineHost.LoadLevel(Scenes.FirstLevel);
+			EngineHost.Run(0.1f);
+			ScriptNodeTests.NewGameFromMenu();
+			Assert.Equal("", PosScript.GlobalContext.Get<string>("EventArg1"));
+			Assert.False(PosScript.IsTriggered("node-1"));
+			Assert.Empty(PosScript.GetHintBook());
+			Assert.Equal(1, EnterTestScene().Visits);
+		}
+
+		[Fact]
+		public void InventoryBagsHintBookAndHoverText()
+		{
+			ScriptNodeTests.StartLevel();
+			PosScript.AddItem("Matches");
+			PosScript.AddItem("Candle");
+			Assert.Throws<System.Exception>(() => PosScript.AddItem("NoSuchItem"));
+			Assert.Equal(new[] { "Matches", "Candle" }, PosScript.OwnedInventoryItems);
+			PosScript.CurrentItem = "Candle";
+			Assert.Equal("Candle", PosScript.CurrentItem);
+
+			// A new bag starts empty and the selection of an item not owned there is dropped; the old bag comes back whole.
+			PosScript.SwitchInventoryBag(2);
+			Assert.Empty(PosScript.OwnedInventoryItems);
+			Assert.Null(PosScript.CurrentItem);
+			PosScript.AddItem("LitCandle");
+			PosScript.SwitchInventoryBag(1);
+			Assert.Equal(new[] { "Matches", "Candle" }, PosScript.OwnedInventoryItems);
+			Assert.Equal(1, PosScript.GetCurrentInventoryBag());
+
+			PosScript.AddHintPage("a", 3, 1);
+			PosScript.AddHintPage("b", 1, 0);
+			PosScript.AddHintPage("a", 9, 9);
+			PosScript.RevealAnswer("a");
+			PosScript.RevealAnswer("missing");
+			PosScript.RemoveHintPage("b");
+			HintPage page = Assert.Single(PosScript.GetHintBook());
+			Assert.Equal(3, page.totalAnswers);
+			Assert.Equal(2, page.GetTotalRevealedAnswers());
+
+			Assert.Equal("Quit", PosScript.GetHoverText("GUI_MainMenu_Quit"));
+			Assert.Null(PosScript.GetHoverText("NoSuchHotspot"));
+			Assert.Null(PosScript.GetHoverText(""));
+		}
+
+		[Fact]
+		public void SaveAndLoadScriptData()
+		{
+			ScriptNodeTests.StartLevel();
+			PosScript.AddItem("Candle");
+			PosScript.GlobalContext.Set("Unlocked_Projection", true);
+			PosScript.Trigger("node-2");
+			PosScript.AddHintPage("h", 2, 1);
+			PosScript.ScriptData saved = PosScript.CurrentSceneScript.SaveScriptData();
+			XmlElement xml = new XmlDocument().CreateElement("ScriptData");
+			saved.Serialize(xml);
+			PosScript.ScriptData read = new PosScript.ScriptData();
+			read.Deserialize(xml);
+
+			ScriptNodeTests.StartLevel();
+			Assert.Empty(PosScript.OwnedInventoryItems);
+			PosScript.CurrentSceneScript.LoadScriptData(read);
+			Assert.True(PosScript.LoadedFromSave);
+			Assert.Equal(new[] { "Candle" }, PosScript.OwnedInventoryItems);
+			Assert.True(PosScript.GetGlobalBool("Unlocked_Projection"));
+			Assert.True(PosScript.IsTriggered("node-2"));
+			Assert.Equal(1, Assert.Single(PosScript.GetHintBook()).GetTotalRevealedAnswers());
+
+			// A New Game after a load is no longer "loaded from save".
+			ScriptNodeTests.NewGameFromMenu();
+			Assert.False(PosScript.LoadedFromSave);
+		}
+	}
+}
