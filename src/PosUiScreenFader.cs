@@ -62,10 +62,10 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
             fadingIn = true;
         }
 
-        // Alpha moves by maxAlpha-independent steps of deltaTime/duration per pass. For a
-        // one-second fade at 60 fps that is about 0.0167 per frame, so a full fade to 1 takes
-        // about a second. A zero duration leaves alpha where the Fade call set it.
-        if (durationInSeconds > 0)
+        // Alpha moves by maxAlpha-independent steps of deltaTime/duration once per frame, on the
+        // repaint pass. For a one-second fade at 60 fps that is about 0.0167 per frame, so a full
+        // fade to 1 takes about a second. A zero duration leaves alpha where the Fade call set it.
+        if (durationInSeconds > 0 && Event.current.type == EventType.Repaint)
         {
             if (fadingIn)
             {

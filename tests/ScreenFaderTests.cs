@@ -15,13 +15,14 @@ namespace Tests
 			EngineHost.Run(1.2f);
 			Assert.True(fader.IsFadedIn());
 
+			// Each fade takes its duration, however many GUI passes a frame has.
 			fader.FadeOut(0.5f);
 			Assert.False(fader.IsFadedOut());
 			EngineHost.Run(0.7f);
 			Assert.True(fader.IsFadedOut());
 			Assert.Contains("Texture (0,0,1920,1080)", EngineHost.DescribeScreen());
 			fader.FadeIn(new Color(1f, 0f, 0f), 0.5f);
-			EngineHost.Run(0.2f);
+			EngineHost.Run(0.35f);
 			Assert.False(fader.IsFadedIn());
 			EngineHost.Run(0.5f);
 			Assert.True(fader.IsFadedIn());
