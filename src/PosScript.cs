@@ -700,6 +700,8 @@ public class PosScript : MonoBehaviour
         ClearSubroutines();
         LoadedFromSave = false;
 
+        LoadedFromSave = false;
+
         //Reset the triggered nodes
         triggeredNodes.Clear();
 
