@@ -700,8 +700,6 @@ public class PosScript : MonoBehaviour
         ClearSubroutines();
         LoadedFromSave = false;
 
-        LoadedFromSave = false;
-
         //Reset the triggered nodes
         triggeredNodes.Clear();
 

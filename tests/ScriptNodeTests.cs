@@ -270,9 +270,6 @@ namespace Tests
 		{
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "script-tests");
 			Melnoro.SaveGame.IsNewGame = true;
-			System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance;
-			typeof(LogicManager).GetField("ui", hidden).SetValue(null, null);
-			typeof(Melnoro.Config.GameSetup).GetField("interfaceManager", hidden).SetValue(Melnoro.Config.GameSetup.Instance, null);
 			Scenes.Start();
 		}
 

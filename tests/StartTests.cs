@@ -11,7 +11,7 @@ namespace Tests
 		[Fact]
 		public void StartSceneShowsStartMenu()
 		{
-			ScriptNodeTests.FreshStart();
+			Scenes.Start();
 			EngineHost.Run(1f);
 
 			string screen = EngineHost.DescribeScreen();

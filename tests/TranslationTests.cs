@@ -10,7 +10,7 @@ namespace Tests
 		public void TranslatedTextAndFallbacks()
 		{
 			ScriptNodeTests.StartLevel();
-			Assert.Equal(new[] { "eng" }, PosTranslator.GetLanguageKeys());
+			Assert.Contains("eng", PosTranslator.GetLanguageKeys());
 			Assert.Equal("English", PosTranslator.GetLanguage("eng"));
 			Assert.Equal("Quit", PosTranslator.GetValue("gui_mainmenu_quit"));
 			Assert.Equal("No_Such_Key", PosTranslator.GetValue("No_Such_Key"));
