@@ -4,13 +4,14 @@ using UnityEngine;
 
 namespace Melnoro.Script.Generated
 {
-	public class Diagram_7c2e4a9f1b3d4c5e8f6a0b1c2d3e4f51 : GeneratedContext
+	public partial class Diagram_7c2e4a9f1b3d4c5e8f6a0b1c2d3e4f51 : GeneratedContext
 	{
 		public override void Init(GameObject go)
 		{
 			PosScriptEvent_Loaded loadingScript = new PosScriptEvent_Loaded();
 			loadingScript.Out += LoadingScript_Out;
 			loadingScript.Loaded();
+			SetUpInterfaces(go);
 		}
 
 		private void LoadingScript_Out(object sender, EventArgs e)

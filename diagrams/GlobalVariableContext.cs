@@ -20,6 +20,9 @@ namespace Melnoro.Script.Generated
 			Declare("Unlocked_Regression", false, true);
 			Declare("Unlocked_Synergy", false, true);
 			Declare("Unlocked_Pre_Cognition", false, true);
+			Declare("Coin", new Melnoro.Gameplay.InventoryItem("Coin"), true);
+			Declare("String", new Melnoro.Gameplay.InventoryItem("String"), true);
+			Declare("Pendulum", new Melnoro.Gameplay.InventoryItem("Pendulum"), true);
 		}
 	}
 }

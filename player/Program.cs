@@ -1,6 +1,6 @@
 // The player: does the engine's part of starting the game and no more.
 // It sets the engine stand-in up, loads the start scene and runs frames, driven by commands on standard input:
-// click X Y, key NAME, type TEXT, wait SECONDS, screen, quit.
+// click X Y, move X Y, key NAME, press NAME, release NAME (a key or Mouse0), type TEXT, wait SECONDS, screen, quit.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -35,6 +35,16 @@ namespace Player
 					break;
 				case "key":
 					EngineHost.Key(arg);
+					break;
+				case "move":
+					string[] to = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					EngineHost.Move(float.Parse(to[0], CultureInfo.InvariantCulture), float.Parse(to[1], CultureInfo.InvariantCulture));
+					break;
+				case "press":
+					EngineHost.Press(arg);
+					break;
+				case "release":
+					EngineHost.Release(arg);
 					break;
 				case "type":
 					EngineHost.Type(arg);

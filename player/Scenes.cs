@@ -14,7 +14,7 @@ namespace Player
 		public static void Register()
 		{
 			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid));
-			EngineHost.RegisterScene(FirstLevel, () => BuildScene(FirstLevel, FirstLevelUuid));
+			EngineHost.RegisterScene(FirstLevel, () => { BuildFirstLevelObjects(); BuildScene(FirstLevel, FirstLevelUuid); });
 		}
 
 		/// <summary>Sets the engine stand-in up anew and loads the start scene.</summary>
@@ -23,6 +23,31 @@ namespace Player
 			EngineHost.Reset();
 			Register();
 			EngineHost.LoadLevel(StartScene);
+		}
+
+		// The first level's hotspots, 10 units in front of the camera: the Door at GUI point (680,540), the Painting at
+		// (1240,540), the Footprints at (960,727); and the BlackBarCamera whose effects the cognition bar copies.
+		private static void BuildFirstLevelObjects()
+		{
+			GameObject door = Hotspot("Door", new Vector3(-3f, 0f, 10f));
+			HoverGameObject hover = door.AddComponent<HoverGameObject>();
+			hover.SubroutineName = "Door_Click";
+			hover.HoverCursor = "PointerHover";
+			Hotspot("Painting", new Vector3(3f, 0f, 10f));
+			Hotspot("Footprints", new Vector3(0f, -2f, 10f));
+
+			GameObject blackBarCamera = new GameObject("BlackBarCamera");
+			blackBarCamera.AddComponent<Camera>().enabled = false;
+			blackBarCamera.AddComponent<DesaturateEffect>();
+			blackBarCamera.AddComponent<NoiseEffect>();
+		}
+
+		private static GameObject Hotspot(string name, Vector3 position)
+		{
+			GameObject hotspot = new GameObject(name);
+			hotspot.transform.position = position;
+			hotspot.AddComponent<BoxCollider>();
+			return hotspot;
 		}
 
 		private static void BuildScene(string name, string uuid)

@@ -14,7 +14,7 @@ public class PosClickableObject : MonoBehaviour
 	protected string pointerName;
 
 	private bool hovered;
-	private bool showHotspot;
+	private bool isAvailable;
 
 	/// <summary>
 	/// Nothing in the scene can be clicked while busy, while the overlay is hidden, or while a
@@ -43,9 +43,8 @@ public class PosClickableObject : MonoBehaviour
 
 	void Update()
 	{
-		bool isAvailable = IsAvailable();
+		isAvailable = IsAvailable();
 		ParseIsAvailableCheck(isAvailable);
-		showHotspot = isAvailable && (PosGuiLayers.CheckHotspotTrigger() || PosGuiLayers.HotspotTriggerOverride);
 
 		IInterfaceManager interfaceManager = LogicManager.InterfaceManager;
 		if (interfaceManager == null)
@@ -76,6 +75,9 @@ public class PosClickableObject : MonoBehaviour
 		// Behind the interface layers.
 		GUI.depth = 10;
 
+		// The menu bar sets HotspotTriggerOverride anew in each GUI pass (at a lower depth, so after
+		// this one), which is why it is read here and not in Update.
+		bool showHotspot = isAvailable && (PosGuiLayers.CheckHotspotTrigger() || PosGuiLayers.HotspotTriggerOverride);
 		if (!showHotspot || Event.current.type != EventType.Repaint)
 		{
 			return;

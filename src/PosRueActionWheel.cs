@@ -33,6 +33,7 @@ public class PosRueActionWheel : MonoBehaviour, IDisposable, IActionWheel
 	protected Rect mainWheelRect;
 	protected List<Rect> actionPositions;
 	protected List<GUIStyle> actionStyles;
+	protected List<IAction> slotActions;
 	protected bool newActionAdded;
 
 	private object actionListLock = new object();
@@ -166,6 +167,7 @@ public class PosRueActionWheel : MonoBehaviour, IDisposable, IActionWheel
 				mainWheelRect = new Rect (actualPos.x - scaledHotSpot.x, actualPos.y - scaledHotSpot.y, scaledMainWheelDimensions.x, scaledMainWheelDimensions.y);
 				actionPositions = new List<Rect>();
 				actionStyles = new List<GUIStyle>();
+				slotActions = new List<IAction>();
 
 				// Use a normalized resolution, then scale that to fit the current screen dimensions, so that the UI scales properly
 				Vector2 encircledPos = new Vector2(51,51) * scaleHeight; // 0
@@ -261,6 +263,7 @@ public class PosRueActionWheel : MonoBehaviour, IDisposable, IActionWheel
 
 					actionPositions.Add(pos);
 					actionStyles.Add(style);
+					slotActions.Add(action);
 				}
 				newActionAdded = false;
 			}
@@ -270,8 +273,8 @@ public class PosRueActionWheel : MonoBehaviour, IDisposable, IActionWheel
 			bool isHovering = false;
 			bool triggered = false;
 			IAction triggerAction = null;
-			// Only the first slot under the mouse is highlighted or triggered; slots are indexed
-			// in step with actions only if none were skipped during layout.
+			// Only the first slot under the mouse is highlighted or triggered; slotActions holds the
+			// action of each laid-out slot, skipped actions left out.
 			for (int i = 0; i < actionPositions.Count; ++i)
 			{
 				if (!isHovering)
@@ -292,7 +295,7 @@ public class PosRueActionWheel : MonoBehaviour, IDisposable, IActionWheel
 						}
 						if (!triggered && PosGuiLayers.IsLeftMouseUp(true))
 						{
-							triggerAction = actions[i];
+							triggerAction = slotActions[i];
 							triggered = true;
 							evtCurrent.Use();
 						}

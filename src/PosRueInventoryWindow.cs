@@ -439,8 +439,8 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		}
 		
 		// Clicks inside the pane are consumed so they do not reach the scene beneath. A release
-		// elsewhere closes an expanded pane, except over the tab or the cognition bar.
-		if (currentEvent.type != EventType.Repaint)
+		// elsewhere closes an expanded pane, except over the tab, a mode icon or the cognition bar.
+		if (currentEvent.type != EventType.Repaint && currentEvent.type != EventType.Used)
 		{
 			if (leftMousePressed || leftMouseClicked)
 			{
@@ -825,8 +825,8 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 	}
 	
 	/// <summary>
-	/// Pairs match regardless of order. A null action on an existing pair stores null in the map,
-	/// while a null action for an unknown pair adds nothing. Combinable names are only ever added
+	/// Pairs match regardless of order. A null action removes an existing pair, and adds nothing
+	/// for an unknown pair. Combinable names are only ever added
 	/// here, and are removed only by Clear.
 	/// </summary>
 	public void SetCombineAction (InventoryItem oldItem1, InventoryItem oldItem2, InventoryItem newItem, IAction combineAction)
@@ -840,7 +840,11 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 				break;
 			}
 		}
-		if(combineDuo != null)
+		if(combineDuo != null && combineAction == null)
+		{
+			combineActionMap.Remove(combineDuo);
+		}
+		else if(combineDuo != null)
 		{
 			combineActionMap[combineDuo] = combineAction;
 		}

@@ -79,6 +79,12 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
         MemoryManager.OnMemoryLow += OnMemoryLow;
     }
 
+    // The hover hit test is shared by all hover queries of one frame.
+    public virtual void LateUpdate()
+    {
+        PosGuiLayers.ClearMouseHoverStatus();
+    }
+
     public virtual void Destroy()
     {
         MemoryManager.OnMemoryLow -= OnMemoryLow;

@@ -226,6 +226,37 @@ namespace UnityEngine
 			Frame();
 		}
 
+		public static void Move(float x, float y)
+		{
+			Input.HostMouseMove(new Vector2(x, y));
+			Frame();
+		}
+
+		/// <summary>Holds a key, or a mouse button named Mouse0..Mouse2, down until Release.</summary>
+		public static void Press(string keyCodeName)
+		{
+			Hold(keyCodeName, true);
+		}
+
+		public static void Release(string keyCodeName)
+		{
+			Hold(keyCodeName, false);
+		}
+
+		static void Hold(string keyCodeName, bool down)
+		{
+			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), keyCodeName, true);
+			if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2)
+			{
+				Input.HostMouseButton(key - KeyCode.Mouse0, down);
+			}
+			else
+			{
+				Input.HostKey(key, down);
+			}
+			Frame();
+		}
+
 		public static void Type(string text)
 		{
 			Input.HostType(text);
