@@ -23,6 +23,9 @@ namespace Melnoro.Script.Generated
 			Declare("Candle", new Melnoro.Gameplay.InventoryItem("Candle"), true);
 			Declare("Matches", new Melnoro.Gameplay.InventoryItem("Matches"), true);
 			Declare("LitCandle", new Melnoro.Gameplay.InventoryItem("LitCandle"), true);
+			Declare("Coin", new Melnoro.Gameplay.InventoryItem("Coin"), true);
+			Declare("String", new Melnoro.Gameplay.InventoryItem("String"), true);
+			Declare("Pendulum", new Melnoro.Gameplay.InventoryItem("Pendulum"), true);
 		}
 	}
 }

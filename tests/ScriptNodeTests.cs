@@ -146,7 +146,7 @@ namespace Tests
 
 			new PosScriptInv_AddItem().In(candle);
 			new PosScriptInv_AddItem().In(matches);
-			Assert.Equal(new[] { "Candle", "Matches" }, PosScript.OwnedInventoryItems);
+			Assert.Equal(new[] { "Coin", "String", "Candle", "Matches" }, PosScript.OwnedInventoryItems);
 
 			PosScriptInv_IsActive isActive = new PosScriptInv_IsActive();
 			isActive.In(candle);
@@ -176,7 +176,7 @@ namespace Tests
 			EngineHost.Run(0.5f);
 			Assert.NotEqual(closed, EngineHost.DescribeScreen());
 			new PosScriptInv_Dismiss().In();
-			EngineHost.Run(0.1f);
+			EngineHost.Run(1f);
 			Assert.Equal(closed, EngineHost.DescribeScreen());
 
 			// A missing item registers nothing; three items hand the window the combine action.

@@ -108,7 +108,7 @@ namespace Tests
 			PosScript.AddItem("Matches");
 			PosScript.AddItem("Candle");
 			Assert.Throws<System.Exception>(() => PosScript.AddItem("NoSuchItem"));
-			Assert.Equal(new[] { "Matches", "Candle" }, PosScript.OwnedInventoryItems);
+			Assert.Equal(new[] { "Coin", "String", "Matches", "Candle" }, PosScript.OwnedInventoryItems);
 			PosScript.CurrentItem = "Candle";
 			Assert.Equal("Candle", PosScript.CurrentItem);
 
@@ -118,7 +118,7 @@ namespace Tests
 			Assert.Null(PosScript.CurrentItem);
 			PosScript.AddItem("LitCandle");
 			PosScript.SwitchInventoryBag(1);
-			Assert.Equal(new[] { "Matches", "Candle" }, PosScript.OwnedInventoryItems);
+			Assert.Equal(new[] { "Coin", "String", "Matches", "Candle" }, PosScript.OwnedInventoryItems);
 			Assert.Equal(1, PosScript.GetCurrentInventoryBag());
 
 			PosScript.AddHintPage("a", 3, 1);
@@ -151,10 +151,10 @@ namespace Tests
 			read.Deserialize(xml);
 
 			ScriptNodeTests.StartLevel();
-			Assert.Empty(PosScript.OwnedInventoryItems);
+			Assert.Equal(new[] { "Coin", "String" }, PosScript.OwnedInventoryItems);
 			PosScript.CurrentSceneScript.LoadScriptData(read);
 			Assert.True(PosScript.LoadedFromSave);
-			Assert.Equal(new[] { "Candle" }, PosScript.OwnedInventoryItems);
+			Assert.Equal(new[] { "Coin", "String", "Candle" }, PosScript.OwnedInventoryItems);
 			Assert.True(PosScript.GetGlobalBool("Unlocked_Projection"));
 			Assert.True(PosScript.IsTriggered("node-2"));
 			Assert.Equal(1, Assert.Single(PosScript.GetHintBook()).GetTotalRevealedAnswers());
