@@ -1,5 +1,9 @@
 // Compiled visual script of the first level "FirstLevel": its Loading Script node sets the game up again, then fades in from the start menu's fade-out.
+// It also fills the hint book and registers the phone's subroutines: each logs its name and returns, Phone_WaitForHint after a wait,
+// and Phone_Call_Mom unlocks the calendar and the people search, then Mom's text message opens on the phone.
 using System;
+using Melnoro.Ui;
+using Melnoro.Ui.Rue;
 using UnityEngine;
 
 namespace Melnoro.Script.Generated
@@ -16,6 +20,60 @@ namespace Melnoro.Script.Generated
 		private void LoadingScript_Out(object sender, EventArgs e)
 		{
 			Melnoro.LogicManager.LogicManager.InterfaceManager.ScreenFader.FadeIn(Color.black, 1.0f);
+			AddPhoneSubroutines();
+		}
+
+		private static readonly string[] phoneSubroutines =
+		{
+			"Phone_Exit", "Phone_Calendar_Opened", "Phone_Calendar_Locked", "Phone_Look_Mom", "Phone_Call_Dad", "Phone_Look_Dad",
+			"Phone_NoSearchOptions", "Phone_NoSearchResults", "Phone_Search_People", "Phone_Search_Found", "Phone_Search_Result_Teacher",
+			"Phone_Ringtone_LowTide", "Phone_Ringtone_Default", "Phone_TSL_Clicked", "Phone_TSL_Cancel"
+		};
+
+		private void AddPhoneSubroutines()
+		{
+			PosScript.AddHintPage("FirstLevel_Door", 2, 0);
+			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
+			foreach (string name in phoneSubroutines)
+			{
+				interfaceManager.AddSubroutine(name, new ScriptSubroutine(name, LogAndReturn));
+			}
+			interfaceManager.AddSubroutine("Phone_WaitForHint", new ScriptSubroutine("Phone_WaitForHint", WaitForHint));
+			interfaceManager.AddSubroutine("Phone_Call_Mom", new ScriptSubroutine("Phone_Call_Mom", CallMom));
+		}
+
+		private static string Log(object subroutine)
+		{
+			string name = ((ScriptSubroutine)subroutine).Name;
+			new PosScript_DebugLog().Log("Subroutine " + name);
+			return name;
+		}
+
+		private void LogAndReturn(object sender, EventArgs e)
+		{
+			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine(Log(sender));
+		}
+
+		private void WaitForHint(object sender, EventArgs e)
+		{
+			Log(sender);
+			PosScript_DebugLog waitNode = new PosScript_DebugLog();
+			new PosWaiter(waitNode, HintArrived, 2.0f).Wait();
+		}
+
+		private void HintArrived(object sender, EventArgs e)
+		{
+			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine("Phone_WaitForHint");
+		}
+
+		private void CallMom(object sender, EventArgs e)
+		{
+			Log(sender);
+			GlobalVariables.Set("Phone_Calendar_Unlocked", true);
+			GlobalVariables.Set("Phone_Search_People_Unlocked", true);
+			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
+			interfaceManager.ReturnFromSubroutine("Phone_Call_Mom");
+			(interfaceManager as IRueInterfaceManager).Cellphone.NewMessage("Phone_Message_Mom");
 		}
 	}
 }

@@ -20,6 +20,8 @@ namespace Melnoro.Script.Generated
 			Declare("Unlocked_Regression", false, true);
 			Declare("Unlocked_Synergy", false, true);
 			Declare("Unlocked_Pre_Cognition", false, true);
+			Declare("Phone_Calendar_Unlocked", false, true);
+			Declare("Phone_Search_People_Unlocked", false, true);
 		}
 	}
 }

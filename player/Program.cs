@@ -1,6 +1,6 @@
 // The player: does the engine's part of starting the game and no more.
 // It sets the engine stand-in up, loads the start scene and runs frames, driven by commands on standard input:
-// click X Y, key NAME, type TEXT, wait SECONDS, screen, quit.
+// click X Y, press X Y, release, key NAME, type TEXT, wait SECONDS, screen, quit.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -30,8 +30,21 @@ namespace Player
 			switch (parts[0])
 			{
 				case "click":
+				case "press":
 					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					EngineHost.Click(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+					float x = float.Parse(xy[0], CultureInfo.InvariantCulture);
+					float y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+					if (parts[0] == "click")
+					{
+						EngineHost.Click(x, y);
+					}
+					else
+					{
+						EngineHost.Press(x, y);
+					}
+					break;
+				case "release":
+					EngineHost.Release();
 					break;
 				case "key":
 					EngineHost.Key(arg);

@@ -38,6 +38,14 @@ namespace Player
 			script.VisualScriptName = name;
 			script.VisualScriptUuid = uuid;
 			scriptObject.SetActive(true);
+
+			if (name == FirstLevel)
+			{
+				GameObject door = new GameObject("Front_Door");
+				door.transform.position = new Vector3(0f, 0f, 5f);
+				door.AddComponent<BoxCollider>();
+				door.AddComponent<HoverGameObject>();
+			}
 		}
 	}
 }

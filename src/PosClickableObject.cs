@@ -14,7 +14,7 @@ public class PosClickableObject : MonoBehaviour
 	protected string pointerName;
 
 	private bool hovered;
-	private bool showHotspot;
+	private bool available;
 
 	/// <summary>
 	/// Nothing in the scene can be clicked while busy, while the overlay is hidden, or while a
@@ -45,7 +45,7 @@ public class PosClickableObject : MonoBehaviour
 	{
 		bool isAvailable = IsAvailable();
 		ParseIsAvailableCheck(isAvailable);
-		showHotspot = isAvailable && (PosGuiLayers.CheckHotspotTrigger() || PosGuiLayers.HotspotTriggerOverride);
+		available = isAvailable;
 
 		IInterfaceManager interfaceManager = LogicManager.InterfaceManager;
 		if (interfaceManager == null)
@@ -76,7 +76,9 @@ public class PosClickableObject : MonoBehaviour
 		// Behind the interface layers.
 		GUI.depth = 10;
 
-		if (!showHotspot || Event.current.type != EventType.Repaint)
+		// Read while drawing: the menu bar sets the override in its layout and input passes and
+		// clears it in its repaint pass, which comes after this one.
+		if (!available || Event.current.type != EventType.Repaint || !(PosGuiLayers.CheckHotspotTrigger() || PosGuiLayers.HotspotTriggerOverride))
 		{
 			return;
 		}

@@ -1260,7 +1260,7 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 				// Without it, a click just outside the panel could land on a hidden row.
 				if (checkerBGRect.Contains(mousePos) && InterpretButton(iconRect, offset))
 				{
-					if (cellphoneContact.callSubroutineName != null)
+					if (cellphoneContact.lookSubroutineName != null)
 					{
 						CallSubroutine(cellphoneContact.lookSubroutineName);
 					}
@@ -1276,7 +1276,7 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 				Rect contactNameRect = DisplayLeftAlignedLabel(textboxRect.x + 25 * yScaleFactor, iconMiddleY, cellphoneContact.name, Color.white, 16);
 				if (checkerBGRect.Contains(mousePos) && InterpretButton(contactNameRect, offset))
 				{
-					if (cellphoneContact.lookSubroutineName != null)
+					if (cellphoneContact.callSubroutineName != null)
 					{
 						currentContact = cellphoneContact.name;
 						CallSubroutine(cellphoneContact.callSubroutineName);

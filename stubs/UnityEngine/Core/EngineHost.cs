@@ -217,6 +217,19 @@ namespace UnityEngine
 			Frame();
 		}
 
+		public static void Press(float x, float y)
+		{
+			Input.HostMouseMove(new Vector2(x, y));
+			Input.HostMouseButton(0, true);
+			Frame();
+		}
+
+		public static void Release()
+		{
+			Input.HostMouseButton(0, false);
+			Frame();
+		}
+
 		public static void Key(string keyCodeName)
 		{
 			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), keyCodeName, true);
