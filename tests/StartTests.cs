@@ -11,7 +11,7 @@ namespace Tests
 		[Fact]
 		public void StartSceneShowsStartMenu()
 		{
-			Scenes.Start();
+			FreshStart.Start();
 			EngineHost.Run(1f);
 
 			string screen = EngineHost.DescribeScreen();
