@@ -49,6 +49,12 @@ namespace Tests
 			}
 		}
 
+		private string ClickRuns(float x, float y)
+		{
+			EngineHost.Click(x, y);
+			return LastSubroutine;
+		}
+
 		private static void OpenPhoneAt(float x, float y)
 		{
 			EngineHost.Click(180, 40);
@@ -105,8 +111,7 @@ namespace Tests
 			Assert.DoesNotContain("CalendarScreen_Sunday", Screen);
 
 			PosScript.GlobalContext.Set("Phone_Calendar_Unlocked", true);
-			EngineHost.Click(1132, 363);
-			Assert.Equal("Phone_Calendar_Opened", LastSubroutine);
+			Assert.Equal("Phone_Calendar_Opened", ClickRuns(1132, 363));
 			Assert.Contains("CalendarScreen_Sunday", Screen);
 		}
 
@@ -114,18 +119,15 @@ namespace Tests
 		public void ContactIconLooksAndNameCalls()
 		{
 			OpenPhoneAt(787, 363);
-			EngineHost.Click(760, 322);
-			Assert.Equal("Phone_Look_Dad", LastSubroutine);
-			EngineHost.Click(827, 322);
-			Assert.Equal("Phone_Call_Dad", LastSubroutine);
+			Assert.Equal("Phone_Look_Dad", ClickRuns(760, 322));
+			Assert.Equal("Phone_Call_Dad", ClickRuns(827, 322));
 		}
 
 		[Fact]
 		public void CallingMomOpensHerNewMessage()
 		{
 			OpenPhoneAt(787, 363);
-			EngineHost.Click(827, 232);
-			Assert.Equal("Phone_Call_Mom", LastSubroutine);
+			Assert.Equal("Phone_Call_Mom", ClickRuns(827, 232));
 			Assert.Contains("NewMessageScreen_Header", Screen);
 			Assert.Contains("Look up your new teacher!", Screen);
 			Assert.True(PosScript.GetGlobalBool("Phone_Search_People_Unlocked"));
@@ -140,21 +142,17 @@ namespace Tests
 			PosScript.GlobalContext.Set("Phone_Search_People_Unlocked", true);
 			EngineHost.Click(960, 363);
 			EngineHost.Click(760, 547);
-			EngineHost.Click(1190, 177);
-			Assert.Equal("Phone_Search_People", LastSubroutine);
+			Assert.Equal("Phone_Search_People", ClickRuns(1190, 177));
 			EngineHost.Click(766, 598);
 			EngineHost.Click(1013, 598);
-			EngineHost.Click(1190, 177);
-			Assert.Equal("Phone_NoSearchResults", LastSubroutine);
+			Assert.Equal("Phone_NoSearchResults", ClickRuns(1190, 177));
 			Assert.Contains("BrowserScreen_NoSearchResults", Screen);
 
 			EngineHost.Click(Back, BarY);
 			EngineHost.Click(756, 632);
 			EngineHost.Click(1018, 632);
-			EngineHost.Click(1190, 177);
-			Assert.Equal("Phone_Search_Found", LastSubroutine);
-			EngineHost.Click(840, 567);
-			Assert.Equal("Phone_Search_Result_Teacher", LastSubroutine);
+			Assert.Equal("Phone_Search_Found", ClickRuns(1190, 177));
+			Assert.Equal("Phone_Search_Result_Teacher", ClickRuns(840, 567));
 			Assert.Contains("Phone_Interface-Browser_Result_Teacher", Screen);
 
 			SaveGame.Save("phone");
@@ -186,8 +184,7 @@ namespace Tests
 			EngineHost.Click(900, 217);
 			EngineHost.Click(850, 277);
 
-			EngineHost.Click(1140, 401);
-			Assert.Equal("Phone_WaitForHint", LastSubroutine);
+			Assert.Equal("Phone_WaitForHint", ClickRuns(1140, 401));
 			EngineHost.Click(Home, BarY);
 			Assert.Contains("HintsScreen_Sending", Screen);
 			EngineHost.Run(2.5f);
@@ -203,10 +200,8 @@ namespace Tests
 		public void RingtoneRunsItsSubroutineAndIsKeptInASave()
 		{
 			OpenPhoneAt(1132, 536);
-			EngineHost.Click(819, 420);
-			Assert.Equal("Phone_Ringtone_Default", LastSubroutine);
-			EngineHost.Click(819, 329);
-			Assert.Equal("Phone_Ringtone_LowTide", LastSubroutine);
+			Assert.Equal("Phone_Ringtone_Default", ClickRuns(819, 420));
+			Assert.Equal("Phone_Ringtone_LowTide", ClickRuns(819, 329));
 
 			SaveGame.Save("phone");
 			EngineHost.Click(819, 420);
@@ -221,8 +216,7 @@ namespace Tests
 			OpenPhoneAt(787, 708);
 			Assert.Equal("Phone_TSL_Clicked", LastSubroutine);
 			Assert.Contains("External_Warning_Body", Screen);
-			EngineHost.Click(1050, 609);
-			Assert.Equal("Phone_TSL_Cancel", LastSubroutine);
+			Assert.Equal("Phone_TSL_Cancel", ClickRuns(1050, 609));
 
 			EngineHost.Click(787, 708);
 			EngineHost.Click(870, 609);
