@@ -1,6 +1,6 @@
 // Compiled visual script of the first level "FirstLevel": its Loading Script node sets the game up again, then fades in from the start menu's fade-out.
-// It also fills the hint book and registers the phone's subroutines: each logs its name and returns, Phone_WaitForHint after a wait,
-// and Phone_Call_Mom unlocks the calendar and the people search, then Mom's text message opens on the phone.
+// It also registers the phone's subroutines: each logs its name and returns, Phone_Hints_Opened after it fills the hint book,
+// Phone_WaitForHint after a wait, and Phone_Call_Mom unlocks the calendar and the people search, then Mom's text message opens on the phone.
 using System;
 using Melnoro.Ui;
 using Melnoro.Ui.Rue;
@@ -32,12 +32,12 @@ namespace Melnoro.Script.Generated
 
 		private void AddPhoneSubroutines()
 		{
-			PosScript.AddHintPage("FirstLevel_Door", 2, 0);
 			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
 			foreach (string name in phoneSubroutines)
 			{
 				interfaceManager.AddSubroutine(name, new ScriptSubroutine(name, LogAndReturn));
 			}
+			interfaceManager.AddSubroutine("Phone_Hints_Opened", new ScriptSubroutine("Phone_Hints_Opened", HintsOpened));
 			interfaceManager.AddSubroutine("Phone_WaitForHint", new ScriptSubroutine("Phone_WaitForHint", WaitForHint));
 			interfaceManager.AddSubroutine("Phone_Call_Mom", new ScriptSubroutine("Phone_Call_Mom", CallMom));
 		}
@@ -52,6 +52,12 @@ namespace Melnoro.Script.Generated
 		private void LogAndReturn(object sender, EventArgs e)
 		{
 			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine(Log(sender));
+		}
+
+		private void HintsOpened(object sender, EventArgs e)
+		{
+			PosScript.AddHintPage("FirstLevel_Door", 2, 0);
+			LogAndReturn(sender, e);
 		}
 
 		private void WaitForHint(object sender, EventArgs e)

@@ -22,10 +22,8 @@ namespace Tests
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "cellphone-tests");
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			Console.SetOut(log);
-			FreshStart.Start();
+			Scenes.Start();
 			EngineHost.Run(2f);
-			// The game's own reset of the script state and the save elements, which an earlier test changed.
-			SaveGame.IsNewGame = true;
 			EngineHost.Click(420, 460);
 			EngineHost.Run(3f);
 		}

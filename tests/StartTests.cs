@@ -11,7 +11,7 @@ namespace Tests
 		[Fact]
 		public void StartSceneShowsStartMenu()
 		{
-			FreshStart.Start();
+			ScriptNodeTests.FreshStart();
 			EngineHost.Run(1f);
 
 			string screen = EngineHost.DescribeScreen();
@@ -19,6 +19,18 @@ namespace Tests
 			Assert.Contains("Load Game", screen);
 			Assert.Contains("Settings", screen);
 			Assert.Contains("Quit", screen);
+		}
+
+		[Fact]
+		public void NewGameLoadsTheFirstLevelAndAStartAgainShowsTheStartMenu()
+		{
+			Scenes.Start();
+			EngineHost.Run(0.5f);
+			EngineHost.Click(420, 460);
+			EngineHost.Run(3.5f);
+			Assert.Equal(Scenes.FirstLevel, Application.loadedLevelName);
+
+			StartSceneShowsStartMenu();
 		}
 	}
 }
