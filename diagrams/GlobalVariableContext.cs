@@ -20,6 +20,9 @@ namespace Melnoro.Script.Generated
 			Declare("Unlocked_Regression", false, true);
 			Declare("Unlocked_Synergy", false, true);
 			Declare("Unlocked_Pre_Cognition", false, true);
+			Declare("Exit_Door_Used", false, true);
+			Declare("Cheat_Door_Open", false, true);
+			Declare("Inventory_Key", new Melnoro.Gameplay.InventoryItem("Inventory_Key"), true);
 		}
 	}
 }

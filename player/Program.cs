@@ -1,6 +1,7 @@
 // The player: does the engine's part of starting the game and no more.
 // It sets the engine stand-in up, loads the start scene and runs frames, driven by commands on standard input:
-// click X Y, key NAME, type TEXT, wait SECONDS, screen, quit.
+// click X Y, key NAME, type TEXT, wait SECONDS, screen, quit, and message OBJECT METHOD (a message of the device, such as
+// its low-memory warning, sent to a named object as a native plug-in does).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -41,6 +42,11 @@ namespace Player
 					break;
 				case "wait":
 					EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+					break;
+				case "message":
+					string[] target = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					GameObject.Find(target[0]).SendMessage(target[1]);
+					EngineHost.Frame();
 					break;
 				case "screen":
 					Console.WriteLine(EngineHost.DescribeScreen());

@@ -15,6 +15,8 @@ namespace Player
 		{
 			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid));
 			EngineHost.RegisterScene(FirstLevel, () => BuildScene(FirstLevel, FirstLevelUuid));
+			EngineHost.RegisterScene(LevelObjects.SecondLevel, () => BuildScene(LevelObjects.SecondLevel, FirstLevelUuid));
+			EngineHost.RegisterScene(LevelObjects.LoadScreen, LevelObjects.BuildLoadScreen);
 		}
 
 		/// <summary>Sets the engine stand-in up anew and loads the start scene.</summary>
@@ -38,6 +40,10 @@ namespace Player
 			script.VisualScriptName = name;
 			script.VisualScriptUuid = uuid;
 			scriptObject.SetActive(true);
+			if (name == FirstLevel)
+			{
+				LevelObjects.Place();
+			}
 		}
 	}
 }

@@ -55,6 +55,7 @@ public class CharacterProperties : MonoBehaviour
 		{
 			Invoke ("SetMotionGroup", 1f);
 		}
+		SetBlink ();
 	}
 	
 	void SetMotionGroup ()

@@ -60,7 +60,7 @@ public class ClickCharacterNavMeshController : MonoBehaviour {
 		if (ui != null)
 			canWalkTowardsMouse = ui.CursorManager.HasWalkCursor ();
 		
-		PosGuiLayers.IsLeftMouseUp (false);
+		PosGuiLayers.CharacterPathClick = PosGuiLayers.IsLeftMouseUp (false);
 		
 		if (PosGuiLayers.CharacterPathClick && !PosGuiLayers.IsBusy && !PosGuiLayers.NoWalking && canWalkTowardsMouse) {
 			if (perpetualWalk)
@@ -106,7 +106,7 @@ public class ClickCharacterNavMeshController : MonoBehaviour {
 		var angleBeforeWalking = 30.0f;
 		while (Quaternion.Angle (transform.rotation, desiredRotation) > angleBeforeWalking) {
 			transform.rotation = Quaternion.Slerp (transform.rotation, desiredRotation, 0.05f);
-			StartWalking (transform.forward);
+			StartWalking (transform.position + transform.forward);
 			relativePosition = walkDestination - transform.position;
 			desiredRotation = Quaternion.LookRotation (relativePosition);
 			if (Quaternion.Angle (transform.rotation, desiredRotation) > angleBeforeWalking)

@@ -152,6 +152,10 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
         // Bring layer to front
         GUI.depth = -10;
 
+        // The last pass of the frame, after every hover query of this frame.
+        if (Event.current.type == EventType.Repaint)
+            PosGuiLayers.ClearMouseHoverStatus();
+
         // Hide default windows cursor
         Screen.showCursor = false;
 

@@ -69,7 +69,7 @@ namespace UnityEngine
 			{
 				if (textMaterial == null)
 				{
-					textMaterial = (Material)Activator.CreateInstance(typeof(Material), true);
+					textMaterial = new Material((Shader)null);
 				}
 				return textMaterial;
 			}

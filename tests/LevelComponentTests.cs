@@ -1,0 +1,188 @@
+using System.Reflection;
+using Melnoro.Gameplay;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class LevelComponentTests : System.IDisposable
+	{
+		// GameSetup and LogicManager hold the interface manager as an interface, which outlives the world that
+		// EngineHost.Reset clears; the next start would find the destroyed one.
+		public void Dispose()
+		{
+			typeof(Melnoro.LogicManager.LogicManager).GetField("ui", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Melnoro.Config.GameSetup).GetField("interfaceManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Melnoro.Config.GameSetup.Instance, null);
+		}
+
+		GameObject EnterLevel()
+		{
+			Dispose();
+			Scenes.Start();
+			EngineHost.Run(0.5f);
+			EngineHost.Click(420, 460);
+			for (int i = 0; i < 40 && Application.loadedLevelName != Scenes.FirstLevel; i++)
+			{
+				EngineHost.Run(0.1f);
+			}
+			EngineHost.Run(0.5f);
+			return GameObject.FindWithTag("Player");
+		}
+
+		static void ClickWorld(Vector3 point)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(point);
+			EngineHost.Click(screen.x, Screen.height - screen.y);
+		}
+
+		[Fact]
+		public void ClickOnFloorTurnsAndWalksThere()
+		{
+			GameObject erica = EnterLevel();
+			ClickWorld(new Vector3(2f, 0f, 2f));
+			EngineHost.Run(3f);
+
+			Assert.True(Vector3.Distance(erica.transform.position, new Vector3(2f, 0f, 2f)) < 0.2f);
+			Assert.InRange(erica.transform.eulerAngles.y, 30f, 64f);
+			Assert.StartsWith("ericalimp0", GameObject.Find("Erica_Foot").audio.clip.name);
+		}
+
+		[Fact]
+		public void ClicksAreIgnoredWhileBusyOrWalkingIsDisabled()
+		{
+			GameObject erica = EnterLevel();
+			PosGuiLayers.NoWalking = true;
+			ClickWorld(new Vector3(2f, 0f, 2f));
+			PosGuiLayers.NoWalking = false;
+			PosGuiLayers.IncrementBusySequenceCounter();
+			ClickWorld(new Vector3(2f, 0f, 2f));
+			PosGuiLayers.DecrementBusySequenceCounter();
+			EngineHost.Run(1f);
+
+			Assert.Equal(new Vector3(-2f, 0f, 0f), erica.transform.position);
+		}
+
+		[Fact]
+		public void CharacterIsPresented()
+		{
+			GameObject erica = EnterLevel();
+			Animation animation = erica.animation;
+			Transform cube = GameObject.Find("EricaLookAtCube").transform;
+			Transform eye = GameObject.Find("player:RightEyeAuto").transform;
+
+			Assert.True(Quaternion.Angle(eye.rotation, Quaternion.LookRotation(cube.position - eye.position)) < 1f);
+			Assert.Equal(-1, animation["FacialBaseline"].layer);
+			Assert.Equal(-2, animation["IdleBacker"].layer);
+			Assert.Equal(AnimationBlendMode.Additive, animation["LipsyncMouthOpen"].blendMode);
+			Assert.Equal(50, animation["Facial_EyesClosed"].layer);
+			Assert.Equal(erica.transform.position + new Vector3(0f, 0f, 3f), GameObject.Find("Erica_Ghost").transform.position);
+		}
+
+		[Fact]
+		public void DoubleClickRunsAndSingleClickWalks()
+		{
+			GameObject erica = EnterLevel();
+			XaitMoveComponent move = erica.GetComponent<XaitMoveComponent>();
+			ClickWorld(new Vector3(2f, 0f, 2f));
+			ClickWorld(new Vector3(2f, 0f, 2f));
+			Assert.Equal(3f, move.MaxSpeed);
+			Assert.Equal("MotionGroup2", erica.GetComponent<CharacterProperties>().currentLocomotionGroup);
+
+			EngineHost.Run(0.6f);
+			ClickWorld(new Vector3(-2f, 0f, 2f));
+			Assert.Equal(2f, move.MaxSpeed);
+		}
+
+		[Fact]
+		public void DebugKeysToggleFpsCounterAndClearBusy()
+		{
+			EnterLevel();
+			EngineHost.Key("F");
+			Assert.NotNull(GameObject.Find("FPSCounter"));
+			EngineHost.Key("F");
+			Assert.Null(GameObject.Find("FPSCounter"));
+
+			PosGuiLayers.IncrementBusySequenceCounter();
+			EngineHost.Key("B");
+			Assert.False(PosGuiLayers.IsBusy);
+			Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
+		}
+
+		[Fact]
+		public void CheatKeyGivesItemsSetsFlagsAndLoadsTheLevelBehindTheLoadScreen()
+		{
+			EnterLevel();
+			EngineHost.Key("C");
+			Assert.Equal(InventoryItemStatus.Own, PosScript.GlobalContext.Get<InventoryItem>(LevelObjects.CheatItem).Status);
+			Assert.True(PosScript.GlobalContext.Get<bool>(LevelObjects.CheatFlag));
+			EngineHost.Run(1.5f);
+
+			Assert.Equal(LevelObjects.SecondLevel, Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void CamerasLetterboxAndLookAtTheCharacter()
+		{
+			GameObject erica = EnterLevel();
+			Screen.HostSetSize(1024, 768);
+			EngineHost.Run(0.5f);
+			Screen.HostSetSize(1920, 1080);
+			Transform dialogCamera = GameObject.Find("DialogCamera").transform;
+
+			Assert.Equal(new Rect(0f, 0.125f, 1f, 0.75f), Camera.main.rect);
+			Assert.Equal(53.13f, Camera.main.GetComponent<FOVCalculator>().FOV, 2);
+			Assert.True(Quaternion.Angle(dialogCamera.rotation, Quaternion.LookRotation(erica.transform.position + Vector3.up - dialogCamera.position)) < 5f);
+		}
+
+		[Fact]
+		public void TextsTypeAndButtonSwapsTextureOnHover()
+		{
+			EnterLevel();
+			Assert.Contains("\"Old South\"", EngineHost.DescribeScreen());
+			Assert.DoesNotContain("\"Walk to the door.\"", EngineHost.DescribeScreen());
+			EngineHost.Click(1720, 970);
+			Assert.Contains("HintButton_Hover", EngineHost.DescribeScreen());
+			EngineHost.Click(1000, 700);
+			EngineHost.Run(2f);
+
+			Assert.Contains("HintButton_Normal", EngineHost.DescribeScreen());
+			Assert.Contains("\"Walk to the door.\"", EngineHost.DescribeScreen());
+		}
+
+		[Fact]
+		public void EnteringTheExitPlaysItsSequenceAndSetsItsFlag()
+		{
+			EnterLevel();
+			ClickWorld(new Vector3(-4f, 0f, 4f));
+			EngineHost.Run(3f);
+			Sequence exit = GameObject.Find("ExitSequence").GetComponent<Sequence>();
+
+			Assert.True(exit.IsPlaying || exit.isStopped);
+			Assert.True(PosScript.GlobalContext.Get<bool>(LevelObjects.ExitFlag));
+		}
+
+		[Fact]
+		public void ChildrenMeshesAreCombined()
+		{
+			EnterLevel();
+			GameObject props = GameObject.Find("Props");
+
+			Assert.Equal(6, props.GetComponent<MeshFilter>().mesh.vertices.Length);
+			Assert.True(props.renderer.enabled);
+			Assert.False(GameObject.Find("Crate0").renderer.enabled);
+		}
+
+		[Fact]
+		public void LowMemoryFreesCursorsThatLoadAgainOnUse()
+		{
+			EnterLevel();
+			Program.Run("message PosMemoryManager OnMemoryLow");
+			PosGuiLayers.IncrementBusySequenceCounter();
+			EngineHost.Frame();
+			PosGuiLayers.DecrementBusySequenceCounter();
+
+			Assert.Contains("PointerWait", EngineHost.DescribeScreen());
+		}
+	}
+}
