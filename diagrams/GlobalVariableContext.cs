@@ -29,6 +29,9 @@ namespace Melnoro.Script.Generated
 			Declare("Coin", new Melnoro.Gameplay.InventoryItem("Coin"), true);
 			Declare("String", new Melnoro.Gameplay.InventoryItem("String"), true);
 			Declare("Pendulum", new Melnoro.Gameplay.InventoryItem("Pendulum"), true);
+			Declare("Exit_Door_Used", false, true);
+			Declare("Cheat_Door_Open", false, true);
+			Declare("Inventory_Key", new Melnoro.Gameplay.InventoryItem("Inventory_Key"), true);
 		}
 	}
 }

@@ -13,8 +13,10 @@ namespace Player
 
 		public static void Register()
 		{
-			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid));
-			EngineHost.RegisterScene(FirstLevel, () => { BuildFirstLevelObjects(); BuildScene(FirstLevel, FirstLevelUuid); });
+			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid, null));
+			EngineHost.RegisterScene(FirstLevel, () => BuildScene(FirstLevel, FirstLevelUuid, BuildFirstLevelObjects));
+			EngineHost.RegisterScene(LevelObjects.SecondLevel, () => BuildScene(LevelObjects.SecondLevel, FirstLevelUuid, null));
+			EngineHost.RegisterScene(LevelObjects.LoadScreen, LevelObjects.BuildLoadScreen);
 			RegisterEventPrefabs();
 		}
 
@@ -43,16 +45,19 @@ namespace Player
 			EngineHost.LoadLevel(StartScene);
 		}
 
-		// The first level's hotspots, 10 units in front of the camera: the Door at GUI point (680,540), the Painting at
-		// (1240,540), the Footprints at (960,727); and the BlackBarCamera whose effects the cognition bar copies.
+		// The first level's objects: those of LevelObjects, then the hotspots in front of its camera, the Door at GUI point
+		// (680,540), the Painting at (1240,540) and the Footprints at (960,727), 10 units away, the Front_Door at
+		// (960,540), 5 units away; and the BlackBarCamera whose effects the cognition bar copies.
 		private static void BuildFirstLevelObjects()
 		{
-			GameObject door = Hotspot("Door", new Vector3(-3f, 0f, 10f));
+			LevelObjects.Place();
+			GameObject door = Hotspot("Door", 680, 540, 10f);
 			HoverGameObject hover = door.AddComponent<HoverGameObject>();
 			hover.SubroutineName = "Door_Click";
 			hover.HoverCursor = "PointerHover";
-			Hotspot("Painting", new Vector3(3f, 0f, 10f));
-			Hotspot("Footprints", new Vector3(0f, -2f, 10f));
+			Hotspot("Painting", 1240, 540, 10f);
+			Hotspot("Footprints", 960, 727, 10f);
+			Hotspot("Front_Door", 960, 540, 5f).AddComponent<HoverGameObject>();
 
 			GameObject blackBarCamera = new GameObject("BlackBarCamera");
 			blackBarCamera.AddComponent<Camera>().enabled = false;
@@ -60,19 +65,23 @@ namespace Player
 			blackBarCamera.AddComponent<NoiseEffect>();
 		}
 
-		private static GameObject Hotspot(string name, Vector3 position)
+		private static GameObject Hotspot(string name, float x, float y, float distance)
 		{
 			GameObject hotspot = new GameObject(name);
-			hotspot.transform.position = position;
+			hotspot.transform.position = Camera.main.ScreenPointToRay(new Vector3(x, Screen.height - y, 0f)).GetPoint(distance);
 			hotspot.AddComponent<BoxCollider>();
 			return hotspot;
 		}
 
-		private static void BuildScene(string name, string uuid)
+		private static void BuildScene(string name, string uuid, System.Action placeObjects)
 		{
 			GameObject cameraObject = new GameObject("Main Camera");
 			cameraObject.tag = "MainCamera";
 			cameraObject.AddComponent<Camera>();
+			if (placeObjects != null)
+			{
+				placeObjects();
+			}
 
 			// Serialized fields are set before Awake, as the engine does when it loads a scene.
 			GameObject scriptObject = new GameObject("PosScript");
@@ -81,14 +90,6 @@ namespace Player
 			script.VisualScriptName = name;
 			script.VisualScriptUuid = uuid;
 			scriptObject.SetActive(true);
-
-			if (name == FirstLevel)
-			{
-				GameObject door = new GameObject("Front_Door");
-				door.transform.position = new Vector3(0f, 0f, 5f);
-				door.AddComponent<BoxCollider>();
-				door.AddComponent<HoverGameObject>();
-			}
 		}
 	}
 }

@@ -79,12 +79,6 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
         MemoryManager.OnMemoryLow += OnMemoryLow;
     }
 
-    // The hover hit test is shared by all hover queries of one frame.
-    public virtual void LateUpdate()
-    {
-        PosGuiLayers.ClearMouseHoverStatus();
-    }
-
     public virtual void Destroy()
     {
         MemoryManager.OnMemoryLow -= OnMemoryLow;
@@ -157,6 +151,10 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
     {
         // Bring layer to front
         GUI.depth = -10;
+
+        // The last pass of the frame, after every hover query of this frame.
+        if (Event.current.type == EventType.Repaint)
+            PosGuiLayers.ClearMouseHoverStatus();
 
         // Hide default windows cursor
         Screen.showCursor = false;

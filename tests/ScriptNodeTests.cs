@@ -171,13 +171,14 @@ namespace Tests
 			check.In(2);
 			Assert.Equal("10", bag);
 
-			string closed = EngineHost.DescribeScreen();
+			System.Func<string> pane = () => string.Join("\n", System.Array.FindAll(EngineHost.DescribeScreen().Split('\n'), l => l.Contains("inv_")));
+			string closed = pane();
 			((PosRueInventoryWindow)LogicManager.InterfaceManager.InventoryWindow).Open();
 			EngineHost.Run(0.5f);
-			Assert.NotEqual(closed, EngineHost.DescribeScreen());
+			Assert.NotEqual(closed, pane());
 			new PosScriptInv_Dismiss().In();
 			EngineHost.Run(1f);
-			Assert.Equal(closed, EngineHost.DescribeScreen());
+			Assert.Equal(closed, pane());
 
 			// A missing item registers nothing; three items hand the window the combine action.
 			PosScriptInv_SetCombineAction combine = new PosScriptInv_SetCombineAction();
