@@ -2,13 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Sets the volume of the AudioSource beside it every frame: the source's own level times the
-/// player's music or sound volume times FadeMultiplier, or silence while muted.
+/// player's sound volume, the dialogue ducking (PosGuiLayers.AudioMultiplier) and FadeMultiplier,
+/// or silence while muted.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class VolumeSetter : MonoBehaviour
 {
-	public bool isMusic;
-
 	public float FadeMultiplier = 1.0f;
 	public bool Mute;
 
@@ -34,8 +33,7 @@ public class VolumeSetter : MonoBehaviour
 		}
 		else
 		{
-			float playerVolume = isMusic ? PosPrefsManager.GetFullMusicVolume() : PosPrefsManager.GetFullSFXVolume();
-			source.volume = baseVolume * playerVolume * FadeMultiplier;
+			source.volume = baseVolume * PosPrefsManager.GetFullSFXVolume() * PosGuiLayers.AudioMultiplier * FadeMultiplier;
 		}
 	}
 }
