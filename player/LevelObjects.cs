@@ -120,6 +120,8 @@ namespace Player
 
 			new GameObject("BusySequenceCounter").AddComponent<BusySequenceCounter>();
 			new GameObject("PosMemoryManager").AddComponent<PosMemoryManager>();
+			new GameObject("ListBoxCaller").AddComponent<ListBoxCaller>().names.AddRange(new[] { "Note A", "Note B", "Note C" });
+			new GameObject("InventoryWindowCaller").AddComponent<InventoryWindowCaller>();
 		}
 
 		public static void BuildLoadScreen()

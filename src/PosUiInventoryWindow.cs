@@ -134,7 +134,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
 
         this.itemSize = new Vector2(scrollArea.width / columnCount, scrollArea.height / rowCount);
 
-        this.itemSize = PosXml.ReadSize(xmlDoc.DocumentElement, "itemSize");
+        this.itemSize = PosXml.ReadSize(xmlDoc.DocumentElement, "itemSize", this.itemSize);
     }
 
     public virtual void OnGUI()
@@ -150,16 +150,16 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
             this.LoadInterface();
         }
 
+        // Recreate is deferred to the GUI pass so that Refresh can be called from outside
+        // OnGUI.
+        if (this.refresh) {
+            this.Recreate();
+
+            this.refresh = false;
+        }
+
         if (fader.SetupAlpha())
         {
-
-            // Recreate is deferred to the GUI pass so that Refresh can be called from outside
-            // OnGUI.
-            if (this.refresh) {
-                this.Recreate();
-
-                this.refresh = false;
-            }
 
             // A negative value marks the grid as needing layout after Recreate or Dispose. The
             // grid has at least rowCount rows and grows to fit every item. For example, 4 columns,

@@ -11,5 +11,11 @@ namespace UnityEngine
 		{
 			return GUI.Button(GUI.LayoutRect(content, style), content, style);
 		}
+
+		public static string TextField(string text, params GUILayoutOption[] options)
+		{
+			GUIStyle style = GUI.skin.textField;
+			return GUI.TextField(GUI.LayoutRect(new GUIContent(text), style), text, -1, style);
+		}
 	}
 }
