@@ -1,5 +1,5 @@
 // Compiled visual script of "FirstLevel", its interface nodes: the items and their combination, the subroutines the
-// interface calls, the Door's action wheel, the Painting's topics and the Footprints' post-cognition.
+// interface calls (the Front_Door's plays its cut-scene), the Door's action wheel, the Painting's topics and the Footprints' post-cognition.
 using System;
 using Melnoro.Gameplay;
 using Melnoro.Ui.Rue;
@@ -52,6 +52,13 @@ namespace Melnoro.Script.Generated
 				Interfaces.ActionWheel.AddAction(Say("Look", "A locked door."));
 				Interfaces.ActionWheel.AddUseItem(Item("Coin"), Say("Use Coin", "The coin doesn't fit the lock."));
 			});
+
+			Interfaces.AddSubroutine("Front_Door_Click", new ScriptAction("Front_Door_Click", () =>
+				FindSceneBehaviorObject<global::Sequence>("FrontDoor_Arrive").Play((sender, e) =>
+				{
+					Debug.Log("Front_Door_Click: FrontDoor_Arrive ended");
+					Interfaces.ReturnFromSubroutine("Front_Door_Click");
+				})));
 
 			PosScriptEvent_HoverGameObject painting = AddComponent<PosScriptEvent_HoverGameObject>(go, FindSceneObject("Painting"));
 			painting.Out += (sender, e) =>

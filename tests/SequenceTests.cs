@@ -292,6 +292,85 @@ namespace Tests
 			PosGuiLayers.IsBusy = false;
 		}
 
+
+		// New Game; the Front_Door hotspot's subroutine plays the level's FrontDoor_Arrive, which plays FrontDoor_Inside.
+		private static Sequence FrontDoor(string name)
+		{
+			EngineHost.PersistentDataPath = System.IO.Path.GetTempPath();
+			Scenes.Start();
+			EngineHost.Run(2f);
+			Melnoro.SaveGame.IsNewGame = true;
+			EngineHost.Click(420, 460);
+			EngineHost.Run(3f);
+			return GameObject.Find(name).GetComponent<Sequence>();
+		}
+
+		private static string Screen()
+		{
+			EngineHost.Run(0.1f);
+			return EngineHost.DescribeScreen();
+		}
+
+		[Fact]
+		public void FrontDoorLineIsSkippedByAClickAndItsSubtitleWaitsForOne()
+		{
+			Sequence arrive = FrontDoor("FrontDoor_Arrive");
+			GameObject erica = GameObject.Find("Erica");
+			GameObject lamp = GameObject.Find("Lamp");
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			Console.SetOut(log);
+			EngineHost.Click(960, 540);
+			EngineHost.Run(0.5f);
+			Assert.Contains("\"Erica: Hello? Is anyone home?\"", Screen());
+			Assert.Equal("Erica_FrontDoor_01", erica.audio.clip.name);
+			Assert.True(erica.audio.isPlaying);
+			Assert.Equal(0.5f, PosGuiLayers.AudioMultiplier);
+			Assert.Equal(new Color(1, 0, 0, 1), lamp.renderer.material.color);
+			Assert.Equal(Color.grey, GameObject.Find("Chimney_Smoke").GetComponent<ParticleSystem>().startColor);
+
+			EngineHost.Click(700, 900);
+			EngineHost.Run(0.3f);
+			Assert.DoesNotContain("Hello?", Screen());
+			Assert.False(erica.audio.isPlaying);
+			Assert.InRange(arrive.CurrentTime.TotalSeconds, 3, 3.3);
+			EngineHost.Run(1f);
+			Assert.True(arrive.IsPaused);
+			Assert.Contains("\"Erica: Locked. Nobody answers.\"", Screen());
+			Assert.True(lamp.renderer.material.GetColor("_Emission").r > 0.2f);
+
+			EngineHost.Click(700, 900);
+			EngineHost.Run(0.3f);
+			// Mom is not in the level: the Player speaks her line.
+			Assert.Contains("\"Erica: Come in, honey, the TV is on.\"", Screen());
+			Assert.DoesNotContain("Locked", Screen());
+			EngineHost.Run(1.5f);
+			Assert.Contains("Front_Door_Click: FrontDoor_Arrive ended", log.ToString());
+			Assert.True(arrive.isStopped);
+			Assert.NotNull(GameObject.Find("Lamp"));
+			Assert.Equal(1f, PosGuiLayers.AudioMultiplier);
+		}
+
+		[Fact]
+		public void InsidePlaysTheVideoEntersCognitionSwapsThePlayerAndQuits()
+		{
+			Sequence inside = FrontDoor("FrontDoor_Inside");
+			GameObject tv = GameObject.Find("TV");
+			Component bar = (Component)((Melnoro.Ui.Rue.IRueInterfaceManager)Melnoro.LogicManager.LogicManager.InterfaceManager).CognitionBar;
+			inside.Play();
+			EngineHost.Run(0.8f);
+			Assert.Equal("FrontDoor_News.ogv", tv.GetComponent<MobileMovieTexture>().Path);
+			Assert.Contains(bar.GetComponents<AudioSource>(), a => a.isPlaying && a.loop);
+			EngineHost.Run(1.2f);
+			Assert.DoesNotContain(bar.GetComponents<AudioSource>(), a => a.isPlaying && a.loop);
+			Assert.Equal("Player", GameObject.Find("Sam").tag);
+			Assert.True(GameObject.Find("Sam").GetComponent<ClickCharacterNavMeshController>().enabled);
+			Assert.Equal("NPC", GameObject.Find("Erica").tag);
+			Assert.Equal(LayerMask.NameToLayer("NPC"), GameObject.Find("Erica").layer);
+			Assert.False(EngineHost.QuitRequested);
+			EngineHost.Run(2f);
+			Assert.True(EngineHost.QuitRequested);
+		}
+
 		[Fact]
 		public void ConversationsAndSequenceLayoutRoundTripThroughXml()
 		{

@@ -374,7 +374,8 @@ namespace UnityEngine
 						object value;
 						if (CopyValue(field.GetValue(source), map, depth, out value) || engineType)
 						{
-							field.SetValue(target, value);
+							// The engine serializes a null string as an empty one.
+							field.SetValue(target, value == null && field.FieldType == typeof(string) && !engineType ? "" : value);
 						}
 					}
 				}
