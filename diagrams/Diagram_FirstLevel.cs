@@ -36,34 +36,33 @@ namespace Melnoro.Script.Generated
 			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
 			foreach (string name in phoneSubroutines)
 			{
-				interfaceManager.AddSubroutine(name, new ScriptSubroutine(name, LogAndReturn));
+				interfaceManager.AddSubroutine(name, new ScriptAction(name, () => LogAndReturn(name)));
 			}
-			interfaceManager.AddSubroutine("Phone_Hints_Opened", new ScriptSubroutine("Phone_Hints_Opened", HintsOpened));
-			interfaceManager.AddSubroutine("Phone_WaitForHint", new ScriptSubroutine("Phone_WaitForHint", WaitForHint));
-			interfaceManager.AddSubroutine("Phone_Call_Mom", new ScriptSubroutine("Phone_Call_Mom", CallMom));
+			interfaceManager.AddSubroutine("Phone_Hints_Opened", new ScriptAction("Phone_Hints_Opened", HintsOpened));
+			interfaceManager.AddSubroutine("Phone_WaitForHint", new ScriptAction("Phone_WaitForHint", WaitForHint));
+			interfaceManager.AddSubroutine("Phone_Call_Mom", new ScriptAction("Phone_Call_Mom", CallMom));
 		}
 
-		private static string Log(object subroutine)
+		private static void Log(string name)
 		{
-			string name = ((ScriptSubroutine)subroutine).Name;
 			new PosScript_DebugLog().Log("Subroutine " + name);
-			return name;
 		}
 
-		private void LogAndReturn(object sender, EventArgs e)
+		private void LogAndReturn(string name)
 		{
-			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine(Log(sender));
+			Log(name);
+			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine(name);
 		}
 
-		private void HintsOpened(object sender, EventArgs e)
+		private void HintsOpened()
 		{
 			PosScript.AddHintPage("FirstLevel_Door", 2, 0);
-			LogAndReturn(sender, e);
+			LogAndReturn("Phone_Hints_Opened");
 		}
 
-		private void WaitForHint(object sender, EventArgs e)
+		private void WaitForHint()
 		{
-			Log(sender);
+			Log("Phone_WaitForHint");
 			PosScript_DebugLog waitNode = new PosScript_DebugLog();
 			new PosWaiter(waitNode, HintArrived, 2.0f).Wait();
 		}
@@ -73,9 +72,9 @@ namespace Melnoro.Script.Generated
 			Melnoro.LogicManager.LogicManager.InterfaceManager.ReturnFromSubroutine("Phone_WaitForHint");
 		}
 
-		private void CallMom(object sender, EventArgs e)
+		private void CallMom()
 		{
-			Log(sender);
+			Log("Phone_Call_Mom");
 			GlobalVariables.Set("Phone_Calendar_Unlocked", true);
 			GlobalVariables.Set("Phone_Search_People_Unlocked", true);
 			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;

@@ -1,4 +1,4 @@
-// Compiled visual scripts: an action node, whose Trigger runs the nodes wired to its output.
+// Compiled visual scripts: an action node (or the action a Subroutine node registers), whose Trigger runs the nodes wired to its output.
 using System;
 using Melnoro.Gameplay;
 
