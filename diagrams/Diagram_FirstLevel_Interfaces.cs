@@ -59,6 +59,12 @@ namespace Melnoro.Script.Generated
 					Debug.Log("Front_Door_Click: FrontDoor_Arrive ended");
 					Interfaces.ReturnFromSubroutine("Front_Door_Click");
 				})));
+			Interfaces.AddSubroutine("Window_Click", new ScriptAction("Window_Click", () =>
+				FindSceneBehaviorObject<SequenceProxy>("Window_Look").Play((sender, e) =>
+				{
+					Debug.Log("Window_Click: Window_Look ended");
+					Interfaces.ReturnFromSubroutine("Window_Click");
+				})));
 
 			PosScriptEvent_HoverGameObject painting = AddComponent<PosScriptEvent_HoverGameObject>(go, FindSceneObject("Painting"));
 			painting.Out += (sender, e) =>

@@ -2,6 +2,7 @@
 // with the objects that they name. The Front_Door's subroutine plays FrontDoor_Arrive; it plays FrontDoor_Inside, which
 // ends the game.
 using System;
+using System.Collections.Generic;
 using Melnoro.Sequence;
 using Melnoro.Ui.Rue;
 using UnityEngine;
@@ -12,6 +13,7 @@ namespace Player
 	{
 		public const string Arrive = "FrontDoor_Arrive";
 		public const string Inside = "FrontDoor_Inside";
+		public const string Cinematic = "Window_Look";
 
 		public static void Place()
 		{
@@ -76,6 +78,34 @@ namespace Player
 			change.newPlayerCharacterName = "Sam";
 			Add<QuitGameEvent>(inside, 0, S(3.5), S(0.1));
 			arrive.AddPlayOtherSequenceEvent(1, "PlayOtherSequenceEvent", "GoInside", S(4), S(0.1), inside.gameObject);
+
+			GameObject.Find("Window").GetComponent<HoverGameObject>().SubroutineName = "Window_Click";
+			RegisterCinematic();
+		}
+
+		// "CinematicSequences/Window_Look", the prefab that the Window's subroutine plays through a SequenceProxy. Its event
+		// list is not serialized: its layout is stored in GetData as SequenceData XML, as the editor writes it.
+		private static void RegisterCinematic()
+		{
+			GameObject prefab = new GameObject(Cinematic);
+			prefab.SetActive(false);
+			Sequence look = prefab.AddComponent<Sequence>();
+			look.AddTrack("Track 1");
+			look.AddTrack("Track 2");
+			SubtitleEvent subtitle = Add<SubtitleEvent>(look, 0, S(0.2), S(1));
+			subtitle.lineID = "Window_Dark";
+			subtitle.speakerName = "Erica";
+			Add<SubtitleClearEvent>(look, 1, S(1.5), S(0.1));
+			SequenceData layout = new SequenceData();
+			layout.data.sequenceLength = look.Duration.ToString();
+			layout.data.numOfTracks = look.tracks.Count;
+			layout.data.trackNames = new List<string> { "Track 1", "Track 2" };
+			layout.data.eventTime = look.events.ConvertAll(e => e.time.ToString());
+			layout.data.eventDuration = look.events.ConvertAll(e => e.timeDuration.ToString());
+			layout.data.eventName = look.events.ConvertAll(e => e.id.name);
+			layout.data.eventTrack = look.events.ConvertAll(e => e.track);
+			prefab.AddComponent<GetData>().sequenceXml = layout.SerializeObject();
+			EngineHost.RegisterPrefab("CinematicSequences/" + Cinematic, prefab);
 		}
 
 		private static T Add<T>(Sequence sequence, int track, TimeSpan time, TimeSpan duration) where T : GameEvent

@@ -58,6 +58,7 @@ namespace Player
 			Hotspot("Painting", 1240, 540, 10f);
 			Hotspot("Footprints", 960, 727, 10f);
 			Hotspot("Front_Door", 960, 540, 5f).AddComponent<HoverGameObject>();
+			Hotspot("Window", 1240, 300, 10f).AddComponent<HoverGameObject>();
 			LevelSequences.Place();
 
 			GameObject blackBarCamera = new GameObject("BlackBarCamera");

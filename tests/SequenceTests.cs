@@ -351,6 +351,25 @@ namespace Tests
 		}
 
 		[Fact]
+		// The Window's subroutine plays the "CinematicSequences/Window_Look" prefab through a SequenceProxy; the instance's
+		// event list is not serialized and is rebuilt from GetData's layout on its own child events.
+		public void WindowPlaysItsCinematicPrefabThroughAProxy()
+		{
+			FrontDoor("FrontDoor_Arrive");
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			Console.SetOut(log);
+			EngineHost.Click(1240, 300);
+			EngineHost.Run(0.6f);
+			Assert.Contains("\"Erica: The window is dark.\"", Screen());
+			Sequence look = GameObject.Find("Window_Look").GetComponent<Sequence>();
+			Assert.Equal(2, look.events.Count);
+			Assert.All(look.events, e => Assert.Same(look.transform, e.id.transform.parent));
+			EngineHost.Run(1.5f);
+			Assert.DoesNotContain("window is dark", Screen());
+			Assert.Contains("Window_Click: Window_Look ended", log.ToString());
+		}
+
+		[Fact]
 		public void InsidePlaysTheVideoEntersCognitionSwapsThePlayerAndQuits()
 		{
 			Sequence inside = FrontDoor("FrontDoor_Inside");

@@ -414,6 +414,12 @@ namespace UnityEngine
 				return false;
 			}
 			Type type = value.GetType();
+			// A list or array of a class that is not [Serializable] is not serialized: the clone keeps its own initial value.
+			Type elementType = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+			if (elementType != null && elementType.IsClass && elementType != typeof(string) && !typeof(Object).IsAssignableFrom(elementType) && !elementType.IsDefined(typeof(SerializableAttribute), false))
+			{
+				return false;
+			}
 			Array array = value as Array;
 			if (array != null)
 			{
