@@ -1,6 +1,6 @@
 // The cut-scenes that the first level's scene would hold, built through the game's SequenceHandler and Add*Event calls,
-// with the objects that they name. The Front_Door's subroutine plays FrontDoor_Arrive; it plays FrontDoor_Inside, which
-// ends the game.
+// with the objects that they name. The Front_Door's subroutine plays FrontDoor_Arrive, in which Sam comes to the hall; it
+// plays FrontDoor_Inside, in which Sam goes to the couch, and which ends the game.
 using System;
 using System.Collections.Generic;
 using Melnoro.Sequence;
@@ -31,6 +31,8 @@ namespace Player
 			sam.AddComponent<NPCNavMeshController>();
 			GameObject step = new GameObject("FrontDoor_Step");
 			step.transform.position = new Vector3(0f, 0f, 3f);
+			new GameObject("FrontDoor_Hall").transform.position = new Vector3(2f, 0f, 6f);
+			new GameObject("TV_Couch").transform.position = new Vector3(6f, 0f, 6f);
 			GameObject lamp = new GameObject("Lamp");
 			lamp.AddComponent<MeshRenderer>().material = new Material((Shader)null);
 			new GameObject("Chimney_Smoke").AddComponent<ParticleSystem>();
@@ -61,6 +63,9 @@ namespace Player
 			subtitle.leaveVisibleSkippable = true;
 			Add<SubtitleClearEvent>(arrive, 1, S(3.4), S(0.1));
 			arrive.AddDialogEvent(3, Guid.NewGuid(), "Mom_FrontDoor_02", "", "MomCalls", S(3.5), S(0.4), "");
+			TransformEvent toHall = Add<TransformEvent>(arrive, 2, S(3.1), S(1));
+			toHall.objName = "Sam";
+			toHall.transformMarkerName = "FrontDoor_Hall";
 			Add<StopSequenceEvent>(arrive, 2, S(4.2), S(0.1));
 			Add<DestroyObjectEvent>(arrive, 2, S(5), S(0.1)).objName = "Lamp";
 
@@ -76,6 +81,9 @@ namespace Player
 			PlayerChangeEvent change = Add<PlayerChangeEvent>(inside, 0, S(1.5), S(0.1));
 			change.oldPlayerCharacterName = "Erica";
 			change.newPlayerCharacterName = "Sam";
+			TransformEvent toCouch = Add<TransformEvent>(inside, 0, S(2), S(1));
+			toCouch.objName = "Sam";
+			toCouch.transformMarkerName = "TV_Couch";
 			Add<QuitGameEvent>(inside, 0, S(3.5), S(0.1));
 			arrive.AddPlayOtherSequenceEvent(1, "PlayOtherSequenceEvent", "GoInside", S(4), S(0.1), inside.gameObject);
 

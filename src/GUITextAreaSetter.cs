@@ -74,10 +74,10 @@ public class GUITextAreaSetter : MonoBehaviour
 
         if (animateText)
         {
-            if(this.animationTimeStep < 1)
+            if(this.animationTimeStep < 1 && Event.current.type == EventType.Repaint)
             {
-                // Advances by deltaTime / animateTextSeconds. With zero seconds this is infinity,
-                // clamped to 1, so the full text shows at once.
+                // Advances by deltaTime / animateTextSeconds once per frame, on the repaint pass.
+                // With zero seconds this is infinity, clamped to 1, so the full text shows at once.
                 this.animationTimeStep = Mathf.Clamp01(this.animationTimeStep + Time.deltaTime * (1 / this.animateTextSeconds));
             }
         }

@@ -797,7 +797,12 @@ public class Sequence : MonoBehaviour, ISequence
 			// that has not ended yet. Anything behind it ends later.
 			if (activeEvents[0].time + activeEvents[0].timeDuration > time)
 				break;
-			activeEvents[0].id.GetComponent<GameEvent>().Stop();
+			// An event played to its end gets its state at its end before it stops, whether or
+			// not its own frame loop ran after the sequence's this frame.
+			GameEvent ended = activeEvents[0].id.GetComponent<GameEvent>();
+			ended.Scrub(ended.duration);
+			ended.UpdateState();
+			ended.Stop();
 			activeEvents.RemoveAt(0);
 		}
 	}

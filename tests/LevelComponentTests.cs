@@ -126,7 +126,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TextsTypeAndButtonSwapsTextureOnHover()
+		public void TextsTypeOverTheirSecondsAndButtonSwapsTextureOnHover()
 		{
 			EnterLevel();
 			Assert.Contains("\"Old South\"", EngineHost.DescribeScreen());
@@ -135,9 +135,21 @@ namespace Tests
 			Assert.Contains("HintButton_Hover", EngineHost.DescribeScreen());
 			EngineHost.Click(1000, 700);
 			EngineHost.Run(2f);
-
 			Assert.Contains("HintButton_Normal", EngineHost.DescribeScreen());
-			Assert.Contains("\"Walk to the door.\"", EngineHost.DescribeScreen());
+
+			// Shown again, the hint types anew and takes its seconds, however many GUI passes a frame has.
+			GameObject hint = GameObject.Find("LevelHint");
+			hint.guiTexture.enabled = false;
+			EngineHost.Frame();
+			hint.guiTexture.enabled = true;
+			float typed = 0f;
+			while (!EngineHost.DescribeScreen().Contains("\"Walk to the door.\"") && typed < 6f)
+			{
+				EngineHost.Frame();
+				typed += Time.deltaTime;
+			}
+			float seconds = hint.GetComponent<GUITextAreaSetter>().animateTextSeconds;
+			Assert.InRange(typed, seconds - 0.05f, seconds + 0.1f);
 		}
 
 		[Fact]

@@ -147,7 +147,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ProxyLoadsAndPlaysTheSequenceAndReportsAMissingOne()
+		public void ProxyLoadsAndPlaysTheSequenceAndMissingOnesAreReported()
 		{
 			Level("Unused", 1);
 			GameObject prefab = new GameObject("Intro");
@@ -158,11 +158,18 @@ namespace Tests
 			prefab.SetActive(true);
 			Melnoro.Script.Context context = PosScript.GlobalContext;
 			int ended = 0;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			Console.SetOut(log);
 
 			context.FindSceneBehaviorObject<SequenceProxy>("Intro").Play((s, a) => ended++);
 			context.FindSceneBehaviorObject<SequenceProxy>("Missing").Play((s, a) => ended++);
+			// A Sequence cannot hold a proxy: a missing one is reported and no proxy is left behind.
+			Assert.Null(context.FindSceneBehaviorObject<Sequence>("Gone"));
 			EngineHost.Run(1f);
 
+			Assert.Contains("SequenceProxy couldn't play Missing because it couldn't be loaded.", log.ToString());
+			Assert.Contains("Could not find scene object named 'Gone' containing a Sequence", log.ToString());
+			Assert.Null(GameObject.Find("Gone Proxy"));
 			Assert.NotNull(GameObject.Find("Intro Proxy"));
 			Assert.Equal(2, ended);
 			Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
@@ -346,6 +353,8 @@ namespace Tests
 			EngineHost.Run(1.5f);
 			Assert.Contains("Front_Door_Click: FrontDoor_Arrive ended", log.ToString());
 			Assert.True(arrive.isStopped);
+			// Sam's move, paused with the sequence for the subtitle, ends exactly on its marker.
+			Assert.Equal(GameObject.Find("FrontDoor_Hall").transform.position, GameObject.Find("Sam").transform.position);
 			Assert.NotNull(GameObject.Find("Lamp"));
 			Assert.Equal(1f, PosGuiLayers.AudioMultiplier);
 		}
@@ -388,6 +397,7 @@ namespace Tests
 			Assert.False(EngineHost.QuitRequested);
 			EngineHost.Run(2f);
 			Assert.True(EngineHost.QuitRequested);
+			Assert.Equal(GameObject.Find("TV_Couch").transform.position, GameObject.Find("Sam").transform.position);
 		}
 
 		[Fact]

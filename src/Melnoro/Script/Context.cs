@@ -36,10 +36,10 @@ namespace Melnoro.Script
 				}
 			}
 			
-			// A missing sequence target gets a proxy created for the name instead of null, so
-			// sequence calls still have a receiver.
+			// A missing sequence target asked as a type that can hold a proxy gets a proxy created
+			// for the name instead of null, so sequence calls still have a receiver.
 			if(typeof(T) != typeof(GameObject)) {
-				if(typeof(Melnoro.Sequence.ISequence).IsAssignableFrom(typeof(T))) {
+				if(typeof(Melnoro.Sequence.ISequence).IsAssignableFrom(typeof(T)) && typeof(T).IsAssignableFrom(typeof(SequenceProxy))) {
 					return SequenceProxy.CreateSequenceProxy(name).GetComponent<SequenceProxy>() as T;
 				} else {
 					Debug.LogWarning(string.Format("Melnoro Script: Could not find scene object named '{0}' containing a {1}", name, typeof(T)));
