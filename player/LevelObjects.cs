@@ -24,6 +24,7 @@ namespace Player
 			mainCamera.AddComponent<FOVCalculator>().focalLength = 20.25f;
 
 			GameObject erica = new GameObject("Erica");
+			erica.transform.parent = new GameObject("Characters").transform;
 			erica.tag = "Player";
 			erica.layer = LayerMask.NameToLayer("Player");
 			erica.transform.position = new Vector3(-2f, 0f, 0f);
@@ -117,6 +118,17 @@ namespace Player
 				crate.GetComponent<Renderer>().sharedMaterials = new[] { wood };
 				crate.transform.parent = props.transform;
 			}
+
+			GameObject music = new GameObject("MusicGroup");
+			foreach (string trackName in new[] { "MainTrack", "AddTrack1", "AddTrack2", "AddTrack3", "AddTrack4" })
+			{
+				GameObject track = Child(music, trackName, Vector3.zero);
+				track.AddComponent<AudioSource>().loop = true;
+				track.AddComponent<VolumeSetter>();
+			}
+			AudioSource mainTrack = music.transform.Find("MainTrack").audio;
+			mainTrack.clip = (AudioClip)Resources.Load("Audio/Music/FirstLevel_Main", typeof(AudioClip));
+			mainTrack.Play();
 
 			new GameObject("BusySequenceCounter").AddComponent<BusySequenceCounter>();
 			new GameObject("PosMemoryManager").AddComponent<PosMemoryManager>();

@@ -21,6 +21,7 @@ namespace Player
 			GameObject erica = GameObject.Find("Erica");
 			erica.AddComponent<NPCNavMeshController>().enabled = false;
 			GameObject sam = new GameObject("Sam");
+			sam.transform.parent = GameObject.Find("Characters").transform;
 			sam.tag = "NPC";
 			sam.layer = LayerMask.NameToLayer("NPC");
 			sam.transform.position = new Vector3(2f, 0f, 2f);

@@ -51,6 +51,7 @@ namespace Player
 		private static void BuildFirstLevelObjects()
 		{
 			LevelObjects.Place();
+			new GameObject("Interactions");
 			GameObject door = Hotspot("Door", 680, 540, 10f);
 			HoverGameObject hover = door.AddComponent<HoverGameObject>();
 			hover.SubroutineName = "Door_Click";
@@ -71,6 +72,7 @@ namespace Player
 		{
 			GameObject hotspot = new GameObject(name);
 			hotspot.transform.position = Camera.main.ScreenPointToRay(new Vector3(x, Screen.height - y, 0f)).GetPoint(distance);
+			hotspot.transform.parent = GameObject.Find("Interactions").transform;
 			hotspot.AddComponent<BoxCollider>();
 			return hotspot;
 		}

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sets the volume of the AudioSource beside it every frame: the source's own level times the
-/// player's sound volume, the dialogue ducking (PosGuiLayers.AudioMultiplier) and FadeMultiplier,
-/// or silence while muted.
+/// player's music volume for the tracks under "MusicGroup", else the sound volume (both with the
+/// dialogue ducking, PosGuiLayers.AudioMultiplier), and FadeMultiplier, or silence while muted.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class VolumeSetter : MonoBehaviour
@@ -33,7 +33,8 @@ public class VolumeSetter : MonoBehaviour
 		}
 		else
 		{
-			source.volume = baseVolume * PosPrefsManager.GetFullSFXVolume() * PosGuiLayers.AudioMultiplier * FadeMultiplier;
+			bool music = transform.parent != null && transform.parent.name == "MusicGroup";
+			source.volume = baseVolume * (music ? PosPrefsManager.GetFullMusicVolume() : PosPrefsManager.GetFullSFXVolume()) * FadeMultiplier;
 		}
 	}
 }

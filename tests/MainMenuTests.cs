@@ -39,6 +39,13 @@ namespace Tests
 			EngineHost.Click(980, 349);
 		}
 
+		private static void WalkTo(Vector3 point)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(point);
+			EngineHost.Click(screen.x, Screen.height - screen.y);
+			EngineHost.Run(4f);
+		}
+
 		private static void ClearName()
 		{
 			EngineHost.Click(960, 503);
@@ -226,6 +233,42 @@ namespace Tests
 			EngineHost.Run(3.5f);
 			Assert.False(PosScript.LoadedFromSave);
 			Assert.Equal("", PosScript.GetGlobalString("Inventory_Phone_Notes_Content", null));
+		}
+
+		[Fact]
+		public void LoadingASavePutsEricaBackWhereSheWasSaved()
+		{
+			StartNewGame();
+			WalkTo(new Vector3(2f, 0f, 2f));
+			Vector3 saved = GameObject.Find("Erica").transform.position;
+			OpenNamePrompt();
+			EngineHost.Click(960, 577);
+			EngineHost.Run(0.5f);
+			WalkTo(new Vector3(-3f, 0f, -1f));
+			Assert.True(Vector3.Distance(saved, GameObject.Find("Erica").transform.position) > 3f);
+
+			EngineHost.Key("F7");
+			EngineHost.Click(950, 495);
+			EngineHost.Click(980, 349);
+			EngineHost.Run(2f);
+
+			Assert.Equal(saved, GameObject.Find("Erica").transform.position);
+		}
+
+		[Fact]
+		public void TheMusicSliderSetsTheVolumeOfTheLevelsMusic()
+		{
+			StartNewGame();
+			AudioSource music = GameObject.Find("MainTrack").audio;
+			Assert.True(music.isPlaying);
+			float full = music.volume;
+			EngineHost.Key("Escape");
+			EngineHost.Click(425, 633);
+			EngineHost.Click(600, 313);
+			EngineHost.Click(737.33f, 509);
+			EngineHost.Run(0.1f);
+
+			Assert.Equal(full / 2, music.volume, 3);
 		}
 
 		[Fact]

@@ -325,6 +325,8 @@ namespace Tests
 			Assert.Equal("Erica_FrontDoor_01", erica.audio.clip.name);
 			Assert.True(erica.audio.isPlaying);
 			Assert.Equal(0.5f, PosGuiLayers.AudioMultiplier);
+			AudioSource music = GameObject.Find("MainTrack").audio;
+			float ducked = music.volume;
 			Assert.Equal(new Color(1, 0, 0, 1), lamp.renderer.material.color);
 			Assert.Equal(Color.grey, GameObject.Find("Chimney_Smoke").GetComponent<ParticleSystem>().startColor);
 
@@ -348,6 +350,7 @@ namespace Tests
 			Assert.True(arrive.isStopped);
 			Assert.NotNull(GameObject.Find("Lamp"));
 			Assert.Equal(1f, PosGuiLayers.AudioMultiplier);
+			Assert.Equal(music.volume / 2, ducked, 3);
 		}
 
 		[Fact]
@@ -375,12 +378,15 @@ namespace Tests
 			Sequence inside = FrontDoor("FrontDoor_Inside");
 			GameObject tv = GameObject.Find("TV");
 			Component bar = (Component)((Melnoro.Ui.Rue.IRueInterfaceManager)Melnoro.LogicManager.LogicManager.InterfaceManager).CognitionBar;
+			AudioSource music = GameObject.Find("MainTrack").audio;
 			inside.Play();
 			EngineHost.Run(0.8f);
 			Assert.Equal("FrontDoor_News.ogv", tv.GetComponent<MobileMovieTexture>().Path);
+			Assert.False(music.isPlaying);
 			Assert.Contains(bar.GetComponents<AudioSource>(), a => a.isPlaying && a.loop);
 			EngineHost.Run(1.2f);
 			Assert.DoesNotContain(bar.GetComponents<AudioSource>(), a => a.isPlaying && a.loop);
+			Assert.True(music.isPlaying);
 			Assert.Equal("Player", GameObject.Find("Sam").tag);
 			Assert.True(GameObject.Find("Sam").GetComponent<ClickCharacterNavMeshController>().enabled);
 			Assert.Equal("NPC", GameObject.Find("Erica").tag);
