@@ -1,4 +1,5 @@
-// Compiled visual script of the first level "FirstLevel": its Loading Script node sets the game up again, then fades in from the start menu's fade-out.
+// Compiled visual script of the first level "FirstLevel": its Loading Script node sets the game up again, then fades in from the start menu's fade-out
+// and counts the visits in the persistent scene variable Visits.
 // It also registers the phone's subroutines: each logs its name and returns, Phone_Hints_Opened after it fills the hint book,
 // Phone_WaitForHint after a wait, and Phone_Call_Mom unlocks the calendar and the people search, then Mom's text message opens on the phone.
 using System;
@@ -10,6 +11,11 @@ namespace Melnoro.Script.Generated
 {
 	public partial class Diagram_7c2e4a9f1b3d4c5e8f6a0b1c2d3e4f51 : GeneratedContext
 	{
+		public Diagram_7c2e4a9f1b3d4c5e8f6a0b1c2d3e4f51()
+		{
+			Declare("Visits", 0, true);
+		}
+
 		public override void Init(GameObject go)
 		{
 			PosScriptEvent_Loaded loadingScript = new PosScriptEvent_Loaded();
@@ -21,6 +27,8 @@ namespace Melnoro.Script.Generated
 		private void LoadingScript_Out(object sender, EventArgs e)
 		{
 			Melnoro.LogicManager.LogicManager.InterfaceManager.ScreenFader.FadeIn(Color.black, 1.0f);
+			Set("Visits", Get<int>("Visits") + 1);
+			new PosScript_DebugLog().Log("FirstLevel visits: " + Get<int>("Visits"));
 			AddPhoneSubroutines();
 		}
 

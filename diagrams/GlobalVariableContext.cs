@@ -31,7 +31,7 @@ namespace Melnoro.Script.Generated
 			Declare("Pendulum", new Melnoro.Gameplay.InventoryItem("Pendulum"), true);
 			Declare("Exit_Door_Used", false, true);
 			Declare("Cheat_Door_Open", false, true);
-			Declare("Inventory_Key", new Melnoro.Gameplay.InventoryItem("Inventory_Key"), true);
+			Declare("Key", new Melnoro.Gameplay.InventoryItem("Key"), true);
 		}
 	}
 }

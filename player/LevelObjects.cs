@@ -11,7 +11,7 @@ namespace Player
 		public const string LoadScreen = "LoadScreen";
 		public const string ExitFlag = "Exit_Door_Used";
 		public const string CheatFlag = "Cheat_Door_Open";
-		public const string CheatItem = "Inventory_Key";
+		public const string CheatItem = "Key";
 
 		public static void Place()
 		{

@@ -15,7 +15,9 @@ namespace Player
 		void OnGUI()
 		{
 			scrollPos = GUI.BeginScrollView(area, scrollPos, new Rect(0f, 0f, area.width, area.height));
-			selected = PosUI.SelectList(names, selected, this);
+			// A rename committed with Return hands back the old name; Rename has moved the selection to the new one.
+			string chosen = PosUI.SelectList(names, selected, this);
+			selected = names.Contains(chosen) ? chosen : selected;
 			GUI.EndScrollView();
 		}
 
@@ -46,6 +48,7 @@ namespace Player
 		public void Rename(string o, string newName)
 		{
 			names[names.IndexOf(o)] = newName;
+			selected = newName;
 			Debug.Log("List box renamed " + o + " to " + newName);
 		}
 

@@ -10,12 +10,13 @@ namespace Player
 		public const string StartSceneUuid = "5a1f0c3e7b2d4e6f9a8b1c2d3e4f5a60";
 		public const string FirstLevel = "FirstLevel";
 		public const string FirstLevelUuid = "7c2e4a9f1b3d4c5e8f6a0b1c2d3e4f51";
+		public const string SecondLevelUuid = "9e3b5d7f1a2c4b6d8e0f2a4c6e8b1d73";
 
 		public static void Register()
 		{
 			EngineHost.RegisterScene(StartScene, () => BuildScene(StartScene, StartSceneUuid, null));
 			EngineHost.RegisterScene(FirstLevel, () => BuildScene(FirstLevel, FirstLevelUuid, BuildFirstLevelObjects));
-			EngineHost.RegisterScene(LevelObjects.SecondLevel, () => BuildScene(LevelObjects.SecondLevel, FirstLevelUuid, null));
+			EngineHost.RegisterScene(LevelObjects.SecondLevel, () => BuildScene(LevelObjects.SecondLevel, SecondLevelUuid, null));
 			EngineHost.RegisterScene(LevelObjects.LoadScreen, LevelObjects.BuildLoadScreen);
 			RegisterEventPrefabs();
 		}

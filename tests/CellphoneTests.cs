@@ -87,12 +87,12 @@ namespace Tests
 		public void HomeBackExitAndClickOutsideRunPhoneExit()
 		{
 			OpenPhoneAt(787, 363);
-			Assert.Contains("ContactsScreen_Header", Screen);
+			Assert.Contains("\"Mom\"", Screen);
 			EngineHost.Click(Back, BarY);
-			Assert.Contains("MainScreen_Contacts", Screen);
+			Assert.Contains("\"Message Dad\"", Screen);
 			EngineHost.Click(1132, 536);
 			EngineHost.Click(Home, BarY);
-			Assert.Contains("MainScreen_Contacts", Screen);
+			Assert.Contains("\"Message Dad\"", Screen);
 
 			EngineHost.Click(300, 600);
 			Assert.DoesNotContain("Phone_Interface-Skin", Screen);
@@ -107,11 +107,11 @@ namespace Tests
 		{
 			OpenPhoneAt(1132, 363);
 			Assert.Equal("Phone_Calendar_Locked", LastSubroutine);
-			Assert.DoesNotContain("CalendarScreen_Sunday", Screen);
+			Assert.DoesNotContain("\"Sun\"", Screen);
 
 			PosScript.GlobalContext.Set("Phone_Calendar_Unlocked", true);
 			Assert.Equal("Phone_Calendar_Opened", ClickRuns(1132, 363));
-			Assert.Contains("CalendarScreen_Sunday", Screen);
+			Assert.Contains("\"Sun\"", Screen);
 		}
 
 		[Fact]
@@ -127,7 +127,7 @@ namespace Tests
 		{
 			OpenPhoneAt(787, 363);
 			Assert.Equal("Phone_Call_Mom", ClickRuns(827, 232));
-			Assert.Contains("NewMessageScreen_Header", Screen);
+			Assert.Contains("\"New Message\"", Screen);
 			Assert.Contains("Look up your new teacher!", Screen);
 			Assert.True(PosScript.GetGlobalBool("Phone_Search_People_Unlocked"));
 		}
@@ -145,7 +145,7 @@ namespace Tests
 			EngineHost.Click(766, 598);
 			EngineHost.Click(1013, 598);
 			Assert.Equal("Phone_NoSearchResults", ClickRuns(1190, 177));
-			Assert.Contains("BrowserScreen_NoSearchResults", Screen);
+			Assert.Contains("\"No results found.\"", Screen);
 
 			EngineHost.Click(Back, BarY);
 			EngineHost.Click(756, 632);
@@ -178,21 +178,21 @@ namespace Tests
 		public void HintSentTwiceRevealsBothAnswersAfterTheWait()
 		{
 			OpenPhoneAt(960, 536);
-			Assert.Contains("Hints_Warning_Body", Screen);
+			Assert.Contains("\"Dad's messages give hints. Show them?\"", Screen);
 			EngineHost.Click(870, 579);
 			EngineHost.Click(900, 217);
 			EngineHost.Click(850, 277);
 
 			Assert.Equal("Phone_WaitForHint", ClickRuns(1140, 401));
 			EngineHost.Click(Home, BarY);
-			Assert.Contains("HintsScreen_Sending", Screen);
+			Assert.Contains("\"Sending...\"", Screen);
 			EngineHost.Run(2.5f);
 			Assert.Contains("Look around for a key.", Screen);
 
 			EngineHost.Click(1140, 475);
 			EngineHost.Run(2.5f);
 			Assert.Contains("Check under the mat.", Screen);
-			Assert.DoesNotContain("HintsScreen_Send\"", Screen);
+			Assert.DoesNotContain("\"Send\"", Screen);
 		}
 
 		[Fact]
@@ -214,7 +214,7 @@ namespace Tests
 		{
 			OpenPhoneAt(787, 708);
 			Assert.Equal("Phone_TSL_Clicked", LastSubroutine);
-			Assert.Contains("External_Warning_Body", Screen);
+			Assert.Contains("\"This opens a website outside the game.\"", Screen);
 			Assert.Equal("Phone_TSL_Cancel", ClickRuns(1050, 609));
 
 			EngineHost.Click(787, 708);

@@ -140,6 +140,7 @@ namespace Tests
 			EngineHost.Release("Space");
 			Assert.Contains("\"Door\"", screen);
 			Assert.Contains("\"Painting\"", screen);
+			Assert.Contains("\"Window\"", screen);
 			Assert.DoesNotContain("\"Door\"", Screen());
 			EngineHost.Move(300, 40);
 			EngineHost.Press("Mouse0");

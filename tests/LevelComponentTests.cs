@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Melnoro.Gameplay;
 using Player;
 using UnityEngine;
@@ -103,12 +105,26 @@ namespace Tests
 		public void CheatKeyGivesItemsSetsFlagsAndLoadsTheLevelBehindTheLoadScreen()
 		{
 			EnterLevel();
-			EngineHost.Key("C");
-			Assert.Equal(InventoryItemStatus.Own, PosScript.GlobalContext.Get<InventoryItem>(LevelObjects.CheatItem).Status);
-			Assert.True(PosScript.GlobalContext.Get<bool>(LevelObjects.CheatFlag));
-			EngineHost.Run(1.5f);
+			StringWriter log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				EngineHost.Key("C");
+				Assert.Equal(InventoryItemStatus.Own, PosScript.GlobalContext.Get<InventoryItem>(LevelObjects.CheatItem).Status);
+				Assert.True(PosScript.GlobalContext.Get<bool>(LevelObjects.CheatFlag));
+				EngineHost.Run(1.5f);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
 
 			Assert.Equal(LevelObjects.SecondLevel, Application.loadedLevelName);
+			Assert.DoesNotContain("Exception", log.ToString());
+			EngineHost.Click(1830, 100);
+			EngineHost.Run(1f);
+			Assert.Contains("InventoryKey", EngineHost.DescribeScreen());
 		}
 
 		[Fact]

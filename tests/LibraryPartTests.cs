@@ -26,7 +26,7 @@ namespace Tests
 
 			ListBoxCaller caller = GameObject.Find("ListBoxCaller").GetComponent<ListBoxCaller>();
 			Assert.Equal(new[] { "Note A", "Note 2", "Note C" }, caller.names.ToArray());
-			Assert.Equal("Note B", caller.selected);
+			Assert.Equal("Note 2", caller.selected);
 		}
 
 		[Fact]

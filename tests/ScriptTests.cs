@@ -69,7 +69,13 @@ namespace Tests
 			});
 			EngineHost.LoadLevel(TestScene);
 			EngineHost.Run(0.1f);
-			return (Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c)typeof(PosScript)
+			return (Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c)SceneContext();
+		}
+
+		// The diagram of the current scene, with its scene variables.
+		private static Context SceneContext()
+		{
+			return (Context)typeof(PosScript)
 				.GetField("localDiagramContext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.GetValue(PosScript.CurrentSceneScript);
 		}
@@ -85,6 +91,7 @@ namespace Tests
 			Assert.Equal(1, EnterTestScene().Visits);
 			EngineHost.LoadLevel(Scenes.FirstLevel);
 			EngineHost.Run(0.1f);
+			Assert.Equal(2, SceneContext().Get<int>("Visits"));
 			Melnoro.Script.Generated.Diagram_0b5e6a1c2d3f4e5a6b7c8d9e0f1a2b3c diagram = EnterTestScene();
 			Assert.Equal(2, diagram.Visits);
 			Assert.Equal(1, diagram.Temporary);
@@ -95,6 +102,7 @@ namespace Tests
 			EngineHost.LoadLevel(Scenes.FirstLevel);
 			EngineHost.Run(0.1f);
 			ScriptNodeTests.NewGameFromMenu();
+			Assert.Equal(1, SceneContext().Get<int>("Visits"));
 			Assert.Equal("", PosScript.GlobalContext.Get<string>("EventArg1"));
 			Assert.False(PosScript.IsTriggered("node-1"));
 			Assert.Empty(PosScript.GetHintBook());
@@ -154,6 +162,7 @@ namespace Tests
 			Assert.Equal(new[] { "Coin", "String" }, PosScript.OwnedInventoryItems);
 			PosScript.CurrentSceneScript.LoadScriptData(read);
 			Assert.True(PosScript.LoadedFromSave);
+			Assert.Equal(2, SceneContext().Get<int>("Visits"));
 			Assert.Equal(new[] { "Coin", "String", "Candle" }, PosScript.OwnedInventoryItems);
 			Assert.True(PosScript.GetGlobalBool("Unlocked_Projection"));
 			Assert.True(PosScript.IsTriggered("node-2"));
