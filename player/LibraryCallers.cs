@@ -14,6 +14,16 @@ namespace Player
 
 		void OnGUI()
 		{
+			// Like the game's GUI layers, it tells the cursor manager while it holds the mouse, so its clicks don't walk Erica.
+			Melnoro.Ui.ICursorManager cursorManager = Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager;
+			if (area.Contains(Event.current.mousePosition))
+			{
+				cursorManager.NotifyHoverGUIEntered(gameObject);
+			}
+			else
+			{
+				cursorManager.NotifyHoverGUIExited(gameObject);
+			}
 			scrollPos = GUI.BeginScrollView(area, scrollPos, new Rect(0f, 0f, area.width, area.height));
 			selected = PosUI.SelectList(names, selected, this);
 			GUI.EndScrollView();

@@ -60,7 +60,7 @@ public class ClickCharacterNavMeshController : MonoBehaviour {
 		if (ui != null)
 			canWalkTowardsMouse = ui.CursorManager.HasWalkCursor ();
 		
-		PosGuiLayers.CharacterPathClick = PosGuiLayers.IsLeftMouseUp (false);
+		PosGuiLayers.CharacterPathClick = PosGuiLayers.IsLeftMouseUp (false) && (ui == null || !ui.CursorManager.IsGUIOpen ());
 		
 		if (PosGuiLayers.CharacterPathClick && !PosGuiLayers.IsBusy && !PosGuiLayers.NoWalking && canWalkTowardsMouse) {
 			if (perpetualWalk)
@@ -85,11 +85,12 @@ public class ClickCharacterNavMeshController : MonoBehaviour {
 			distanceToTarget = Vector3.Distance (transform.position, targetPosition);
 			// Clicks within 1 unit of the character are ignored.
 			if (distanceToTarget > 1.0f) {
+				StopCoroutine ("PrepareToWalk");
 				if (distanceChanged == 0)
-					StartCoroutine (PrepareToWalk (targetPosition));
+					StartCoroutine ("PrepareToWalk", targetPosition);
 				else {
 					xaitMoveComponent.stopEntity ();
-					StartCoroutine (PrepareToWalk (targetPosition));
+					StartCoroutine ("PrepareToWalk", targetPosition);
 				}
 			} else
 				Debug.Log ("New target too close to current target");

@@ -46,8 +46,8 @@ public class EricaWatcher : MonoBehaviour {
 	}
 	
 	public void OnGUI () {
-		// Clicks are ignored while the GUI is busy or in the named interior scene.
-		if (!PosGuiLayers.IsBusy && Application.loadedLevelName != "OldSouthMeetingHall_Interior" && PosGuiLayers.IsLeftMouseDown(true) && xaitMoveComponent != null) {
+		// Clicks are ignored while the GUI is busy or holds the mouse, or in the named interior scene.
+		if (!PosGuiLayers.IsBusy && Application.loadedLevelName != "OldSouthMeetingHall_Interior" && PosGuiLayers.IsLeftMouseDown(true) && xaitMoveComponent != null && !Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.IsGUIOpen()) {
 			// A single click while running returns to walking; a double click while walking starts
 			// running.
 			if (PosGuiLayers.GetClickCount() == 1 && runMode == true && PosGuiLayers.NoWalking != true) {

@@ -36,6 +36,47 @@ namespace Tests
 			Assert.True(Vector3.Distance(erica.transform.position, new Vector3(2f, 0f, 2f)) < 0.2f);
 			Assert.InRange(erica.transform.eulerAngles.y, 30f, 64f);
 			Assert.StartsWith("ericalimp0", GameObject.Find("Erica_Foot").audio.clip.name);
+
+			ClickWorld(new Vector3(-3f, 0f, 1f));
+			EngineHost.Run(4f);
+			Assert.True(Vector3.Distance(erica.transform.position, new Vector3(-3f, 0f, 1f)) < 0.2f);
+		}
+
+		[Fact]
+		public void ClicksTakenByTheListBoxPhoneOrMenuDoNotWalk()
+		{
+			GameObject erica = EnterLevel();
+			EngineHost.Click(100, 110);
+			EngineHost.Click(100, 110);
+			Assert.Equal("Note A", GameObject.Find("ListBoxCaller").GetComponent<ListBoxCaller>().selected);
+			Assert.Equal(2f, erica.GetComponent<XaitMoveComponent>().MaxSpeed);
+			EngineHost.Click(180, 40);
+			EngineHost.Click(1132, 536);
+			Assert.Contains("\"MusicScreen_Header\"", EngineHost.DescribeScreen());
+			EngineHost.Click(960, 898);
+			Assert.Contains("\"MainScreen_Contacts\"", EngineHost.DescribeScreen());
+			EngineHost.Click(805, 898);
+			EngineHost.Key("Escape");
+			EngineHost.Click(1500, 900);
+			EngineHost.Run(2f);
+			Assert.Equal(new Vector3(-2f, 0f, 0f), erica.transform.position);
+
+			EngineHost.Key("Escape");
+			ClickWorld(new Vector3(-2f, 0f, 3f));
+			EngineHost.Run(2f);
+			Assert.True(Vector3.Distance(erica.transform.position, new Vector3(-2f, 0f, 3f)) < 0.2f);
+		}
+
+		[Fact]
+		public void ASecondClickTakesOverTheWalk()
+		{
+			GameObject erica = EnterLevel();
+			ClickWorld(new Vector3(-3f, 0f, 1f));
+			EngineHost.Run(0.3f);
+			ClickWorld(new Vector3(3f, 0f, -2f));
+			EngineHost.Run(5f);
+
+			Assert.True(Vector3.Distance(erica.transform.position, new Vector3(3f, 0f, -2f)) < 0.2f);
 		}
 
 		[Fact]
