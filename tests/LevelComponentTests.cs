@@ -54,9 +54,9 @@ namespace Tests
 			Assert.Equal(2f, erica.GetComponent<XaitMoveComponent>().MaxSpeed);
 			EngineHost.Click(180, 40);
 			EngineHost.Click(1132, 536);
-			Assert.Contains("\"MusicScreen_Header\"", EngineHost.DescribeScreen());
+			Assert.Contains("\"Low Tide\"", EngineHost.DescribeScreen());
 			EngineHost.Click(960, 898);
-			Assert.Contains("\"MainScreen_Contacts\"", EngineHost.DescribeScreen());
+			Assert.Contains("\"Contacts\"", EngineHost.DescribeScreen());
 			EngineHost.Click(805, 898);
 			EngineHost.Key("Escape");
 			EngineHost.Click(1500, 900);
