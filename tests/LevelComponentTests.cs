@@ -22,7 +22,7 @@ namespace Tests
 			return GameObject.FindWithTag("Player");
 		}
 
-		static void ClickWorld(Vector3 point)
+		internal static void ClickWorld(Vector3 point)
 		{
 			Vector3 screen = Camera.main.WorldToScreenPoint(point);
 			EngineHost.Click(screen.x, Screen.height - screen.y);

@@ -39,13 +39,6 @@ namespace Tests
 			EngineHost.Click(980, 349);
 		}
 
-		private static void WalkTo(Vector3 point)
-		{
-			Vector3 screen = Camera.main.WorldToScreenPoint(point);
-			EngineHost.Click(screen.x, Screen.height - screen.y);
-			EngineHost.Run(4f);
-		}
-
 		private static void ClearName()
 		{
 			EngineHost.Click(960, 503);
@@ -239,12 +232,14 @@ namespace Tests
 		public void LoadingASavePutsEricaBackWhereSheWasSaved()
 		{
 			StartNewGame();
-			WalkTo(new Vector3(2f, 0f, 2f));
+			LevelComponentTests.ClickWorld(new Vector3(2f, 0f, 2f));
+			EngineHost.Run(4f);
 			Vector3 saved = GameObject.Find("Erica").transform.position;
 			OpenNamePrompt();
 			EngineHost.Click(960, 577);
 			EngineHost.Run(0.5f);
-			WalkTo(new Vector3(-3f, 0f, -1f));
+			LevelComponentTests.ClickWorld(new Vector3(-3f, 0f, -1f));
+			EngineHost.Run(4f);
 			Assert.True(Vector3.Distance(saved, GameObject.Find("Erica").transform.position) > 3f);
 
 			EngineHost.Key("F7");
