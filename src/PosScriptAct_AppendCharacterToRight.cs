@@ -15,9 +15,9 @@ public class PosScriptAct_AppendCharacterToRight : PosScriptLogic
 
         if (Output.Length > SizeLimit)
         {
-            // Only the first character is dropped, so the appended Character survives: "abc" + "d"
-            // with limit 3 gives "bcd".
-            Output = Output.Substring(1);
+            // The leading characters are dropped down to SizeLimit, so the appended Character
+            // survives: "abc" + "d" with limit 3 gives "bcd".
+            Output = Output.Substring(Output.Length - SizeLimit);
         }
     }
     #endregion

@@ -27,11 +27,17 @@ public class PosScriptCon_LogicGates_Nand : PosScriptLogic
         if (this.A && this.B)
         {
             // F fires only when both inputs are true; every other pairing fires T.
-            F(this, null);
+            if (F != null)
+            {
+                F(this, null);
+            }
         }
         else
         {
-            T(this, null);
+            if (T != null)
+            {
+                T(this, null);
+            }
         }
     }
 

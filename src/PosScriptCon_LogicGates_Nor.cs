@@ -26,11 +26,17 @@ public class PosScriptCon_LogicGates_Nor : PosScriptLogic
 
         if (this.A || this.B)
         {
-            F(this, null);
+            if (F != null)
+            {
+                F(this, null);
+            }
         }
         else
         {
-            T(this, null);
+            if (T != null)
+            {
+                T(this, null);
+            }
         }
     }
 

@@ -14,12 +14,18 @@ public class PosScriptCon_LogicGates_Not : PosScriptLogic
     [FriendlyNameAttribute("A Is T")]
     public void ATrue()
     {
-        F(this, null);
+        if (F != null)
+        {
+            F(this, null);
+        }
     }
 
     [FriendlyNameAttribute("A Is F")]
     public void AFalse()
     {
-        T(this, null);
+        if (T != null)
+        {
+            T(this, null);
+        }
     }
 }

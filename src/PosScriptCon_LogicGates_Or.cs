@@ -26,11 +26,17 @@ public class PosScriptCon_LogicGates_Or : PosScriptLogic
 
         if (this.A || this.B)
         {
-            T(this, null);
+            if (T != null)
+            {
+                T(this, null);
+            }
         }
         else
         {
-            F(this, null);
+            if (F != null)
+            {
+                F(this, null);
+            }
         }
     }
 

@@ -15,11 +15,17 @@ public class PosScriptCon_LogicGates_Self : PosScriptLogic
     {
         if (Boolean)
         {
-            True(this, null);
+            if (True != null)
+            {
+                True(this, null);
+            }
         }
         else
         {
-            False(this, null);
+            if (False != null)
+            {
+                False(this, null);
+            }
         }
     
     }

@@ -14,11 +14,17 @@ public class PosScriptInv_Check : PosScriptLogic
         // The bag index must match exactly; any other value fires False.
         if (PosScript.GetCurrentInventoryBag() == Index)
         {
-            this.True(this, null);
+            if (this.True != null)
+            {
+                this.True(this, null);
+            }
         }
         else
         {
-            this.False(this, null);
+            if (this.False != null)
+            {
+                this.False(this, null);
+            }
         }
     }
 }

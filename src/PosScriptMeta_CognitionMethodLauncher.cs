@@ -109,7 +109,7 @@ public class PosScriptMeta_CognitionMethodLauncher : PosScriptLogic
 		 obj1 		= GameObject.Find("Geo_RobertRemembers_Panel2_Digit_TimeAP");
 		
 		obj1.animation.Blend("TimeDigitAMPM" + arg1, 1.0f, 0.001f);
-		Debug.LogError("AMPM TIme is " + arg1);
+		Debug.Log("AMPM TIme is " + arg1);
 	}
 
 	

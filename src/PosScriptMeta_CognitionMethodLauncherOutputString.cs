@@ -73,7 +73,8 @@ public class PosScriptMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 		return randomResult;
 	}
 	/// <summary>
-	/// Returns a target number from 1 to storedNumber - 1 that matches neither arg2 nor arg3.
+	/// Returns a target number from 1 to storedNumber - 1 that matches neither arg2 nor arg3, where
+	/// such a number exists.
 	/// </summary>
 	private string TargetRandom (string arg1, string arg2, string arg3)
 	{
@@ -91,13 +92,18 @@ public class PosScriptMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 		// Convert the int to a string
 		randomResult = numTargets.ToString();
 		
-		// While the generated value matches either of the two last stored numbers, keep generating new numbers while not storing them
-		while(randomResult.Equals(arg2) || randomResult.Equals(arg3))
+		// Looks for a value from 1 to storedNumber - 1 that is neither arg2 nor arg3. With none (a
+		// stored number of 3 with arg2 "1" and arg3 "2", or a stored number of 1 or less, where
+		// Range always returns 1), the first pick stands.
+		bool anyFree = false;
+		for (int i = 1; i < storedNumber && !anyFree; i++)
 		{
-			// If every value from 1 to storedNumber - 1 equals arg2 or arg3, this loop never ends.
-			// For example, a stored number of 3 with arg2 "1" and arg3 "2" never exits. With a
-			// stored number of 1 or less, Range always returns 1, so arg2 or arg3 being "1" hangs
-			// the loop.
+			anyFree = !(i.ToString().Equals(arg2) || i.ToString().Equals(arg3));
+		}
+		
+		// While the generated value matches either of the two last stored numbers, keep generating new numbers while not storing them
+		while(anyFree && (randomResult.Equals(arg2) || randomResult.Equals(arg3)))
+		{
 			numTargets = UnityEngine.Random.Range(1, storedNumber);
 			randomResult = numTargets.ToString();
 		}

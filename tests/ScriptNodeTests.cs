@@ -137,6 +137,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LogicGatesWithOneOutputUnwired()
+		{
+			// A graph may wire only one output; the other result then fires nothing.
+			foreach (dynamic gate in new object[] { new PosScriptCon_LogicGates_And(), new PosScriptCon_LogicGates_Nand(), new PosScriptCon_LogicGates_Or(), new PosScriptCon_LogicGates_Nor(), new PosScriptCon_LogicGates_Xor(), new PosScriptCon_LogicGates_Xnor() })
+			{
+				string fired = "";
+				gate.T += (EventHandler)((o, e) => fired += "T");
+				gate.ATrue(); gate.BTrue();
+				gate.BFalse(); gate.ATrue();
+				gate.AFalse(); gate.BTrue();
+				gate.AFalse(); gate.BFalse();
+				Assert.Equal(Gate(Activator.CreateInstance(gate.GetType())).Replace("F", ""), fired);
+			}
+
+			string notFired = "";
+			PosScriptCon_LogicGates_Not not = new PosScriptCon_LogicGates_Not();
+			not.F += (o, e) => notFired += "f";
+			not.AFalse();
+			not.ATrue();
+			PosScriptCon_LogicGates_Self self = new PosScriptCon_LogicGates_Self();
+			self.True += (o, e) => notFired += "1";
+			self.In(false);
+			self.In(true);
+			Assert.Equal("f1", notFired);
+		}
+
+		[Fact]
 		public void InventoryNodes()
 		{
 			StartLevel();
@@ -170,6 +197,11 @@ namespace Tests
 			check.In(1);
 			check.In(2);
 			Assert.Equal("10", bag);
+			PosScriptInv_Check onlyTrue = new PosScriptInv_Check();
+			onlyTrue.True += (o, e) => bag += "1";
+			onlyTrue.In(2);
+			onlyTrue.In(1);
+			Assert.Equal("101", bag);
 
 			System.Func<string> pane = () => string.Join("\n", System.Array.FindAll(EngineHost.DescribeScreen().Split('\n'), l => l.Contains("inv_")));
 			string closed = pane();
@@ -261,6 +293,12 @@ namespace Tests
 				output.In("TargetRandom", "5", "1", "4", null, out result);
 				Assert.Contains(result, new[] { "2", "3" });
 			}
+			// With no number left free of the last two, the pick may repeat one of them.
+			string target = null;
+			Assert.True(System.Threading.Tasks.Task.Run(() => output.In("TargetRandom", "3", "1", "2", null, out target)).Wait(5000));
+			Assert.Contains(target, new[] { "1", "2" });
+			Assert.True(System.Threading.Tasks.Task.Run(() => output.In("TargetRandom", "1", "1", null, null, out target)).Wait(5000));
+			Assert.Equal("1", target);
 			output.In("NoSuchMethod", null, null, null, null, out result);
 			Assert.Equal("", result);
 		}
