@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Melnoro.Gameplay;
 using Melnoro.Script;
@@ -171,6 +173,34 @@ namespace Tests
 			// A New Game after a load is no longer "loaded from save".
 			ScriptNodeTests.NewGameFromMenu();
 			Assert.False(PosScript.LoadedFromSave);
+		}
+
+		[Fact]
+		public void ScriptDataReadsNestedCollectionsAndFloatsSavedUnderAnotherCulture()
+		{
+			PosScript.ScriptData saved = new PosScript.ScriptData();
+			saved.currentSceneScriptValues = new Dictionary<string, object>();
+			saved.currentSceneScriptValues["Volume"] = 0.25f;
+			saved.currentSceneScriptValues["Pairs"] = new List<object> { new List<object> { 1, 2 }, new Dictionary<string, object> { { "a", "b" } } };
+			XmlElement xml = new XmlDocument().CreateElement("ScriptData");
+			PosScript.ScriptData read = new PosScript.ScriptData();
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				saved.Serialize(xml);
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				read.Deserialize(xml);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+
+			Assert.Equal(0.25f, read.currentSceneScriptValues["Volume"]);
+			List<object> pairs = Assert.IsType<List<object>>(read.currentSceneScriptValues["Pairs"]);
+			Assert.Equal(new List<object> { 1, 2 }, pairs[0]);
+			Assert.Equal("b", Assert.IsAssignableFrom<IDictionary<object, object>>(pairs[1])["a"]);
 		}
 	}
 }

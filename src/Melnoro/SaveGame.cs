@@ -415,9 +415,9 @@ namespace Melnoro {
 			Instance.data.Serialize(doc.DocumentElement);
 			
 			try {
-				Stream stream = new FileStream(path, FileMode.Create);
-				doc.Save(stream);
-				stream.Close();
+				using (Stream stream = new FileStream(path, FileMode.Create)) {
+					doc.Save(stream);
+				}
 				
 				Debug.Log("Saved game to file " + path);
 

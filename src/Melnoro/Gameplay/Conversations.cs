@@ -30,10 +30,9 @@ namespace Melnoro.Gameplay
 		public IEnumerator<Conversation> GetEnumerator () { return conv.GetEnumerator (); }
 		
 		public void Load (string path) {
-			FileStream file = new FileStream (path, FileMode.Open);
 			XmlDocument xml = new XmlDocument ();
-			xml.Load (file);
-			file.Close ();
+			using (FileStream file = new FileStream (path, FileMode.Open))
+				xml.Load (file);
 			Load (xml.DocumentElement);
 		}
 		public XmlDocument Save () {

@@ -21,6 +21,7 @@ namespace Melnoro.Utilities
 			MD5CryptoServiceProvider hashProvider = new MD5CryptoServiceProvider();
 			byte[] hashMe = Encoding.UTF8.GetBytes(name);
 			hashMe = hashProvider.ComputeHash(hashMe);
+			hashProvider.Clear();
 			// Forces the high nibble of byte 7 to 3; Guid stores its third group little-endian, so
 			// this sets the version digit.
 			hashMe[7] &= 15;

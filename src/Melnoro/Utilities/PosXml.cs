@@ -4,6 +4,7 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System;
 using Melnoro.Gameplay;
 using Object = UnityEngine.Object;
@@ -254,7 +255,7 @@ namespace Melnoro.Utilities
             if (e == null)
                 return defaultValue;
             if (e.HasChildNodes)
-                return float.Parse(e.InnerText);
+                return float.Parse(e.InnerText, CultureInfo.InvariantCulture);
 
             return defaultValue;
         }
@@ -264,8 +265,8 @@ namespace Melnoro.Utilities
         {
             XmlElement e = FindParameter(elem, paramName, true, true);
 
-            // Written with the default ToString, which may round and uses the current culture.
-            e.AppendChild(e.OwnerDocument.CreateTextNode(v.ToString()));
+            // Written in the invariant culture, so the file reads back the same on any machine.
+            e.AppendChild(e.OwnerDocument.CreateTextNode(v.ToString(CultureInfo.InvariantCulture)));
 
             return e;
         }
@@ -393,13 +394,17 @@ namespace Melnoro.Utilities
 
             if (type == "null")
                 return null;
-            // Collections are filled in place, so the caller must pass a ready instance in d; a
-            // null d throws.
+            // Collections are filled in place in d; a null d, as for the entries of a list, gets a
+            // new List<object> or Dictionary<object, object>.
             if (type == "IList") {
+                if (d == null)
+                    d = new List<object>();
                 ReadList(e, (IList)d);
                 return d;
             }
             if (type == "IDictionary") {
+                if (d == null)
+                    d = new Dictionary<object, object>();
                 ReadDictionary(e, (IDictionary)d);
                 return d;
             }
