@@ -236,7 +236,7 @@ namespace Melnoro.Utilities
             if (e == null)
                 return defaultValue;
             if (e.HasChildNodes)
-                return Double.Parse(e.InnerText);
+                return Double.Parse(e.InnerText, CultureInfo.InvariantCulture);
 
             return defaultValue;
         }
