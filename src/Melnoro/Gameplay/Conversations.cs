@@ -43,10 +43,10 @@ namespace Melnoro.Gameplay
 			return xml;
 		}
 		public void Save (string path) {
-			FileStream file = new FileStream (path, FileMode.Create);
-			XmlDocument xml = Save ();
-			xml.Save (file);
-			file.Close ();
+			using (FileStream file = new FileStream (path, FileMode.Create)) {
+				XmlDocument xml = Save ();
+				xml.Save (file);
+			}
 		}
 
 
