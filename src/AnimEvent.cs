@@ -148,9 +148,9 @@ public class AnimEvent : GameEvent
             // s.
             animationDuration = animationClip.length / animationSpeedLocal;
 
-            // Looping clips keep the authored duration; only non-looping clips size the event to
-            // one play-through.
-            if (animationWrapMode != WrapMode.Loop)
+            // Looping clips, and clips at speed 0 that never end, keep the authored duration;
+            // only non-looping clips size the event to one play-through.
+            if (animationWrapMode != WrapMode.Loop && animationSpeedLocal != 0)
             { 
                 if (TimeSpan.Parse(TimeSpan.FromSeconds(animationDuration).ToString()) != duration)
                 {
@@ -533,7 +533,9 @@ public class AnimEvent : GameEvent
 					
 				// A clip argument replaces any clip found through clipString. The name is looked
 				// up on obj, so the clip must already be on the object.
-				animationClip = obj.animation.GetClip(animationClipName);
+				if (obj) {
+					animationClip = obj.animation.GetClip(animationClipName);
+				}
 			}
 
 	        if (obj && animationClip != null)
@@ -663,7 +665,7 @@ public class AnimEvent : GameEvent
 								if (idleInstance != null) {
                                     obj.animation.AddClip(idleInstance.animation.clip, idleAnimationName);
 									if (obj.GetComponent<CharacterProperties>() != null) {
-										obj.GetComponent<CharacterProperties>().currentIdle = idleInstance.animation.clip;
+										obj.GetComponent<CharacterProperties>().currentIdle = obj.animation.GetClip(idleAnimationName);
 									}
                                 }
                                 else {

@@ -66,7 +66,7 @@ public class AudioEvent : GameEvent
 	public override void Play()
 	{
 		
-		// alreadyPlaying keeps a repeated Play from restarting the sound until Stop clears it.
+		// alreadyPlaying keeps a repeated Play from restarting the sound until Stop or Pause clears it.
 		if (!muteEvent && !alreadyPlaying)
 		{
 			alreadyPlaying = true;
@@ -99,6 +99,7 @@ public class AudioEvent : GameEvent
 	
 	public override void Pause()
 	{
+		alreadyPlaying = false;
 		if (source)
 		{
 			source.Pause();

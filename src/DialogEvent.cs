@@ -178,12 +178,12 @@ public class DialogEvent : GameEvent
 		{
 			SetSpeaker();
 		
-			if (disableLipsync == true)
+			if (disableLipsync == true && speaker)
 			{
 				speaker.animation["LipsyncMouthOpen"].enabled = false;	
 				speaker.GetComponent<Lipsync>().enabled = false;
 			}
-			if (speaker.GetComponent<Lipsync>()!=null)
+			if (speaker && speaker.GetComponent<Lipsync>()!=null)
 			{
 				speaker.GetComponent<Lipsync>().currentWeight = lipsyncWeight;
 				if(!speaker.animation["LipsyncMouthOpen"].enabled && !disableLipsync)
@@ -219,7 +219,7 @@ public class DialogEvent : GameEvent
 				Debug.LogWarning(("The speaker event " + gameObject.name + " in sequence " + transform.parent.gameObject.name + " wants is not present.  Looking for " + speakerName));
 				speaker = GameObject.FindGameObjectWithTag("Player");
 			}
-			if (speaker.GetComponent<AudioSource>() != null)
+			if (speaker && speaker.GetComponent<AudioSource>() != null)
 			{
 				speaker.GetComponent<AudioSource>().volume = speakerVolume * PosPrefsManager.GetFullVoicesVolume();
 			}
@@ -227,21 +227,27 @@ public class DialogEvent : GameEvent
 			if(speaker)
 			{
 				source = speaker.GetComponent<AudioSource>();
-				bgColor = speaker.GetComponent<CharacterProperties>().subtitleBG;
+				if (speaker.GetComponent<CharacterProperties>() != null)
+				{
+					bgColor = speaker.GetComponent<CharacterProperties>().subtitleBG;
+				}
 			}
-			if (overrideName != string.Empty)
+			if (source)
 			{
-				source.clip = Resources.Load("Audio/Speech/" + overrideName + "/" + lineID) as AudioClip;
-			} 
-			else 
-			{
-				source.clip = Resources.Load("Audio/Speech/" + speakerName + "/" + lineID) as AudioClip;
-			}
-			// alreadyPlaying stops a second Play before Stop from restarting the clip.
-			if (source.clip && alreadyPlaying == false)
-			{
-				alreadyPlaying = true;
-				source.Play();
+				if (overrideName != string.Empty)
+				{
+					source.clip = Resources.Load("Audio/Speech/" + overrideName + "/" + lineID) as AudioClip;
+				} 
+				else 
+				{
+					source.clip = Resources.Load("Audio/Speech/" + speakerName + "/" + lineID) as AudioClip;
+				}
+				// alreadyPlaying stops a second Play before Stop from restarting the clip.
+				if (source.clip && alreadyPlaying == false)
+				{
+					alreadyPlaying = true;
+					source.Play();
+				}
 			}
 
 			// Missing translations give "<lineID> Is Missing", so a subtitle is always shown for
@@ -294,7 +300,10 @@ public class DialogEvent : GameEvent
 			
 			if (skipping == true)
 			{
-				source.Stop();
+				if (source)
+				{
+					source.Stop();
+				}
 				skipping = false;
 				// Reset before scrubbing, because scrubbing may stop this event again.
 				transform.parent.GetComponent<Sequence>().ScrubNearEndOfEvent(this);
@@ -306,7 +315,7 @@ public class DialogEvent : GameEvent
 					speaker.GetComponent<Lipsync>().enabled = true;
 			}
 			// Closes the lip-sync mouth layer that Play opened.
-			if (disableLipsync == false && speaker.GetComponent<Lipsync>() != null)
+			if (disableLipsync == false && speaker && speaker.GetComponent<Lipsync>() != null)
 			{
 				speaker.animation["LipsyncMouthOpen"].enabled = false;	
 			}

@@ -56,7 +56,7 @@ public class ExtraCameraEvent : GameEvent
 		if (muteEvent == false && skipping == false)
 		{
 			extraCameraEventPlaying = false;
-			if (disableAtEnd == true)
+			if (disableAtEnd == true && extraCamera)
 				{
 					extraCamera.enabled = false;
 				}

@@ -25,6 +25,7 @@ public class Lipsync : MonoBehaviour {
 	void Start () {
 
 		mouth = animation.GetClip("LipsyncMouthOpen");
+		freqData = new float[nSamples];
 		
 		if(mouth != null)
 		{
@@ -36,7 +37,6 @@ public class Lipsync : MonoBehaviour {
 			animation[mouth.name].weight = currentWeight;
 			animation[mouth.name].enabled = true;
 			animation[mouth.name].wrapMode = WrapMode.ClampForever;
-			freqData = new float[nSamples];
 		}
 		else
 		{
@@ -84,8 +84,8 @@ public class Lipsync : MonoBehaviour {
 		
 			// Example: with 256 bins over 24000, 200 Hz gives bin 2 and 800 Hz gives bin 8, so
 			// bins 2 to 8 are averaged.
-			int n1 = (int)Mathf.Floor(fLow * nSamples / fMax);
-			int n2 = (int)Mathf.Floor(fHigh * nSamples / fMax);
+			int n1 = Mathf.Min((int)Mathf.Floor(fLow * nSamples / fMax), nSamples - 1);
+			int n2 = Mathf.Min((int)Mathf.Floor(fHigh * nSamples / fMax), nSamples - 1);
 		
 		float sum = 0;
 		

@@ -85,7 +85,9 @@ public class MaterialColorChangeEvent : GameEvent
 			}
 			
 			if(!gradualShift) {
-				target.renderer.material.color = endColor;
+				if(target) {
+					target.renderer.material.color = endColor;
+				}
 			} else {
 				shiftColors = true;
 			}

@@ -127,7 +127,7 @@ public class PlayVideoEvent : GameEvent
 		if(videoSkippable && PosGuiLayers.IsLeftMouseUp(true) && playingVideo) {
 			Stop();
 			
-			if(obj.GetComponent<AudioSource>().clip != null) {
+			if(obj && obj.GetComponent<AudioSource>().clip != null) {
 					obj.audio.Stop();
 			}
 			
@@ -141,13 +141,16 @@ public class PlayVideoEvent : GameEvent
 	{
 		if(!muteEvent) {
 			playingVideo = false;
+			if(obj) {
+				obj.GetComponent<MobileMovieTexture>().Stop();
+			}
 			if(resetAudio) {
 				obj.GetComponent<AudioSource>().clip = null;
 			}
 			if(stopSceneMusic) {
 				if(GameObject.Find("MusicGroup") != null) {
-					// The flags are never reset, so a track paused once will be resumed by later
-					// stops as well.
+					// The flags are reset once the tracks are resumed, so a later stop only resumes
+					// tracks that its own play paused.
 					if(GameObject.Find("MainTrack").audio.clip != null && mainTrackPlaying){
 							GameObject.Find("MainTrack").audio.Play();
 					}
@@ -163,6 +166,7 @@ public class PlayVideoEvent : GameEvent
 					if(GameObject.Find("AddTrack4").audio.clip != null && extraTrack4Playing){
 							GameObject.Find("AddTrack4").audio.Play();
 					}
+					mainTrackPlaying = extraTrack1Playing = extraTrack2Playing = extraTrack3Playing = extraTrack4Playing = false;
 				}
 			}
 		}

@@ -636,8 +636,8 @@ public class Sequence : MonoBehaviour, ISequence
 	}
 	
 	/// <summary>
-	/// Edits also only ever grow duration and never shrink it. The event's timeDuration field is
-	/// not updated here, only GameEvent.duration.
+	/// Edits also only ever grow duration and never shrink it. The event's timeDuration field and
+	/// GameEvent.duration are both set to the new duration.
 	/// </summary>
 	public void EditEvent(TimedEvent te, int trackIndex, string eventName, TimeSpan eventTime, TimeSpan eventDuration)
 	{
@@ -650,6 +650,7 @@ public class Sequence : MonoBehaviour, ISequence
 		te.track = trackIndex;
 		te.id.name = eventName;
 		te.time = eventTime;
+		te.timeDuration = eventDuration;
 		te.id.GetComponent<GameEvent>().duration = eventDuration;
 		events.Sort();
 	}
@@ -867,10 +868,11 @@ public class Sequence : MonoBehaviour, ISequence
 		// scrubbing to 3s sets startTime to now minus 3s, so the next frame reads about 3s.
 		startTime = DateTime.Now - time;
 		// The active list is rebuilt here rather than trusted from the branches above. An event
-		// counts as active when its start is at or before the target and its end is at or after
-		// it, so an event ending exactly at the target is still included.
+		// counts as active when it has started (it lies before nextEvent, so Update does not start
+		// it again), its start is at or before the target and its end is at or after it, so an
+		// event ending exactly at the target is still included.
 		activeEvents.Clear();
-		for (int i = 0; i < events.Count; ++i)
+		for (int i = 0; i < nextEvent; ++i)
 		{
 			if (events[i].time > time)
 				break;

@@ -59,7 +59,7 @@ public class SequenceProxy : MonoBehaviour,  ISequence {
         if (actualSequence == null) 
 		{
             // The prefab must live under Resources/CinematicSequences and carry a Sequence
-            // component; otherwise actualSequence stays null.
+            // component; otherwise actualSequence stays null and the instance is destroyed.
             string name = "CinematicSequences/" + sequenceName;
             GameObject instanceOfSequence = Resources.Load(name, typeof(GameObject)) as GameObject;
 			
@@ -76,6 +76,8 @@ public class SequenceProxy : MonoBehaviour,  ISequence {
 			
             if (sequence != null) {
                 actualSequence = sequence;
+            } else {
+                Destroy(gameObject);
             }
 
         }

@@ -104,6 +104,116 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ReplayedAndEditedEventsKeepTheirTimes()
+		{
+			Sequence cut = Level("Slide", 1);
+			GameObject box = Place("Box", Vector3.zero);
+			Place("BoxEnd", new Vector3(0, 0, 4));
+			TransformEvent slide = cut.AddEvent(0, "TransformEvent", "Slide", S(0), S(1)).id.GetComponent<TransformEvent>();
+			slide.objName = "Box";
+			slide.transformMarkerName = "BoxEnd";
+			cut.Play();
+			EngineHost.Run(1.3f);
+			Assert.False(cut.IsPlaying);
+
+			// Played again, the slide starts once, so a pause and resume keep its path and clock.
+			box.transform.position = Vector3.zero;
+			cut.Play();
+			EngineHost.Run(0.5f);
+			cut.Pause();
+			cut.Play();
+			EngineHost.Run(0.3f);
+			Assert.InRange(box.transform.position.z, 2.9f, 3.8f);
+			EngineHost.Run(0.5f);
+			Assert.False(cut.IsPlaying);
+
+			// An edit that lengthens the slide moves its end too.
+			cut.EditEvent(cut.events[0], 0, "Slide", S(0), S(2));
+			box.transform.position = Vector3.zero;
+			cut.Play();
+			EngineHost.Run(1.2f);
+			Assert.True(cut.IsPlaying);
+			Assert.InRange(box.transform.position.z, 2f, 3f);
+		}
+
+		[Fact]
+		public void EventsWithAMissingTargetOrPartLetTheSequenceRunOn()
+		{
+			Sequence cut = Level("Missing", 1);
+			GameObject erica = Place("Erica", Vector3.zero);
+			GameObject marker = Place("Marker", new Vector3(4, 0, 0));
+			PosScript.GlobalContext.Set("EventArg1", "Wave");
+			AnimEvent wave = cut.AddEvent(0, "AnimEvent", "Wave", S(0), S(0.2)).id.GetComponent<AnimEvent>();
+			wave.objName = "Nobody";
+			wave.clipArgument = AnimEvent.ClipArgsEnum.Argument1;
+			ExtraCameraEvent extra = cut.AddEvent(1, "ExtraCameraEvent", "Extra", S(0), S(0.2)).id.GetComponent<ExtraCameraEvent>();
+			extra.extraCameraName = "NoSuchCamera";
+			extra.disableAtEnd = true;
+			MaterialColorChangeEvent paint = cut.AddEvent(0, "MaterialColorChangeEvent", "Paint", S(0.1), S(0.1)).id.GetComponent<MaterialColorChangeEvent>();
+			paint.targetName = "NoSuchLamp";
+			paint.gradualShift = false;
+			// A radio speaks without CharacterProperties; the old man has no AudioSource.
+			Place("Radio", Vector3.zero).AddComponent<AudioSource>();
+			cut.AddEvent(1, "DialogEvent", "RadioSays", S(0.1), S(0.2)).id.GetComponent<DialogEvent>().lineID = "Radio_News";
+			EngineHost.RegisterPrefab("Prefabs/SceneElements/BaseAnimationPreloader/Old Man_BaseAnimationPreloader", new GameObject("Old Man_BaseAnimationPreloader"));
+			Character("Old Man", Vector3.zero).AddComponent<CharacterProperties>().subtitleName = "Old Man";
+			cut.AddEvent(0, "DialogEvent", "OldManSays", S(0.3), S(0.2)).id.GetComponent<DialogEvent>().lineID = "Old_Man_01";
+			cut.AddTeleportEvent(1, "TeleportEvent", "Teleport", S(0.6), S(0.2), erica, marker);
+			bool ended = false;
+
+			cut.Play((s, a) => ended = true);
+			EngineHost.Run(1.3f);
+
+			Assert.Equal(new Vector3(4, 0, 0), erica.transform.position);
+			Assert.True(ended);
+		}
+
+		[Fact]
+		public void PausedSoundAndVideoResumeAndStop()
+		{
+			Sequence cut = Level("Media", 1);
+			AudioEvent sound = cut.AddEvent(0, "AudioEvent", "Sound", S(0), S(1)).id.GetComponent<AudioEvent>();
+			sound.gameObject.AddComponent<AudioSource>().clip = (AudioClip)Resources.Load("Audio/SFX/Common/ericapoweramb", typeof(AudioClip));
+			sound.gameObject.audio.loop = true;
+			GameObject tv = Place("Screen", Vector3.zero);
+			tv.AddComponent<MobileMovieTexture>();
+			tv.AddComponent<AudioSource>();
+			PlayVideoEvent video = cut.AddEvent(1, "PlayVideoEvent", "Video", S(0), S(0.5)).id.GetComponent<PlayVideoEvent>();
+			video.obj = tv;
+			video.movie = new MovieTexture();
+			video.movieName = "News";
+			video.videoSkippable = false;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			Console.SetOut(log);
+
+			cut.Play();
+			EngineHost.Run(0.2f);
+			cut.Pause();
+			EngineHost.Run(0.1f);
+			Assert.False(sound.audio.isPlaying);
+			cut.Play();
+			EngineHost.Run(0.1f);
+			Assert.True(sound.audio.isPlaying);
+			EngineHost.Run(0.4f);
+
+			Assert.Contains("MobileMovieTexture: stopped News.ogv", log.ToString());
+		}
+
+		[Fact]
+		public void LipsyncWithoutAMouthClipRunsQuietly()
+		{
+			Level("Lips", 1);
+			GameObject robot = Character("Robot", Vector3.zero, "Idle");
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			Console.SetOut(log);
+			robot.AddComponent<Lipsync>();
+			EngineHost.Run(0.3f);
+
+			Assert.Contains("Robot doesn't have a Lipsync clip assigned", log.ToString());
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+
+		[Fact]
 		public void SequencesAreBuiltEditedAndMerged()
 		{
 			Sequence cut = Level("Cut", 1);

@@ -1,4 +1,4 @@
-// Stand-in for the third-party MobileMovieTexture player: holds the movie file path and starts playback (nothing is decoded).
+// Stand-in for the third-party MobileMovieTexture player: holds the movie file path and starts and stops playback (nothing is decoded).
 using UnityEngine;
 
 public class MobileMovieTexture : MonoBehaviour
@@ -8,5 +8,10 @@ public class MobileMovieTexture : MonoBehaviour
 	public void Play()
 	{
 		Debug.Log("MobileMovieTexture: playing " + Path);
+	}
+
+	public void Stop()
+	{
+		Debug.Log("MobileMovieTexture: stopped " + Path);
 	}
 }
