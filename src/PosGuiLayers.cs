@@ -312,8 +312,10 @@ public class PosGuiLayers
 		Texture2D t2d = new Texture2D(Screen.width, Screen.height);
 		t2d.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		t2d.Apply();
-		t2d = ScaleTexture(t2d, (int)(Screen.width * size), (int)(Screen.height * size));
-		File.WriteAllBytes(screenshotPath, t2d.EncodeToPNG());
+		Texture2D scaled = ScaleTexture(t2d, (int)(Screen.width * size), (int)(Screen.height * size));
+		Object.Destroy(t2d);
+		File.WriteAllBytes(screenshotPath, scaled.EncodeToPNG());
+		Object.Destroy(scaled);
 	}
 	
 	private static Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)

@@ -2321,6 +2321,7 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 			isOpen = false;
 			overlayVisible = false;
 			externalWarningVisible = false;
+			hintsWarningVisible = false;
 
 			PlayAudioClip(cellphoneCloseSFX);
 

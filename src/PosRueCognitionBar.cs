@@ -285,9 +285,11 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
         // 1, and at t = 1 it is 0 again, so the glow swells and shrinks once per glowDuration (5
         // s).
         glowSize = -Mathf.Pow((glowTimeStep*2.0f) - 1.0f, 2.0f) + 1;
-        // Adding deltaTime / glowDuration moves t from 0 to 1 in glowDuration seconds, whatever
-        // the frame rate.
-        glowTimeStep += Time.deltaTime * (1.0f / glowDuration);
+        // Adding deltaTime / glowDuration once per frame, on the repaint pass, moves t from 0 to
+        // 1 in glowDuration seconds, whatever the frame rate.
+        if (Event.current.type == EventType.Repaint) {
+            glowTimeStep += Time.deltaTime * (1.0f / glowDuration);
+        }
         if (glowTimeStep >= 1.0f) {
             glowTimeStep = 0.0f;
         }
@@ -397,9 +399,9 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
                 // errorColor instead of white.
                 screenFader.FadeOut(errorColor, fadeTime, 0.5f);
             } else if (screenFader.IsFadedOut()) {
-                if (isStageTwoRegression) {
+                if (isStageTwoRegression && PosScriptCognition_RegressionListener.selectedGameObject != null) {
                     // The error action is looked up by the object the regression listener
-                    // currently has selected. It is triggered only in stage two, while the red
+                    // currently has selected. It is triggered only in stage two with an object selected, while the red
                     // flash hides the screen.
                     regressionErrorMap[PosScriptCognition_RegressionListener.selectedGameObject].Trigger();
                 }

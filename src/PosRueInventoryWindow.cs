@@ -292,8 +292,8 @@ public class PosRueInventoryWindow : MonoBehaviour, IInventoryWindow
 		}
 
 		// currentItemTexture keeps the last match, so an item not found in objects is drawn with
-		// the previous item's texture.
-		if(currentItem != null)
+		// the previous item's texture, or not at all while nothing has matched yet.
+		if(currentItem != null && currentItemTexture != null)
 		{
 			float scriptWidth = currentItemTexture.width * GUIPaneScale;
 			float scriptHeight = currentItemTexture.height * GUIPaneScale;

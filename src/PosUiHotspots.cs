@@ -114,6 +114,7 @@ public class PosUiHotspots : MonoBehaviour
 
         GUIStyle textStyle = new GUIStyle();
         textStyle.font = hotspotStyle.font;
+        textStyle.normal.textColor = hotspotStyle.fontColor;
         textStyle.fontSize = Mathf.CeilToInt(hotspotStyle.fontSize * Screen.height / 1080f);
         textStyle.padding = new RectOffset(padding, padding, padding, padding);
 

@@ -158,7 +158,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
             this.refresh = false;
         }
 
-        if (fader.SetupAlpha())
+        if (this.objects != null && fader.SetupAlpha())
         {
 
             // A negative value marks the grid as needing layout after Recreate or Dispose. The
@@ -167,7 +167,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
             if (this.realRowCount < 0)
             {
                 this.realRowCount = this.rowCount;
-                if ((this.objects.Count / this.columnCount) > this.realRowCount)
+                if (this.objects.Count > this.realRowCount * this.columnCount)
                 {
                     this.realRowCount = (this.objects.Count - 1) / this.columnCount + 1;
                     if (this.realRowCount <= 0)
@@ -317,7 +317,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
 
     /// <summary>
     /// Clearing the background makes the next OnGUI reload the interface. The objects list is also
-    /// cleared, so Refresh must run before the grid is laid out again.
+    /// cleared, so nothing is drawn until Refresh rebuilds the grid.
     /// </summary>
     public void Dispose()
     {

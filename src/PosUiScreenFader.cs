@@ -32,12 +32,14 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
     //************************************************************************
 
     private bool isInitialized;
-    private bool fadingIn;
+    // The fader starts clear and fading in, with black as the colour and a duration of one
+    // second, until a Fade call sets its own.
+    private bool fadingIn = true;
     private Texture2D fadeTexture;
 
-    private Color color;
+    private Color color = Color.black;
     private float alpha;
-    private float durationInSeconds;
+    private float durationInSeconds = 1;
     private float maxAlpha = 1f;
 
     //************************************************************************
@@ -49,17 +51,12 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
         // The lowest depth of these layers, so the fade draws over the hotspot and inventory GUI.
         GUI.depth = -4;
 
-        // The first pass starts clear and fading in, with black as the colour and a duration of
-        // one second.
+        // The first pass creates the fade texture; a fade requested before it is kept.
         if (!isInitialized)
         {
             this.fadeTexture = new Texture2D(1, 1);
-            this.color = Color.black;
-            alpha = 0;
-            durationInSeconds = 1;
 
             isInitialized = true;
-            fadingIn = true;
         }
 
         // Alpha moves by maxAlpha-independent steps of deltaTime/duration once per frame, on the

@@ -119,8 +119,7 @@ public class PosUiCaption : MonoBehaviour, ICaption
         this.captionBoxS.SetPixels(this.captionBoxPng.GetPixels(miniWidth, 0, 1, miniHeight));
         this.captionBoxS.Apply();
         this.captionBoxE = new Texture2D(miniWidth, 1);
-        // Horizontal centre row, right half; the field names E and W are placed on the opposite
-        // sides in CalcLayout.
+        // Horizontal centre row, right half.
         this.captionBoxE.SetPixels(this.captionBoxPng.GetPixels(miniWidth + 1, miniHeight, miniWidth, 1));
         this.captionBoxE.Apply();
         this.captionBoxW = new Texture2D(miniWidth, 1);
@@ -381,7 +380,7 @@ public class PosUiCaption : MonoBehaviour, ICaption
 
         float xOffset = 0;
         if (this.isCentered)
-            xOffset = ((Screen.width - (this.miniWidth + innerWidth)) / 2);
+            xOffset = ((Screen.width - (2 * this.miniWidth + innerWidth)) / 2);
         else
             xOffset = this.leftMargin * heightFactor;
         xOffset += this.extraLeftMargin * heightFactor;
@@ -430,12 +429,12 @@ public class PosUiCaption : MonoBehaviour, ICaption
             innerWidth,
             this.miniHeight);
         this.captionBoxERect = new Rect(
-            xOffset,
+            xOffset + miniWidth + innerWidth,
             -yOffset - miniHeight - innerHeight,
             this.miniWidth,
             innerHeight);
         this.captionBoxWRect = new Rect(
-            xOffset + miniWidth + innerWidth,
+            xOffset,
             -yOffset - miniHeight - innerHeight,
             this.miniWidth,
             innerHeight);

@@ -163,9 +163,8 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
         bool flag = false;
         String text = null;
 
-        // Is there a cursor?
-        if (this.cursor != null)
-            this.cursorToDraw = this.cursor;
+        // Is there a cursor? A cleared cursor draws nothing.
+        this.cursorToDraw = this.cursor;
 
         // Is the system busy?
         if (PosGuiLayers.IsBusy)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Melnoro.LogicManager;
 using Melnoro.Ui;
 using UnityEngine;
@@ -35,6 +36,12 @@ namespace Tests
 			// The style file's 18 px at 1080 with 5 px padding and the Rue caption's 200 px left margin.
 			Assert.True(shown.height >= 18 + 10);
 			Assert.True(shown.x > 200);
+			// The box image's 10-pixel side strips, its right half then its left half in drawing order,
+			// go on the text's right and on its left.
+			string[] strips = EngineHost.DescribeScreen().Split('\n').Where(line => line.StartsWith("Texture") && line.EndsWith("<10x1>")).ToArray();
+			Assert.Equal(2, strips.Length);
+			Assert.True(float.Parse(strips[0].Split('(', ',')[1]) >= shown.xMax - 1);
+			Assert.True(float.Parse(strips[1].Split('(', ',')[1]) < shown.x);
 
 			caption.Hide("another-line");
 			EngineHost.Run(0.5f);

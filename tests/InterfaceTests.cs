@@ -166,6 +166,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CarriedItemWithoutAnIconLeavesTheInventoryDrawn()
+		{
+			new PosScriptInv_AddItem().In(Item("Candle"));
+			PosScript.CurrentItem = "Candle";
+			OpenInventory();
+			Assert.DoesNotContain("NullReferenceException", log.ToString());
+			Assert.Contains("InventoryCoin", Screen());
+		}
+
+		[Fact]
 		public void InventoryLookAndHandModesTriggerTheItemsActions()
 		{
 			OpenInventory();

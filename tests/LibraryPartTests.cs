@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using Melnoro.Gameplay;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -44,6 +47,40 @@ namespace Tests
 			EngineHost.Click(1335, 265);
 			EngineHost.Run(1f);
 			Assert.DoesNotContain("Window_Close", EngineHost.DescribeScreen());
+		}
+
+		[Fact]
+		public void InventoryWindowGrowsForEveryItemAndOutlivesDispose()
+		{
+			ScriptNodeTests.StartLevel();
+			EngineHost.Key("I");
+			EngineHost.Run(0.5f);
+			// Two columns and one row hold two items; a third one needs a second row.
+			PosUiInventoryWindow window = PosUiInventoryWindow.Create();
+			window.columnCount = 2;
+			window.rowCount = 1;
+			new PosScriptInv_AddItem().In(PosScript.GlobalContext.Get<InventoryItem>("Pendulum"));
+			EngineHost.Key("I");
+			EngineHost.Run(0.5f);
+			Assert.Contains("image=InventoryPendulum", EngineHost.DescribeScreen());
+
+			// Disposed while shown: nothing is drawn until the next refresh, which draws the items again.
+			StringWriter log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				window.Dispose();
+				EngineHost.Run(0.2f);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+			EngineHost.Key("I");
+			EngineHost.Run(0.5f);
+			Assert.Contains("image=InventoryCoin", EngineHost.DescribeScreen());
 		}
 	}
 }

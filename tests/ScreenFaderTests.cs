@@ -35,5 +35,15 @@ namespace Tests
 			fader.FadeIn(Color.black, 0f);
 			Assert.True(fader.IsFadedIn());
 		}
+
+		[Fact]
+		public void AFadeAskedBeforeTheFirstGuiPassIsKept()
+		{
+			ScriptNodeTests.FreshStart();
+			IScreenFader fader = LogicManager.InterfaceManager.ScreenFader;
+			fader.FadeOut(Color.white, 0.5f);
+			EngineHost.Run(0.7f);
+			Assert.True(fader.IsFadedOut());
+		}
 	}
 }
