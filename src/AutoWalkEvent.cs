@@ -95,6 +95,11 @@ public class AutoWalkEvent : GameEvent
                 obj = GameObject.FindGameObjectWithTag("Player");
             }
 			
+            if (destination == null)
+            {
+            	destination = GameObject.Find(destinationName);
+            }
+			
 			distanceToDestination = Vector3.Distance (obj.transform.position, destination.transform.position);
 			
 			// Already within 0.1 of the target means no walk starts and the sequence keeps
@@ -104,11 +109,6 @@ public class AutoWalkEvent : GameEvent
 				Debug.Log("Beginning autowalk for " + objName + " in sequence " + gameObject.transform.parent.name);
 				
 	            xaitMoveComponent = obj.GetComponent<XaitMoveComponent>();
-	            
-	            if (destination == null)
-	            {
-	            	destination = GameObject.Find(destinationName);
-	            }
 	            
 	            if (running && xaitMoveComponent != null)
 	            {
@@ -126,7 +126,7 @@ public class AutoWalkEvent : GameEvent
                     if (playerMCC != null)
                     {
                         // Any pending player movement is halted before the scripted walk begins.
-                        if (playerMCC.distanceChanged != 0)
+                        if (playerMCC.distanceChanged != 0 && xaitMoveComponent != null)
                         {
                             xaitMoveComponent.stopEntity();
                         }
@@ -200,6 +200,7 @@ public class AutoWalkEvent : GameEvent
 		if (!muteEvent)
 		{
 			walkStarted = false;
+			CancelInvoke("StuckTeleporter");
 			Debug.Log("Stopping autowalk for " + objName + " in sequence " + gameObject.transform.parent.name);
 			if (!useMarkerVariable)
 			{
@@ -224,45 +225,54 @@ public class AutoWalkEvent : GameEvent
                     }
                     obj.GetComponent<CharacterProperties>().currentLocomotionGroup = "MotionGroup1";
 				}
-			}
 			
-	        distanceToDestination = Vector3.Distance (obj.transform.position, destination.transform.position);
-			// Anything left more than 0.1 away is snapped onto the destination so the scene
-			// continues from a known spot.
-			if (distanceToDestination > 0.1f)
-			{
-				if (obj && destination)
+		        distanceToDestination = Vector3.Distance (obj.transform.position, destination.transform.position);
+				// Anything left more than 0.1 away is snapped onto the destination so the scene
+				// continues from a known spot.
+				if (distanceToDestination > 0.1f)
 				{
-					obj.transform.position = destination.transform.position;
-					xaitMoveComponent.setNewTarget(obj.transform.position);
-					obj.transform.rotation = destination.transform.rotation;
-				}
+					if (obj && destination)
+					{
+						obj.transform.position = destination.transform.position;
+						if (xaitMoveComponent != null)
+						{
+							xaitMoveComponent.setNewTarget(obj.transform.position);
+						}
+						obj.transform.rotation = destination.transform.rotation;
+					}
 				
-			}
-			
-			// Height is always taken from the destination so the character stands on the marker's
-			// level.
-			obj.transform.position = new Vector3(obj.transform.position.x, destination.transform.position.y, obj.transform.position.z);
-			
-			// Gives the end-walk turn one second before the sequence resumes.
-			if (matchRotationOfDestination && !immediateRotate)
-			{
-				transform.parent.GetComponent<Sequence>().Pause();
-				Invoke("ResumeSequence", 1f);
-				if (obj.tag == "Player")
-				{
-					obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
 				}
-				else
+			
+				// Height is always taken from the destination so the character stands on the marker's
+				// level.
+				obj.transform.position = new Vector3(obj.transform.position.x, destination.transform.position.y, obj.transform.position.z);
+			
+				// Gives the end-walk turn one second before the sequence resumes.
+				if (matchRotationOfDestination && !immediateRotate)
 				{
-					obj.GetComponent<NPCNavMeshController>().endWalkEvent(destination);
+					transform.parent.GetComponent<Sequence>().Pause();
+					Invoke("ResumeSequence", 1f);
+					if (obj.tag == "Player")
+					{
+						if (obj.GetComponent<ClickCharacterNavMeshController>() != null)
+						{
+							obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
+						}
+					}
+					else
+					{
+						if (obj.GetComponent<NPCNavMeshController>() != null)
+						{
+							obj.GetComponent<NPCNavMeshController>().endWalkEvent(destination);
+						}
+					}
 				}
-			}
-			else if (immediateRotate)
-			{
-				if (obj && destination)
+				else if (immediateRotate)
 				{
-					obj.transform.rotation = destination.transform.rotation;
+					if (obj && destination)
+					{
+						obj.transform.rotation = destination.transform.rotation;
+					}
 				}
 			}
 		}

@@ -85,7 +85,7 @@ public class LookAtEvent : GameEvent
 			if(target.tag == "NPC" || target.tag == "Player" ) {
 				// Character roots under "Characters" get 1.5 units of height so the look lands
 				// near head level rather than at the feet.
-				if(target.transform.parent.name == "Characters") {
+				if(target.transform.parent != null && target.transform.parent.name == "Characters") {
 					lookTarget.transform.position = new Vector3(lookTarget.transform.position.x, lookTarget.transform.position.y+1.5f, lookTarget.transform.position.z);
 					
 				}

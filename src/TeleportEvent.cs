@@ -44,8 +44,8 @@ public class TeleportEvent : GameEvent {
 	public ArgsEnum ArgsNames;
 	
 	/// <summary>
-	/// These flags are set in Play and never cleared, so once one is set the object is looked up by
-	/// argument on every later play.
+	/// Play clears these flags and then sets the one that ArgsNames selects, so the object is looked
+	/// up by the argument chosen for that play.
 	/// </summary>
 	private bool argument1;
 	private bool argument2;
@@ -126,6 +126,7 @@ public class TeleportEvent : GameEvent {
 		if(!muteEvent)
 		{
 			
+			argument1 = argument2 = argument3 = argument4 = argument5 = argument6 = argument7 = argument8 = argument9 = argument10 = false;
 			switch (ArgsNames)
 			{
 				case ArgsEnum.None:
@@ -233,6 +234,7 @@ public class TeleportEvent : GameEvent {
 			}
 
 			// Same scheme as above, applied to the marker name.
+			argumentMarker1 = argumentMarker2 = argumentMarker3 = argumentMarker4 = argumentMarker5 = argumentMarker6 = argumentMarker7 = argumentMarker8 = argumentMarker9 = argumentMarker10 = false;
 			switch (ArgsMarkerNames)
 			{
 				case ArgsMarkerEnum.None:

@@ -105,7 +105,7 @@ public class TransformEvent : GameEvent {
 
     public override void UpdateState()
     {
-        if (!muteEvent && obj != null)
+        if (!muteEvent && obj != null && transformMarker != null)
         {
             // Past the end, the object is pinned exactly on the marker.
             if (time >= duration)

@@ -100,7 +100,8 @@ public class WalkEvent : GameEvent {
 				obj = GameObject.FindGameObjectWithTag("Player");
 			}
 			
-			xaitMoveComponent = obj.GetComponent<XaitMoveComponent>();
+			if(obj)
+				xaitMoveComponent = obj.GetComponent<XaitMoveComponent>();
 
 			if(!destination)
 			{
@@ -147,11 +148,11 @@ public class WalkEvent : GameEvent {
     public override void Stop()
     {
 
-		if(!muteEvent && destination)
+		if(!muteEvent)
 		{
 			if(obj)
 			{
-				if(!destination && destinationName != String.Empty)
+				if(!destination)
 				{
 					Debug.LogWarning("The destination marker "+ destinationName +" for sequence " + transform.parent.name + " does not exist.");
 				}
@@ -183,11 +184,13 @@ public class WalkEvent : GameEvent {
 						
 	            		if(obj.tag == "Player")
 						{
-							obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
+							if(obj.GetComponent<ClickCharacterNavMeshController>() != null)
+								obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
 						}
 						else
 						{
-			            	obj.GetComponent<NPCNavMeshController>().endWalkEvent(destination);
+							if(obj.GetComponent<NPCNavMeshController>() != null)
+								obj.GetComponent<NPCNavMeshController>().endWalkEvent(destination);
 						}
 					}
 				}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Melnoro.Gameplay;
+using Melnoro.Sequence;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -94,6 +95,103 @@ namespace Tests
 			EngineHost.Run(1f);
 
 			Assert.Equal(new Vector3(-2f, 0f, 0f), erica.transform.position);
+		}
+
+		// A one-second cut-scene added to the loaded level.
+		static Sequence Cut(string name)
+		{
+			return (Sequence)SequenceHandler.Instance.AddSequence(Guid.NewGuid(), name, 2, TimeSpan.FromSeconds(1));
+		}
+
+		static GameObject Walker(string name, string tag, Vector3 position)
+		{
+			GameObject walker = new GameObject(name);
+			walker.tag = tag;
+			walker.transform.position = position;
+			Animation animation = walker.AddComponent<Animation>();
+			foreach (string group in new[] { "MotionGroup1", "MotionGroup2" })
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.name = group;
+				animation.AddClip(clip, group);
+			}
+			walker.AddComponent<CharacterProperties>();
+			return walker;
+		}
+
+		static GameObject Marker(string name, Vector3 position)
+		{
+			GameObject marker = new GameObject(name);
+			marker.transform.position = position;
+			marker.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			return marker;
+		}
+
+		[Fact]
+		public void WalkLookAtAndAutoWalkEventsEndWithoutNavControllerMoveComponentOrMarker()
+		{
+			EngineHost.PersistentDataPath = Path.GetTempPath();
+			Scenes.Start();
+			EngineHost.LoadLevel(Scenes.FirstLevel);
+			EngineHost.Run(0.2f);
+			PosGuiLayers.ResetBusySequenceCounter();
+			PosGuiLayers.IsBusy = false;
+			TimeSpan start = TimeSpan.Zero, shortly = TimeSpan.FromSeconds(0.3);
+			int ended = 0;
+
+			// A running walk of a character without a nav controller snaps it there and walks it again.
+			GameObject guest = Walker("Guest", "NPC", new Vector3(5f, 0f, 0f));
+			GameObject porch = Marker("Porch", new Vector3(5f, 0f, 2f));
+			Sequence stroll = Cut("Stroll");
+			stroll.AddWalkEvent(0, "WalkEvent", "ToPorch", start, shortly, guest, porch).id.GetComponent<WalkEvent>().running = true;
+			// An auto-walk whose context marker is missing takes its own marker; with no move component the timeout places the walker.
+			GameObject visitor = Walker("Visitor", "NPC", new Vector3(-5f, 0f, -3f));
+			GameObject gate = Marker("Gate", new Vector3(-5f, 0f, 0f));
+			PosScript.GlobalContext.Set("AutoWalkMarker", "NoSuchMarker");
+			AutoWalkEvent toGate = stroll.AddAutoWalkEvent(1, "AutoWalkEvent", "ToGate", start, shortly, visitor, gate).id.GetComponent<AutoWalkEvent>();
+			toGate.useMarkerVariable = true;
+			toGate.timeoutDuration = 0.5f;
+			stroll.Play((sender, args) => ended++);
+			EngineHost.Run(3f);
+			Assert.Equal(1, ended);
+			Assert.Equal(porch.transform.position, guest.transform.position);
+			Assert.Equal("MotionGroup1", guest.GetComponent<CharacterProperties>().currentLocomotionGroup);
+			Assert.Equal(gate.transform.position, visitor.transform.position);
+
+			// Skipping an auto-walk of a character without move component or nav controller places and turns it on its marker.
+			GameObject courier = Walker("Courier", "NPC", new Vector3(0f, 0f, -6f));
+			GameObject door = Marker("BackDoor", new Vector3(3f, 0f, -6f));
+			Sequence skipped = Cut("Skipped");
+			skipped.AddAutoWalkEvent(0, "AutoWalkEvent", "ToDoor", start, TimeSpan.FromSeconds(1), courier, door);
+			skipped.Play((sender, args) => ended++);
+			EngineHost.Run(0.3f);
+			skipped.Stop();
+			Assert.Equal(2, ended);
+			Assert.Equal(door.transform.position, courier.transform.position);
+			Assert.True(Quaternion.Angle(door.transform.rotation, courier.transform.rotation) < 1f);
+
+			// An auto-walk whose marker name finds nothing at its end, and a look at a character without parent, end their sequence.
+			GameObject caller = Walker("Caller", "NPC", new Vector3(6f, 0f, -6f));
+			Sequence glance = Cut("Glance");
+			glance.AddAutoWalkEvent(0, "AutoWalkEvent", "Stay", start, shortly, caller, Marker("Step", caller.transform.position)).id.GetComponent<AutoWalkEvent>().destinationName = "Shed";
+			glance.AddLookAtEvent(1, "LookAtEvent", "LookAtCaller", start, shortly, GameObject.FindWithTag("Player"), caller);
+			glance.Play((sender, args) => ended++);
+			EngineHost.Run(1.5f);
+			Assert.Equal(3, ended);
+
+			// A player whose controller has no move component, moving when its auto-walk starts, is placed by the timeout.
+			GameObject stranger = Walker("Stranger", "Player", new Vector3(6f, 0f, 3f));
+			stranger.AddComponent<ClickCharacterNavMeshController>();
+			GameObject bench = Marker("Bench", new Vector3(6f, 0f, 6f));
+			Sequence arrival = Cut("Arrival");
+			arrival.AddAutoWalkEvent(0, "AutoWalkEvent", "ToBench", start, shortly, stranger, bench).id.GetComponent<AutoWalkEvent>().timeoutDuration = 0.5f;
+			EngineHost.Frame();
+			stranger.transform.position += Vector3.right;
+			EngineHost.Frame();
+			arrival.Play((sender, args) => ended++);
+			EngineHost.Run(3f);
+			Assert.Equal(4, ended);
+			Assert.Equal(bench.transform.position, stranger.transform.position);
 		}
 
 		[Fact]

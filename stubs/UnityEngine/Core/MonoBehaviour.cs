@@ -45,6 +45,11 @@ namespace UnityEngine
 			Scheduler.Invoke(this, methodName, time);
 		}
 
+		public void CancelInvoke(string methodName)
+		{
+			Scheduler.CancelInvoke(this, methodName);
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);

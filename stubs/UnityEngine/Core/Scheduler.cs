@@ -187,6 +187,11 @@ namespace UnityEngine
 			invokes.Add(pending);
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+		{
+			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
+		}
+
 		internal static void RunInvokes()
 		{
 			List<PendingInvoke> due = invokes.FindAll(i => i.dueTime <= Time.time);
