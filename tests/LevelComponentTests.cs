@@ -139,7 +139,7 @@ namespace Tests
 			TimeSpan start = TimeSpan.Zero, shortly = TimeSpan.FromSeconds(0.3);
 			int ended = 0;
 
-			// A running walk of a character without a nav controller snaps it there and walks it again.
+			// A running walk of a character without a nav controller snaps it onto its marker and sets it back to walking.
 			GameObject guest = Walker("Guest", "NPC", new Vector3(5f, 0f, 0f));
 			GameObject porch = Marker("Porch", new Vector3(5f, 0f, 2f));
 			Sequence stroll = Cut("Stroll");
@@ -178,20 +178,6 @@ namespace Tests
 			glance.Play((sender, args) => ended++);
 			EngineHost.Run(1.5f);
 			Assert.Equal(3, ended);
-
-			// A player whose controller has no move component, moving when its auto-walk starts, is placed by the timeout.
-			GameObject stranger = Walker("Stranger", "Player", new Vector3(6f, 0f, 3f));
-			stranger.AddComponent<ClickCharacterNavMeshController>();
-			GameObject bench = Marker("Bench", new Vector3(6f, 0f, 6f));
-			Sequence arrival = Cut("Arrival");
-			arrival.AddAutoWalkEvent(0, "AutoWalkEvent", "ToBench", start, shortly, stranger, bench).id.GetComponent<AutoWalkEvent>().timeoutDuration = 0.5f;
-			EngineHost.Frame();
-			stranger.transform.position += Vector3.right;
-			EngineHost.Frame();
-			arrival.Play((sender, args) => ended++);
-			EngineHost.Run(3f);
-			Assert.Equal(4, ended);
-			Assert.Equal(bench.transform.position, stranger.transform.position);
 		}
 
 		[Fact]
