@@ -97,11 +97,11 @@ public class EmissiveColorChangeEvent : GameEvent
 			target = GameObject.Find(targetName);
 		}
 		
-		if (gradualShift == false)
+		if (target && gradualShift == false)
 		{
 			target.renderer.material.SetColor("_Emission", endColor);
 		} 
-		else 
+		else if (target)
 		{
 			tempColor = target.renderer.material.GetColor("_Emission");
 			shiftColors = true;

@@ -73,8 +73,11 @@ public class ParticleEffectColorChangeEvent : GameEvent
 				obj = GameObject.Find(objName);
 			}
 		
-			// Throws if the object cannot be found or has no ParticleSystem.
-			obj.GetComponent<ParticleSystem>().startColor = newColor;
+			// Throws if the object has no ParticleSystem.
+			if (obj)
+			{
+				obj.GetComponent<ParticleSystem>().startColor = newColor;
+			}
 		}
 		base.Play();
 	}

@@ -152,6 +152,8 @@ namespace Tests
 			MaterialColorChangeEvent paint = cut.AddEvent(0, "MaterialColorChangeEvent", "Paint", S(0.1), S(0.1)).id.GetComponent<MaterialColorChangeEvent>();
 			paint.targetName = "NoSuchLamp";
 			paint.gradualShift = false;
+			cut.AddEvent(1, "EmissiveColorChangeEvent", "Glow", S(0.1), S(0.1)).id.GetComponent<EmissiveColorChangeEvent>().targetName = "NoSuchLamp";
+			cut.AddEvent(0, "ParticleEffectColorChangeEvent", "Sparks", S(0.1), S(0.1)).id.GetComponent<ParticleEffectColorChangeEvent>().objName = "NoSuchFire";
 			// A radio speaks without CharacterProperties; the old man has no AudioSource.
 			Place("Radio", Vector3.zero).AddComponent<AudioSource>();
 			cut.AddEvent(1, "DialogEvent", "RadioSays", S(0.1), S(0.2)).id.GetComponent<DialogEvent>().lineID = "Radio_News";
