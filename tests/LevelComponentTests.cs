@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Melnoro.Gameplay;
-using Melnoro.Sequence;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -97,12 +96,6 @@ namespace Tests
 			Assert.Equal(new Vector3(-2f, 0f, 0f), erica.transform.position);
 		}
 
-		// A one-second cut-scene added to the loaded level.
-		static Sequence Cut(string name)
-		{
-			return (Sequence)SequenceHandler.Instance.AddSequence(Guid.NewGuid(), name, 2, TimeSpan.FromSeconds(1));
-		}
-
 		static GameObject Walker(string name, string tag, Vector3 position)
 		{
 			GameObject walker = new GameObject(name);
@@ -130,19 +123,13 @@ namespace Tests
 		[Fact]
 		public void WalkLookAtAndAutoWalkEventsEndWithoutNavControllerMoveComponentOrMarker()
 		{
-			EngineHost.PersistentDataPath = Path.GetTempPath();
-			Scenes.Start();
-			EngineHost.LoadLevel(Scenes.FirstLevel);
-			EngineHost.Run(0.2f);
-			PosGuiLayers.ResetBusySequenceCounter();
-			PosGuiLayers.IsBusy = false;
+			Sequence stroll = SequenceTests.Level("Stroll", 1);
 			TimeSpan start = TimeSpan.Zero, shortly = TimeSpan.FromSeconds(0.3);
 			int ended = 0;
 
 			// A running walk of a character without a nav controller snaps it onto its marker and sets it back to walking.
 			GameObject guest = Walker("Guest", "NPC", new Vector3(5f, 0f, 0f));
 			GameObject porch = Marker("Porch", new Vector3(5f, 0f, 2f));
-			Sequence stroll = Cut("Stroll");
 			stroll.AddWalkEvent(0, "WalkEvent", "ToPorch", start, shortly, guest, porch).id.GetComponent<WalkEvent>().running = true;
 			// An auto-walk whose context marker is missing takes its own marker; with no move component the timeout places the walker.
 			GameObject visitor = Walker("Visitor", "NPC", new Vector3(-5f, 0f, -3f));
@@ -161,7 +148,7 @@ namespace Tests
 			// Skipping an auto-walk of a character without move component or nav controller places and turns it on its marker.
 			GameObject courier = Walker("Courier", "NPC", new Vector3(0f, 0f, -6f));
 			GameObject door = Marker("BackDoor", new Vector3(3f, 0f, -6f));
-			Sequence skipped = Cut("Skipped");
+			Sequence skipped = Sequence.AddSequence("Skipped", 2, TimeSpan.FromSeconds(1));
 			skipped.AddAutoWalkEvent(0, "AutoWalkEvent", "ToDoor", start, TimeSpan.FromSeconds(1), courier, door);
 			skipped.Play((sender, args) => ended++);
 			EngineHost.Run(0.3f);
@@ -172,7 +159,7 @@ namespace Tests
 
 			// An auto-walk whose marker name finds nothing at its end, and a look at a character without parent, end their sequence.
 			GameObject caller = Walker("Caller", "NPC", new Vector3(6f, 0f, -6f));
-			Sequence glance = Cut("Glance");
+			Sequence glance = Sequence.AddSequence("Glance", 2, TimeSpan.FromSeconds(1));
 			glance.AddAutoWalkEvent(0, "AutoWalkEvent", "Stay", start, shortly, caller, Marker("Step", caller.transform.position)).id.GetComponent<AutoWalkEvent>().destinationName = "Shed";
 			glance.AddLookAtEvent(1, "LookAtEvent", "LookAtCaller", start, shortly, GameObject.FindWithTag("Player"), caller);
 			glance.Play((sender, args) => ended++);

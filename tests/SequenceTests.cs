@@ -9,7 +9,7 @@ namespace Tests
 	public class SequenceTests
 	{
 		// The first level, as New Game loads it, with a cut-scene added at run time.
-		private static Sequence Level(string name, double seconds)
+		internal static Sequence Level(string name, double seconds)
 		{
 			EngineHost.PersistentDataPath = System.IO.Path.GetTempPath();
 			Scenes.Start();
