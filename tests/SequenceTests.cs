@@ -199,6 +199,11 @@ namespace Tests
 			EngineHost.Run(0.4f);
 
 			Assert.Contains("MobileMovieTexture: stopped News.ogv", log.ToString());
+			// Stopped while it sounds, the sequence rewinds it, and a replay plays it again.
+			cut.Stop();
+			cut.Play();
+			EngineHost.Run(0.1f);
+			Assert.True(sound.audio.isPlaying);
 		}
 
 		[Fact]
