@@ -152,9 +152,9 @@ public class AnimEvent : GameEvent
             // only non-looping clips size the event to one play-through.
             if (animationWrapMode != WrapMode.Loop && animationSpeedLocal != 0)
             { 
-                if (TimeSpan.Parse(TimeSpan.FromSeconds(animationDuration).ToString()) != duration)
+                if (TimeSpan.FromSeconds(animationDuration) != duration)
                 {
-                    duration = TimeSpan.Parse(TimeSpan.FromSeconds(animationDuration).ToString());
+                    duration = TimeSpan.FromSeconds(animationDuration);
                 }
             }
         }

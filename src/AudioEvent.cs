@@ -40,7 +40,7 @@ public class AudioEvent : GameEvent
 			lastAudioClip = source.clip;
 			timeSet = true;
 			// Duration equals the clip length, e.g. a 12.5 s clip gives 00:00:12.5000000.
-			duration = TimeSpan.Parse(TimeSpan.FromSeconds(source.clip.length).ToString());
+			duration = TimeSpan.FromSeconds(source.clip.length);
 		}
 		
 
@@ -114,10 +114,10 @@ public class AudioEvent : GameEvent
 	
     public override void UpdateState()
     {
-        AudioSource audioEvent = gameObject.GetComponent<AudioSource>();
-        if (audioEvent != null)
+        AudioSource audioSource = gameObject.GetComponent<AudioSource>();
+        if (audioSource != null)
         {
-            audioEvent.volume = PosPrefsManager.GetFullSFXVolume() * audioEventVolume;
+            audioSource.volume = PosPrefsManager.GetFullSFXVolume() * audioEventVolume;
         }
         
     }

@@ -62,10 +62,7 @@ public class DialogEvent : GameEvent
 		tempclip = Resources.Load("Audio/Speech/" + speakerName + "/" + lineID) as AudioClip;
 		if(tempclip)
 		{
-			float time = tempclip.length;
-			// Round-trips through the TimeSpan string form, which keeps ticks; 2.5 seconds gives
-			// "00:00:02.5000000" and parses back to 2.5 seconds.
-			duration = TimeSpan.Parse( TimeSpan.FromSeconds( time ).ToString());
+			duration = TimeSpan.FromSeconds(tempclip.length);
 			
 		}
 		
@@ -89,8 +86,7 @@ public class DialogEvent : GameEvent
 			}
 			if (tempclip != null)
 			{
-				float time = tempclip.length;
-				duration = TimeSpan.Parse(TimeSpan.FromSeconds(time).ToString());
+				duration = TimeSpan.FromSeconds(tempclip.length);
 			}
 		}
 	}
@@ -203,8 +199,7 @@ public class DialogEvent : GameEvent
 			tempclip = Resources.Load("Audio/Speech/" + speakerName + "/" + lineID) as AudioClip;
 			if (tempclip)
 			{
-				float time = tempclip.length;
-				duration = TimeSpan.Parse(TimeSpan.FromSeconds(time).ToString());				
+				duration = TimeSpan.FromSeconds(tempclip.length);
 			}
 			if (speaker == null) 
 			{

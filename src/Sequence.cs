@@ -320,7 +320,7 @@ public class Sequence : MonoBehaviour, ISequence
 		{
 		case "ExtraCameraEvent":
 			gameEvent.GetComponent<ExtraCameraEvent>().extraCamera = (Camera) cam;
-			gameEvent.GetComponent<ExtraCameraEvent>().extraCameraName = ((Camera) cam).name;
+			gameEvent.GetComponent<ExtraCameraEvent>().extraCameraName = cam.name;
 			
 			if (disable == 0)
 			{
@@ -348,7 +348,7 @@ public class Sequence : MonoBehaviour, ISequence
 		case "AnimEvent":
 			gameEvent.GetComponent<AnimEvent>().animationClip = anAnimState.clip;
 			gameEvent.GetComponent<AnimEvent>().obj = (GameObject) animObj;
-			gameEvent.GetComponent<AnimEvent>().objName = ((GameObject) animObj).name;
+			gameEvent.GetComponent<AnimEvent>().objName = animObj.name;
 			gameEvent.GetComponent<AnimEvent>().SetAdditive(additive);
 			gameEvent.GetComponent<AnimEvent>().animationWrapMode = aWrap;
 			break;

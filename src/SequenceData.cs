@@ -5,8 +5,6 @@ using System.IO;
 using System.Xml;
 using System.Text;
 using System.Xml.Schema;
-using System;
-using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
@@ -85,7 +83,6 @@ public class SequenceData {
 
         XmlSerializer xs = new XmlSerializer(typeof(SequenceData));
         MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-        XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
 		
         // Reads straight from the memory stream; the result must be cast back to SequenceData by
         // the caller.

@@ -60,24 +60,24 @@ public class SequenceProxy : MonoBehaviour,  ISequence {
 		{
             // The prefab must live under Resources/CinematicSequences and carry a Sequence
             // component; otherwise actualSequence stays null and the instance is destroyed.
-            string name = "CinematicSequences/" + sequenceName;
-            GameObject instanceOfSequence = Resources.Load(name, typeof(GameObject)) as GameObject;
+            string path = "CinematicSequences/" + sequenceName;
+            GameObject sequencePrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
 			
-            if (instanceOfSequence == null)
+            if (sequencePrefab == null)
 			{
                 return;
             }
 			
-            GameObject gameObject = Instantiate(instanceOfSequence) as GameObject;
+            GameObject instance = Instantiate(sequencePrefab) as GameObject;
             // Keeps the prefab name so the instance has no "(Clone)" suffix.
-            gameObject.name = instanceOfSequence.name;
+            instance.name = sequencePrefab.name;
 			
-            Sequence sequence = gameObject.GetComponent<Sequence>();
+            Sequence sequence = instance.GetComponent<Sequence>();
 			
             if (sequence != null) {
                 actualSequence = sequence;
             } else {
-                Destroy(gameObject);
+                Destroy(instance);
             }
 
         }
@@ -112,7 +112,7 @@ public class SequenceProxy : MonoBehaviour,  ISequence {
             Debug.LogError("SequenceProxy couldn't play " + sequenceName + " because it couldn't be loaded. Skipping.");
 			
             if (endDelegate != null) {
-                endDelegate(null, (EventArgs)null);
+                endDelegate(null, null);
             }
         }
     }
