@@ -33,7 +33,7 @@ public class CombineChildren : MonoBehaviour {
 		for (int i=0;i<filters.Length;i++)
 		{
 			MeshFilter meshFilter = (MeshFilter)filters[i];
-			Renderer curRenderer = (Renderer) filters[i].renderer;
+			Renderer curRenderer = filters[i].renderer;
 			
 			MeshCombineUtility.MeshInstance instance = new MeshCombineUtility.MeshInstance ();
 			instance.mesh = meshFilter.sharedMesh;
