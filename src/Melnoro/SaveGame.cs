@@ -133,18 +133,18 @@ namespace Melnoro {
 				}
 				
 				interactionData.Clear();
-				List<string> updates = new List<string>();
+				List<string> duplicates = new List<string>();
 				GameObject interactions = GameObject.Find("Interactions");
 				if (interactions != null) {
 					// A name that appears more than once is dropped from the save and held in
-					// updates, so later copies cannot add it back. For example, three children
+					// duplicates, so later copies cannot add it back. For example, three children
 					// named "Door" leave no "Door" entry.
 					foreach (Transform interaction in interactions.transform) {
 						if(interactionData.ContainsKey(interaction.name)) {
 							interactionData.Remove(interaction.name);
-							updates.Add(interaction.name);
+							duplicates.Add(interaction.name);
 						}
-						else if(!updates.Contains(interaction.name)) {
+						else if(!duplicates.Contains(interaction.name)) {
 							interactionData.Add(interaction.name,
 								interaction.gameObject.layer);
 						}
@@ -251,8 +251,8 @@ namespace Melnoro {
 			public void Deserialize(XmlElement e) {
 				// A missing version reads as -1.
 				this.version = PosXml.ReadFloat(e, "version", -1.0f);
-				this.currentScene = (string)PosXml.ReadParameter(e, "currentScene", this.currentScene);
-				this.currentCamera = (string)PosXml.ReadParameter(e, "currentCamera", this.currentCamera);
+				this.currentScene = PosXml.ReadParameter(e, "currentScene", this.currentScene);
+				this.currentCamera = PosXml.ReadParameter(e, "currentCamera", this.currentCamera);
 				this.scriptData = (PosScript.ScriptData)PosXml.ReadObject(e, "scriptData", this.scriptData);
 				this.characterData = (IDictionary<string,CharacterData>)PosXml.ReadObject(e, "characterData", this.characterData);
 				this.interactionData = (IDictionary<string,int>)PosXml.ReadObject(e, "interactionData", this.interactionData);

@@ -98,9 +98,9 @@ namespace Melnoro.Script
 			get
 			{
 				// Every read runs a full Save to collect the variables.
-				VariableVector var = new VariableVector(this);
-				Save(var);			
-				return var.variables.ToArray();
+				VariableVector vector = new VariableVector(this);
+				Save(vector);			
+				return vector.variables.ToArray();
 			}
 		}
 		

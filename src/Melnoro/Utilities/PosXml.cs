@@ -581,10 +581,10 @@ namespace Melnoro.Utilities
                 e.SetAttribute("type", "IList");
                 WriteList(e, (IList)o);
             } else if (o is IXmlSerializable) {
-                IXmlSerializable Serialized = (IXmlSerializable)o;
+                IXmlSerializable serializable = (IXmlSerializable)o;
                 e = FindParameter(elem, paramName, true, true);
                 e.SetAttribute("type", o.GetType().FullName);
-                Serialized.Serialize(e);
+                serializable.Serialize(e);
                 
             }
             else { throw new NotSupportedException("Cannot serialize " + o.GetType().FullName);
