@@ -88,8 +88,8 @@ public class GUITextAreaSetter : MonoBehaviour
             if (animationStarted)
             {
                 // Example: a 40-character string at step 0.5 shows its first 20 characters.
-                int charactersToSkip = (int)Mathf.Clamp(value.Length * animationTimeStep, 0, value.Length * 1);
-                value = value.Substring(0, charactersToSkip);
+                int charactersToShow = (int)Mathf.Clamp(value.Length * animationTimeStep, 0, value.Length);
+                value = value.Substring(0, charactersToShow);
             }
         }
 

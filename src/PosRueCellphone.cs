@@ -1046,9 +1046,9 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 		// middleY is then the midpoint between the bottom of the top bar and that edge. Every
 		// screen centres its content panel on middleX and middleY, so these are recomputed before
 		// any screen is drawn.
-		float smallestButtonY = Mathf.Max(new float[] { exitHomeBarRect.y, homeHomeBarRect.y, backHomeBarRect.y });
+		float lowestButtonY = Mathf.Max(new float[] { exitHomeBarRect.y, homeHomeBarRect.y, backHomeBarRect.y });
 		middleX = backgroundRect.x + backgroundRect.width / 2;
-		middleY = (topBarRect.y + topBarRect.height + smallestButtonY) / 2;
+		middleY = (topBarRect.y + topBarRect.height + lowestButtonY) / 2;
 	}
 
 	private void DrawMainScreen()
@@ -1409,25 +1409,25 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 				DisplayVerticallyCenteredTexture(dividerTexture, dropdownRect.x, textY);
 				textY += subCategoryHeaderRect.height + padding;
 				
-				for (int selectedOptionIndex = 0; selectedOptionIndex < subCategoryGroup.subCategories.Count; selectedOptionIndex++)
+				for (int optionIndex = 0; optionIndex < subCategoryGroup.subCategories.Count; optionIndex++)
 				{
-					SubCategory subCategory = subCategoryGroup.subCategories[selectedOptionIndex];
+					SubCategory subCategory = subCategoryGroup.subCategories[optionIndex];
 	
 					// Each column's entry holds the chosen option index, and -1 means none chosen.
 					// The chosen options build the search bar text in column order.
-					if (saveElements.browserSearchIndices[subCategoryIndex] == selectedOptionIndex)
+					if (saveElements.browserSearchIndices[subCategoryIndex] == optionIndex)
 					{
 						DisplayVerticallyCenteredTexture(selectionTexture, dropdownRect.x, textY);
 						searchBarLabel += subCategory.GetFullName() + " ";
 					}
 	
-					Rect selectedRect = DisplayLeftAlignedLabel(textX, textY, "+ " + PosTranslator.GetValue(cellphoneTranslatorPrefix + subCategory.name), Color.white, 20);
-					if (InterpretButton(selectedRect))
+					Rect optionRect = DisplayLeftAlignedLabel(textX, textY, "+ " + PosTranslator.GetValue(cellphoneTranslatorPrefix + subCategory.name), Color.white, 20);
+					if (InterpretButton(optionRect))
 					{
-						saveElements.browserSearchIndices[subCategoryIndex] = selectedOptionIndex;
+						saveElements.browserSearchIndices[subCategoryIndex] = optionIndex;
 					}
 	
-					textY += selectedRect.height + padding;
+					textY += optionRect.height + padding;
 				}
 			}
 
@@ -1795,16 +1795,16 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 				// listed in a nested pass over the whole book, right after its header row.
 				if (!hintsAreProcessed && currentHintCategory.Equals(category))
 				{
-					foreach (HintPage hintPageTitle in hintBook)
+					foreach (HintPage categoryHintPage in hintBook)
 					{
-						if (currentHintCategory.Equals(hintPageTitle.GetCategory()))
+						if (currentHintCategory.Equals(categoryHintPage.GetCategory()))
 						{
-							string title = hintPageTitle.GetTitle();
+							string title = categoryHintPage.GetTitle();
 							// Pages with no title are drawn directly under the category. Titled
 							// pages are grouped under a collapsible title row.
 							if (title == null || title.Length == 0)
 							{
-								rowY = DrawHintPage(hintPageTitle, offset, horizontalSpacing, rowWidth, rowY, arrowSpacing, rowYSpacing, hintsCheckerBGRect.Contains(mousePos));
+								rowY = DrawHintPage(categoryHintPage, offset, horizontalSpacing, rowWidth, rowY, arrowSpacing, rowYSpacing, hintsCheckerBGRect.Contains(mousePos));
 							}
 							else
 							{
@@ -1848,10 +1848,10 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 								{
 									foreach (HintPage titledHintPage in hintBook)
 									{
-										string titlePage = titledHintPage.GetTitle();
-										if (titlePage != null && titlePage.Length > 0)
+										string pageTitle = titledHintPage.GetTitle();
+										if (pageTitle != null && pageTitle.Length > 0)
 										{
-											if (currentHintTitle.Equals(titlePage))
+											if (currentHintTitle.Equals(pageTitle))
 											{
 												rowY = DrawHintPage(titledHintPage, offset, horizontalSpacing, rowWidth, rowY, arrowSpacing, rowYSpacing, hintsCheckerBGRect.Contains(mousePos));
 											}
@@ -1910,11 +1910,11 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 		if (question != null && question != string.Empty)
 		{
 			GUIContent questionContent = new GUIContent(question);
-			Rect ericaOugoingIconRect = DisplayOffsetTexture(hintsEricaOutgoingIcon, hintX, rowY);
-			float questionWidth = hintWidth - ericaOugoingIconRect.width - xSpacing;
+			Rect ericaOutgoingIconRect = DisplayOffsetTexture(hintsEricaOutgoingIcon, hintX, rowY);
+			float questionWidth = hintWidth - ericaOutgoingIconRect.width - xSpacing;
 			// A bubble is never shorter than its icon, and grows with the wrapped text height.
-			float questionRowHeight = Mathf.Max(ericaOugoingIconRect.height, hintLabelStyle.CalcHeight(questionContent, questionWidth));
-			Rect questionPageRect = new Rect(hintX + ericaOugoingIconRect.width + xSpacing, rowY, questionWidth, questionRowHeight);
+			float questionRowHeight = Mathf.Max(ericaOutgoingIconRect.height, hintLabelStyle.CalcHeight(questionContent, questionWidth));
+			Rect questionPageRect = new Rect(hintX + ericaOutgoingIconRect.width + xSpacing, rowY, questionWidth, questionRowHeight);
 			GUI.DrawTexture(questionPageRect, hintsHintPageBG);
 			GUI.Label(questionPageRect, questionContent, hintLabelStyle);
 			rowY += questionRowHeight + rowYSpacing;
@@ -2011,7 +2011,7 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 		
 		float songBGTopHeight = musicSongBackgroundTop.height * yScaleFactor;
 		float songBGBottomHeight = musicSongBackgroundBottom.height * yScaleFactor;
-		float songBGBottomRect = songBGTopHeight + songBGBottomHeight;
+		float songBGMinHeight = songBGTopHeight + songBGBottomHeight;
 		
 		float setRingtoneButtonHeight = musicSetRingtoneButton.height * yScaleFactor;
 		
@@ -2026,9 +2026,9 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 			// example, with spacing 10, label 25, button 40 and two songs: 10 + (25 + 40 + 20) * 2
 			// = 180. It is never less than the top and bottom pieces together.
 			float songBGHeight = horizontalSpacing + (songLabelHeight + setRingtoneButtonHeight + horizontalSpacing * 2) * musicScreenArtist.songs.Count;
-			if (songBGHeight < songBGBottomRect)
+			if (songBGHeight < songBGMinHeight)
 			{
-				songBGHeight = songBGBottomRect;
+				songBGHeight = songBGMinHeight;
 			}
 
 			Rect musicSongBackgroundTopRect = DisplayHorizontallyCenteredTexture(musicSongBackgroundTop, currentX, y);
@@ -2036,10 +2036,10 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 
 			// The stretchable middle piece is drawn only when the panel is taller than its fixed
 			// top and bottom pieces.
-			if (songBGHeight > songBGBottomRect)
+			if (songBGHeight > songBGMinHeight)
 			{
 				float musicSongBackgroundMiddleWidth = musicSongBackgroundMiddle.width * yScaleFactor;
-				float musicSongBackgroundMiddleHeight = songBGHeight - songBGBottomRect;
+				float musicSongBackgroundMiddleHeight = songBGHeight - songBGMinHeight;
 				Rect musicSongBackgroundMiddleRect = new Rect(currentX - musicSongBackgroundMiddleWidth / 2, songBGBottomY, musicSongBackgroundMiddleWidth, musicSongBackgroundMiddleHeight);
 				GUI.DrawTexture(musicSongBackgroundMiddleRect, musicSongBackgroundMiddle);
 				
@@ -2128,10 +2128,10 @@ public class PosRueCellphone : MonoBehaviour, ICellphone
 		float literalWidth = hintsCategorySelection.width * yScaleFactor;
 		// The message line id is shown as is when the translator has no entry for it.
 		GUIContent literalContent = new GUIContent(PosTranslator.GetValue(newMessageLineID, newMessageLineID));
-		float ericaOgoingIiconWidth = newMessagePlaceholder.width * yScaleFactor;
-		Rect ericaOgoingIconRect = DisplayOffsetTexture(newMessagePlaceholder, literalX + literalWidth - ericaOgoingIiconWidth, literalY);
-		float literalMessageWidth = literalWidth - ericaOgoingIconRect.width - xSpacing;
-		float literalMessageHeight = Mathf.Max(ericaOgoingIconRect.height, messageLabelStyle.CalcHeight(literalContent, literalMessageWidth));
+		float messageIconWidth = newMessagePlaceholder.width * yScaleFactor;
+		Rect messageIconRect = DisplayOffsetTexture(newMessagePlaceholder, literalX + literalWidth - messageIconWidth, literalY);
+		float literalMessageWidth = literalWidth - messageIconRect.width - xSpacing;
+		float literalMessageHeight = Mathf.Max(messageIconRect.height, messageLabelStyle.CalcHeight(literalContent, literalMessageWidth));
 		Rect literalMessageRect = new Rect(literalX, literalY, literalMessageWidth, literalMessageHeight);
 		GUI.DrawTexture(literalMessageRect, hintsHintPageBG);
 		GUI.Label(literalMessageRect, literalContent, messageLabelStyle);

@@ -81,10 +81,6 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
     private string[] randomBackgrounds;
     private Texture2D logo;
     private Texture2D contentFill, selectionFill;
-    /// <summary>
-    /// Screen-space drawing transforms (CalculateScaleFactors, DrawWideScreenImage,
-    /// OnResolutionChange) are listed first because every layout number below depends on them.
-    /// </summary>
     private Texture2D exitButton;
     private Texture2D horizontalScrollbar, horizontalScrollbarThumb;
     
@@ -972,7 +968,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
         float buttonSpacingY = 4 * yScaleFactor;
         float insetX = 10 * yScaleFactor;
         float buttonMarginX = 30 * yScaleFactor;
-        float buttonMarginY = 120 * yScaleFactor;
+        float suffixX = 120 * yScaleFactor;
         
         GUIContent titleContent = isSave ? ui.saveGameText : ui.loadGameText;
         
@@ -1068,7 +1064,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
             }
             
             Rect prefixRect = DisplayLabel(0, scrollViewY, new GUIContent(prefixValue), ui.ulStyle26, false, false);
-            DisplayLabel(buttonMarginY, scrollViewY, new GUIContent(suffixValue), ui.ulStyle26, false, false);
+            DisplayLabel(suffixX, scrollViewY, new GUIContent(suffixValue), ui.ulStyle26, false, false);
             
             // Row rects are local to the scroll view. The offset maps them back to screen space,
             // and the viewport check stops rows that have scrolled out of view from taking clicks.
@@ -1123,7 +1119,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
                 if (selectedSaveGame == null)
                 {
                     // determine the highest save number
-                    int suffixLoad = 0;
+                    int highestSaveNumber = 0;
                     
                     foreach (SaveGame.SaveGameInfo save in saveGames)
                     {
@@ -1137,9 +1133,9 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
                         try
                         {
                             int saveGameNumberAsInteger = int.Parse(saveGameNumber);
-                            if (saveGameNumberAsInteger > suffixLoad)
+                            if (saveGameNumberAsInteger > highestSaveNumber)
                             {
-                                suffixLoad = saveGameNumberAsInteger;
+                                highestSaveNumber = saveGameNumberAsInteger;
                             }
                         }
                         catch
@@ -1148,9 +1144,9 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
                         }
                     }
                     
-                    suffixLoad++;
+                    highestSaveNumber++;
                     
-                    saveGameNamePrefix = suffixLoad + string.Empty;
+                    saveGameNamePrefix = highestSaveNumber + string.Empty;
                     
                     while (saveGameNamePrefix.Length < 3)
                     {
@@ -1206,17 +1202,17 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
         if (selectedSaveGame != null)
         {
             // 12-hour date and time on two lines, for example "03/04/25\n09:15PM".
-            string saveGameTimestampChromeSafe = selectedSaveGame.timestamp.ToString("MM/dd/yy\nhh:mmtt");
-            Rect timestampRect = DisplayLabel(contentRect.x + contentRect.width - buttonMarginX, backdeleteButtonRect.y + labelRect.height, new GUIContent(saveGameTimestampChromeSafe), ui.lrStyle32, false, false);
+            string saveGameTimestampText = selectedSaveGame.timestamp.ToString("MM/dd/yy\nhh:mmtt");
+            Rect timestampRect = DisplayLabel(contentRect.x + contentRect.width - buttonMarginX, backdeleteButtonRect.y + labelRect.height, new GUIContent(saveGameTimestampText), ui.lrStyle32, false, false);
             
             if (selectedSaveGameTexture != null)
             {
                 // determine maximum image rect
-                float maximumDrawWidth = backdeleteButtonRect.x + backdeleteButtonRect.width + insetX;
-                float maximumDrawHeight = timestampRect.x - insetX;
+                float maximumDrawLeft = backdeleteButtonRect.x + backdeleteButtonRect.width + insetX;
+                float maximumDrawRight = timestampRect.x - insetX;
                 float maximumDrawTop = labelRect.y + labelRect.height + insetX;
                 float maximumDrawBottom = backdeleteButtonRect.y + backdeleteButtonRect.height;
-                float maximumImageRectWidth = maximumDrawHeight - maximumDrawWidth;
+                float maximumImageRectWidth = maximumDrawRight - maximumDrawLeft;
                 float maximumImageRectHeight = selectedSaveGameTexture.height * (maximumImageRectWidth / selectedSaveGameTexture.width);
                 
                 // The preview keeps its aspect ratio. It is fitted to the available width first,
@@ -1228,7 +1224,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
                     maximumImageRectWidth = selectedSaveGameTexture.width * (maximumImageRectHeight / selectedSaveGameTexture.height);
                 }
                 
-                float imageRectX = (maximumDrawHeight + maximumDrawWidth - maximumImageRectWidth) / 2f;
+                float imageRectX = (maximumDrawRight + maximumDrawLeft - maximumImageRectWidth) / 2f;
                 float imageRectY = maximumDrawBottom - maximumImageRectHeight;
                 Rect imageRect = new Rect(imageRectX, imageRectY, maximumImageRectWidth, maximumImageRectHeight);
                 
@@ -1310,8 +1306,6 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
             float textY = backgroundRect.y + backgroundHeight - 50 * yScaleFactor;
             Rect textRect = DisplayLabel(backgroundRect.x + backgroundWidth * 0.5f, textY, ui.saveGameText, ui.centeredStyle30, true, true);
             
-            bool pressedEnterEarly = false;
-            
             // The name is limited to 35 characters. Characters that cannot go in a filename are
             // removed every frame, and the Save button stays hidden while the name is empty.
             saveGameNameSuffix = GUI.TextField(textFieldRect, saveGameNameSuffix, 35, textFieldStyle);
@@ -1319,7 +1313,7 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
             
             if (saveGameNameSuffix != string.Empty)
             {
-                if (InterpretButton(textRect, true) || pressedEnterEarly)
+                if (InterpretButton(textRect, true))
                 {
                     // save it
                     newSaveScreenshotPath = SaveGame.Save(saveGameNamePrefix + "_" + saveGameNameSuffix);
@@ -1608,34 +1602,34 @@ public class PosRueMainMenu : MonoBehaviour, IMainMenu
                 GUI.skin.horizontalSliderThumb.fixedWidth = horizontalScrollbarThumb.width * xScaleFactor;
                 GUI.skin.horizontalSliderThumb.fixedHeight = horizontalScrollbarThumb.height * yScaleFactor;
                 
-                float sliderWidth = audioRect.x;
-                float scrollbarAlignedRight = 350 * xScaleFactor;
+                float sliderX = audioRect.x;
+                float sliderWidth = 350 * xScaleFactor;
                 float scrollbarHeight = GUI.skin.horizontalSliderThumb.fixedHeight;
                 
                 Rect masterRect = DisplayLabel(x, y, ui.settingsAudioMasterText, ui.ulStyle32, false, false);
                 PosPrefsManager.SetAudioMaster(GUI.HorizontalSlider(
-                    new Rect(sliderWidth, y + (masterRect.height - scrollbarHeight) / 2, scrollbarAlignedRight, scrollbarHeight),
+                    new Rect(sliderX, y + (masterRect.height - scrollbarHeight) / 2, sliderWidth, scrollbarHeight),
                     PosPrefsManager.GetAudioMaster(), 0.001f, 1));
                 
                 y += masterRect.height + buttonMarginY;
                 
                 Rect musicRect = DisplayLabel(x, y, ui.settingsAudioMusicText, ui.ulStyle32, false, false);
                 PosPrefsManager.SetAudioMusic(GUI.HorizontalSlider(
-                    new Rect(sliderWidth, y + (musicRect.height - scrollbarHeight) / 2, scrollbarAlignedRight, scrollbarHeight),
+                    new Rect(sliderX, y + (musicRect.height - scrollbarHeight) / 2, sliderWidth, scrollbarHeight),
                     PosPrefsManager.GetAudioMusic(), 0.001f, 1));
                 
                 y += musicRect.height + buttonMarginY;
                 
                 Rect sfxRect = DisplayLabel(x, y, ui.settingsAudioSFXText, ui.ulStyle32, false, false);
                 PosPrefsManager.SetAudioSFX(GUI.HorizontalSlider(
-                    new Rect(sliderWidth, y + (sfxRect.height - scrollbarHeight) / 2, scrollbarAlignedRight, scrollbarHeight),
+                    new Rect(sliderX, y + (sfxRect.height - scrollbarHeight) / 2, sliderWidth, scrollbarHeight),
                     PosPrefsManager.GetAudioSFX(), 0.001f, 1));
                 
                 y += sfxRect.height + buttonMarginY;
                 
                 Rect voicesRect = DisplayLabel(x, y, ui.settingsAudioVoicesText, ui.ulStyle32, false, false);
                 PosPrefsManager.SetAudioVoices(GUI.HorizontalSlider(
-                    new Rect(sliderWidth, y + (voicesRect.height - scrollbarHeight) / 2, scrollbarAlignedRight, scrollbarHeight),
+                    new Rect(sliderX, y + (voicesRect.height - scrollbarHeight) / 2, sliderWidth, scrollbarHeight),
                     PosPrefsManager.GetAudioVoices(), 0.001f, 1));
                 
                 y += voicesRect.height + buttonMarginY;
