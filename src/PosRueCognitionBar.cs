@@ -294,13 +294,13 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
             glowTimeStep = 0.0f;
         }
 
-        float textureWidth1 = (float)mainTexture.width * heightRatio * 1f;
-        float textureHeight1 = (float)mainTexture.height * heightRatio * 1f;
-        Rect position1 = new Rect(0.0f, (float)Screen.height - textureHeight1, textureWidth1, textureHeight1);
+        float barWidth = (float)mainTexture.width * heightRatio;
+        float barHeight = (float)mainTexture.height * heightRatio;
+        Rect barRect = new Rect(0.0f, (float)Screen.height - barHeight, barWidth, barHeight);
 
         float glowTextureWidth = (float)buttonGlow.width * heightRatio * glowSize;
         float glowTextureHeight = (float)buttonGlow.height * heightRatio * glowSize;
-        Rect glowPos = new Rect((buttonHotspot.x * heightRatio) - (glowTextureWidth / 2), Screen.height + (buttonHotspot.y * heightRatio) - textureHeight1 - (glowTextureHeight / 2), glowTextureWidth, glowTextureHeight);
+        Rect glowPos = new Rect((buttonHotspot.x * heightRatio) - (glowTextureWidth / 2), Screen.height + (buttonHotspot.y * heightRatio) - barHeight - (glowTextureHeight / 2), glowTextureWidth, glowTextureHeight);
 
         // The glow pulses only while special selection is on and a real power is chosen. Otherwise
         // the timer resets, so the pulse always restarts from zero size.
@@ -310,7 +310,7 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
             glowTimeStep = 0.0f;
         }
 
-        GUI.DrawTexture(position1, mainTexture);
+        GUI.DrawTexture(barRect, mainTexture);
 
         IScreenFader screenFader = Melnoro.LogicManager.LogicManager.InterfaceManager.ScreenFader;
 
@@ -420,16 +420,16 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
         }
 
         Event e = Event.current;
-        Vector2 vector2 = Input.mousePosition;
+        Vector2 mousePosition = Input.mousePosition;
         // Input.mousePosition has its origin at the bottom left. The bar is drawn flush with the
-        // screen bottom, so its top edge is at GUI y = Screen.height - textureHeight1. Subtracting
+        // screen bottom, so its top edge is at GUI y = Screen.height - barHeight. Subtracting
         // gives the mouse y measured down from the top of the bar texture, which is the space the
         // hotspots are defined in.
-        vector2.y = textureHeight1 - vector2.y;
+        mousePosition.y = barHeight - mousePosition.y;
 
         // Hit tests are circles: the mouse must lie within buttonMagnitude scaled pixels of the
         // scaled hotspot centre. The exit and help circles are tested the same way.
-        if ((buttonHotspot * heightRatio - vector2).magnitude < buttonMagnitude * heightRatio) {
+        if ((buttonHotspot * heightRatio - mousePosition).magnitude < buttonMagnitude * heightRatio) {
             Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.NotifyHoverGUIEntered(gameObject);
             Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.EnableHoverGUIFlag(gameObject);
 
@@ -510,7 +510,7 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
                 // Consumes the click so that objects under the bar do not also receive it.
                 e.Use();
             }
-        } else if (CurrentCognitionMode != CognitionMode.None && (exitHotspot * heightRatio - vector2).magnitude < exitMagnitude * heightRatio) {
+        } else if (CurrentCognitionMode != CognitionMode.None && (exitHotspot * heightRatio - mousePosition).magnitude < exitMagnitude * heightRatio) {
             Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.NotifyHoverGUIEntered(gameObject);
             Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.EnableHoverGUIFlag(gameObject);
 
@@ -518,7 +518,7 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
                 Disable();
                 e.Use();
             }
-        } else if ((CurrentCognitionMode != CognitionMode.None) && (CurrentCognitionMode != CognitionMode.NoPowerSelected) && (helpHotspot * heightRatio - vector2).magnitude < helpMagnitude * heightRatio) {
+        } else if ((CurrentCognitionMode != CognitionMode.None) && (CurrentCognitionMode != CognitionMode.NoPowerSelected) && (helpHotspot * heightRatio - mousePosition).magnitude < helpMagnitude * heightRatio) {
             string tooltip = string.Empty;
             if (CurrentCognitionMode == CognitionMode.PostCognition) {
                 tooltip = "GUI_Cognition_PostCognition_Tooltip";
@@ -534,7 +534,7 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
             // Only post-cognition, projection and regression have tooltips. In the other modes the
             // hover over the help spot draws nothing.
             if (tooltip != string.Empty) {
-                PosUiHotspots.DrawHotspot(PosTranslator.GetValue(tooltip, tooltip), new Vector2(5.0f * heightRatio, position1.y + 50.0f * heightRatio), TextAnchor.LowerLeft, 0, true, position1.width * 2);
+                PosUiHotspots.DrawHotspot(PosTranslator.GetValue(tooltip, tooltip), new Vector2(5.0f * heightRatio, barRect.y + 50.0f * heightRatio), TextAnchor.LowerLeft, 0, true, barRect.width * 2);
             }
         } else {
             Melnoro.LogicManager.LogicManager.InterfaceManager.CursorManager.NotifyHoverGUIExited(gameObject);
@@ -542,8 +542,7 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
     }
 
     public bool IsPrecognitionUnlocked() {
-        bool isPrecognitionUnlocked = PosScript.GetGlobalBool("Unlocked_Pre_Cognition");
-        return isPrecognitionUnlocked;
+        return PosScript.GetGlobalBool("Unlocked_Pre_Cognition");
     }
 
     /// <summary>
@@ -922,21 +921,21 @@ public class PosRueCognitionBar : MonoBehaviour, ICognitionBar {
                     break;
                 }
             } else {
-                bool breakOut = true;
+                bool allTagsKnown = true;
                 List<string> toRemove = new List<string>();
                 toRemove.AddRange(synergyTags);
                 foreach (string itemTag in synergyItemMap[itemName]) {
                     if (synergyFlagMap[itemTag]) {
                         if (!synergyTags.Contains(itemTag)) {
                             synergyTags = null;
-                            breakOut = false;
+                            allTagsKnown = false;
                             break;
                         } else {
                             toRemove.Remove(itemTag);
                         }
                     }
                 }
-                if (!breakOut) {
+                if (!allTagsKnown) {
                     break;
                 }
                 foreach (string removeTag in toRemove) {

@@ -204,8 +204,8 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
             {
                 // This value is the column within the row. Each new row resets x and moves y down
                 // one item height.
-                int rowIndex = index % this.columnCount;
-                if (rowIndex == 0)
+                int columnIndex = index % this.columnCount;
+                if (columnIndex == 0)
                 {
                     xpos = 0;
                     if (index > 0)
@@ -256,12 +256,12 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
     private void Recreate()
     {
         // Both lists are rebuilt in the same order, so content index i always matches item i.
-        IList<string> i = PosScript.OwnedInventoryItems;
+        IList<string> ownedInventoryItems = PosScript.OwnedInventoryItems;
 
         this.objects = new List<string>();
         this.objectsContent = new List<GUIContent>();
         Melnoro.Ui.ICursorManager cursorManager = LogicManager.InterfaceManager.CursorManager;
-        foreach (string item in i)
+        foreach (string item in ownedInventoryItems)
         {
             this.objects.Add(item);
 

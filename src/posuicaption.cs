@@ -18,7 +18,7 @@ public class PosUiCaption : MonoBehaviour, ICaption
 	/// Pixels the box moves per repaint event, so slide time depends on repaint rate, not elapsed
 	/// time.
 	/// </summary>
-	private const float speed = 2 / 1F;
+	private const float speed = 2f;
 
     // Singleton
     private static PosUiCaption posUiCaption;

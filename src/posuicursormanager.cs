@@ -160,7 +160,7 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
         Screen.showCursor = false;
 
         // Default
-        bool flag = false;
+        bool isHover = false;
         String text = null;
 
         // Is there a cursor? A cleared cursor draws nothing.
@@ -179,7 +179,7 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
             if (this.guiCursor != null)
                 this.cursorToDraw = this.guiCursor;
             // GUI elements must opt into the flagged state each frame through EnableHoverGUIFlag.
-            flag = this.hoverGUIObjectFlag;
+            isHover = this.hoverGUIObjectFlag;
             text = this.hoverGUIText;
         }
 
@@ -189,19 +189,15 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
             if (this.hoverCursor != null)
                 this.cursorToDraw = this.hoverCursor;
             // Scene hovers always draw flagged.
-            flag = true;
+            isHover = true;
             text = this.hoverText;
         }
      
         // Do we have anything to draw?
         if (this.cursorToDraw != null)
         {
-            bool canDraw = true;
-            if (canDraw)
-            {
-                // Do it!
-                this.cursorToDraw.Draw(Input.mousePosition, flag, PosGuiLayers.IsLeftMouseHeldDown(true), text);
-            }
+            // Do it!
+            this.cursorToDraw.Draw(Input.mousePosition, isHover, PosGuiLayers.IsLeftMouseHeldDown(true), text);
         }
     }
 
