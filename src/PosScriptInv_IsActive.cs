@@ -21,8 +21,8 @@ public class PosScriptInv_IsActive : PosScriptLogic
         {
             // Evaluated each time it is read rather than in In, so it reflects the selection at
             // read time. With no item set, it is false.
-            string trueName = PosScript.CurrentItem;
-            if (trueName != null && invItem != null && trueName.Equals(invItem.Name))
+            string currentItemName = PosScript.CurrentItem;
+            if (currentItemName != null && invItem != null && currentItemName.Equals(invItem.Name))
             {
                 return true;
             }
@@ -38,10 +38,10 @@ public class PosScriptInv_IsActive : PosScriptLogic
     {
         get
         {
-            string trueName = PosScript.CurrentItem;
+            string currentItemName = PosScript.CurrentItem;
             // This is the exact complement of IsActive: a missing selection or missing item counts
             // as not active.
-            if (trueName == null || invItem == null || !trueName.Equals(invItem.Name))
+            if (currentItemName == null || invItem == null || !currentItemName.Equals(invItem.Name))
             {
                 return true;
             }

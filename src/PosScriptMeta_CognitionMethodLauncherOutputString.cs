@@ -79,7 +79,7 @@ public class PosScriptMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 	private string TargetRandom (string arg1, string arg2, string arg3)
 	{
 		string randomResult;
-		int numTargets;
+		int targetNumber;
 		int storedNumber;
 		
 		// int.Parse throws on a non-numeric or null arg1. For example, with a stored number of 5,
@@ -87,10 +87,10 @@ public class PosScriptMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 		storedNumber = int.Parse(arg1);
 		
 		// Generate a random number from 1 up to (but not including) the stored number
-		numTargets = UnityEngine.Random.Range(1, storedNumber);
+		targetNumber = UnityEngine.Random.Range(1, storedNumber);
 		
 		// Convert the int to a string
-		randomResult = numTargets.ToString();
+		randomResult = targetNumber.ToString();
 		
 		// Looks for a value from 1 to storedNumber - 1 that is neither arg2 nor arg3. With none (a
 		// stored number of 3 with arg2 "1" and arg3 "2", or a stored number of 1 or less, where
@@ -104,8 +104,8 @@ public class PosScriptMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 		// While the generated value matches either of the two last stored numbers, keep generating new numbers while not storing them
 		while(anyFree && (randomResult.Equals(arg2) || randomResult.Equals(arg3)))
 		{
-			numTargets = UnityEngine.Random.Range(1, storedNumber);
-			randomResult = numTargets.ToString();
+			targetNumber = UnityEngine.Random.Range(1, storedNumber);
+			randomResult = targetNumber.ToString();
 		}
 		 
 		Debug.LogError("Target Number is " + randomResult);
